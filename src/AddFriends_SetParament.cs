@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Action_List;
-using StrategicCombat;
 
 /// <summary>
 /// Fills rows of the incoming friend request list from the avatar's request list.

@@ -4,6 +4,7 @@ using System;
 
 using UnityEngine.UI;
 using KBEngine;
+using GameObject = UnityEngine.GameObject;
 
 /// <summary>
 /// 玩家信息本框架

@@ -770,4 +770,584 @@ public partial class PlayerScript : MonoBehaviour
         if ((spaceType != 4 && spaceType != 5) || (spaceType == 5 && TutorialLevel.self.fn_GetCurLevel() < 100))
             MainManager.self.Burner_RunStop(true);
     }
+
+    #region --- 界面初始化 ---
+    void fn_InitPickFrame()
+    {
+        PickFrame_Row = PickFrame.FindChild("Row");
+        PickFrame_Column = PickFrame.FindChild("Column");
+        PickFrame.gameObject.SetActive(false);
+    }
+    /// <summary>
+    /// 选择框 mode 0:隐藏  1:第一选择(行)  2:第二选择(列)
+    /// </summary>
+    public void fn_SetPickFrameShow(int mode, BlockScript block)
+    {
+        PickFrame.gameObject.SetActive(mode > 0 && block);
+        if (!block)
+            return;
+        PickFrame.position = block.transform.position;
+        PickFrame_Row.gameObject.SetActive(mode == 1);
+        PickFrame_Column.gameObject.SetActive(mode == 2);
+    }
+    void Awake_SetSkillUI()
+    {
+        Text_FreezeRound = BT_ConerR.transform.FindChild("Text_FreezeRound").GetComponent<Text>();
+        Rect_PowerBar = BT_Power.transform.FindChild("PowerBar").GetComponent<RectTransform>();
+        Text_SkillConsume = BT_Power.transform.FindChild("Text_SkillConsume").GetComponent<Text>();
+        Text_PowerCur = BT_Power.transform.FindChild("Text_PowerCur").GetComponent<Text>();
+        ShieldHPText = Icon_Shield.transform.FindChild("Text_ShieldHP").GetComponent<Text>();
+    }
+    void fn_SetCallHelpButton_Init()
+    {
+        isCallHelpPosMode = false;
+    }
+    //呼救按钮跟随主将
+    void fn_CallHelpBtn_Follow()
+    {
+        Button_CallForHel_Parent.transform.position = Camera.main.WorldToScreenPoint(HeroTrans.position);
+    }
+    void fn_ActiveForceUI(bool OnOff)
+    {
+        isHasForceAbility = OnOff;
+        Sld_Force.gameObject.SetActive(OnOff);
+    }
+    void fn_HeroMovableShow(bool OnOff)
+    {
+        Text_HeroMoveGem.gameObject.SetActive(OnOff);
+    }
+    bool fn_TestHeroMoveble()
+    {
+        return ActivePlayer && MoveNum > 0;
+    }
+    void fn_RemoveAllBuffer()
+    {
+        foreach (Transform buffer in HeroBuffers)
+            buffer.gameObject.SetActive(false);
+        BufferCount = 0;
+    }
+    void fn_HideShield()
+    {
+        ShieldHP = 0;
+        Icon_Shield.SetActive(false);
+    }
+    //军械效果：宝珠值显示在护盾上
+    void fn_AddEquipEffect_Init(bool OnOff, PlayerEquip equip)
+    {
+        ShieldHP = AVATAR.BaoZhuHp;
+        ShieldHPText.text = ShieldHP.ToString();
+        Icon_Shield.SetActive(OnOff && equip != PlayerEquip.无);
+    }
+    #endregion
+
+    #region --- 主将属性 ---
+    public void fn_SetHeroHP(int value)
+    {
+        HitPoint = value;
+        Text_HitPoint.enabled = true;
+        Text_HitPoint.text = value.ToString();
+    }
+    public void fn_SetHeroHpMax(int value)
+    {
+        HitPoints_Max = value;
+    }
+    public void fn_SetHeroAp(int value)
+    {
+        ActionPoints = value;
+        Text_ActionPoint.text = value.ToString();
+    }
+    //气力：能量槽以技能消耗为满
+    public void fn_SetHeroPower(int value)
+    {
+        SkillPower = value;
+        Text_PowerCur.text = value.ToString();
+        Rect_PowerBar.localScale = new Vector3(SkillConsume > 0 ? Mathf.Clamp01((float)value / SkillConsume) : 1, 1, 1);
+    }
+    public void fn_SetHeroForce(int value)
+    {
+        ForceValue = value;
+        Sld_Force.value = value;
+        CurForceText.text = value.ToString();
+    }
+    public void fn_AddAP_DnyShow(int value)
+    {
+        TextNumScript.fn_NumTextShow(Text_ActionPoint.transform.position, Vector2.zero, Text2DMove.NumberColor.White, value);
+    }
+    #endregion
+
+    #region --- 技能 ---
+    void fn_AddSkillComponent(int hID)
+    {
+        if (SkillScript)
+            Destroy(SkillScript);
+        // The subclass is named by the className column of the hero's row; hero 0 has no skill.
+        Type skillType = hID > 0 ? Type.GetType(JSonLoader.self.GetTableInfo(JSonLoader.self.HeroSkillList, hID, "className").ToString()) : null;
+        SkillScript = (HeroClass.Skill_Base)gameObject.AddComponent(skillType ?? typeof(HeroClass.Skill_Base));
+    }
+    void fn_SetSkillParament(int hID)
+    {
+        HeroSkillData = hID > 0 ? JSonLoader.self.GetTableRow(JSonLoader.self.HeroSkillList, hID) : null;
+    }
+    public void fn_SetSkillMode(bool OnOff)
+    {
+        isSkillMode = OnOff;
+        SkillDragText.gameObject.SetActive(OnOff);
+        if (OnOff)
+            SkillScript.fn_SkillMode_Reset();
+        else
+            fn_ClearAllShow();
+    }
+    void fn_SetSkillConsume(int value)
+    {
+        SkillConsume = value;
+        Text_SkillConsume.text = value.ToString();
+    }
+    public void fn_SetSkillNum(int value)
+    {
+        SkillNum = value;
+        SkillButtonScript.fn_SetShow(SkillNum, SkillFreezeRound);
+    }
+    public void fn_SetSkillCoolDown(int value)
+    {
+        SkillFreezeRound = value;
+        Text_FreezeRound.text = value > 0 ? value.ToString() : string.Empty;
+        SkillButtonScript.fn_SetShow(SkillNum, SkillFreezeRound);
+    }
+    public void fn_reqUseSkill_Server(int para1, int para2, int para3, Vector2 pos1, Vector2 pos2)
+    {
+        fn_CancelActive();
+        fn_SetSkillMode(false);
+        AVATAR.reqSkill(AVATAR.GetOperateID, para1, para2, para3, pos1, pos2);
+    }
+    /// <summary>
+    /// 释放技能：行为数据为 oID,skillID,soldiersList,hpList,idList,FightList,pos1,pos2
+    /// </summary>
+    public void Exe_UseSkill(List<object> behaviorList)
+    {
+        StartCoroutine(IE_UseSkill(behaviorList));
+    }
+    IEnumerator IE_UseSkill(List<object> b)
+    {
+        SkillTextAnim.gameObject.SetActive(true);
+        SkillTextAnim.Play();
+        yield return StartCoroutine(SkillScript.fn_SkillOut((int)b[0], (int)b[1], (List<object>)b[2], (List<object>)b[3], (List<object>)b[4], (Dictionary<int, Dictionary<int, List<Dictionary<string, int>>>>)b[5]));
+        fn_SyncAll((int)b[0]);
+        fn_CheckActiveAll();
+    }
+    #endregion
+
+    #region --- 格子 ---
+    void fn_CreateBattleBlocks()
+    {
+        Blocks = new BlockScript[LISTNUM_X, LISTNUM_Y + 1];
+        Transform sample = Resources.Load<Transform>("Block");
+        for (int y = 0; y <= LISTNUM_Y; y++)
+            for (int x = 0; x < LISTNUM_X; x++)
+                Blocks[x, y] = fn_NewBlock(sample, Player, new Vector3(x - 2.5f, 0, -y), x, y, 0);
+    }
+    void fn_CreateBarrackBlocks()
+    {
+        Transform sample = Resources.Load<Transform>("Block");
+        for (int i = 0; i < 3; i++)
+            fn_NewBlock(sample, Barrack, new Vector3(i - 1, 0, 0), i, 0, 1);
+    }
+    BlockScript fn_NewBlock(Transform sample, Transform parent, Vector3 pos, int x, int y, int areaID)
+    {
+        BlockScript block = Instantiate(sample).GetComponent<BlockScript>();
+        block.transform.SetParent(parent, false);
+        block.transform.localPosition = pos;
+        block.Coord_X = x;
+        block.Coord_Y = y;
+        block.AreaID = areaID;
+        block.playerScript = this;
+        return block;
+    }
+    //自己的战场格、对方的战场格与大营格
+    IEnumerable<BlockScript> fn_AllBlocks()
+    {
+        foreach (BlockScript block in slfBlocks)
+            yield return block;
+        foreach (BlockScript block in oppScript.slfBlocks)
+            yield return block;
+        for (int i = 0; i < Barrack.childCount; i++)
+            yield return Barrack.GetChild(i).GetComponent<BlockScript>();
+    }
+    /// <summary>
+    /// 可选格子：isSelf为true时须是自己战场的格子，否则须是对方的
+    /// </summary>
+    public bool fn_IsBlockPickable(BlockScript block, bool isSelf)
+    {
+        return block && block.AreaID == 0 && block.playerScript == (isSelf ? this : oppScript);
+    }
+    /// <summary>
+    /// side 1:自己的战场  2:对方的战场
+    /// </summary>
+    public void fn_ClearBlocksShow(int side)
+    {
+        foreach (BlockScript block in (side == 1 ? this : oppScript).slfBlocks)
+            block.fn_ChangeDisplayState(BlockScript.DisplayState.NORMAL);
+    }
+    public void fn_ClearAllShow()
+    {
+        foreach (BlockScript block in fn_AllBlocks())
+            block.fn_ChangeDisplayState(BlockScript.DisplayState.NORMAL);
+        fn_SetPickFrameShow(0, null);
+    }
+    //高亮自己的单兵（不在小队中）
+    public void fn_ShowSoldiers_Single()
+    {
+        foreach (BlockScript block in slfBlocks)
+        {
+            if (fn_IsBlockPickable(block, true) && block.soldierScript && block.soldierScript.Team_Index == 0)
+                block.fn_ChangeDisplayState(BlockScript.DisplayState.HIGHLIGHT);
+        }
+    }
+    #endregion
+
+    #region --- 士兵 ---
+    public void fn_SetSoldierLibrary(List<int> libraryIDs)
+    {
+        SoldierLibrary = new Transform[libraryIDs.Count];
+        for (int i = 0; i < libraryIDs.Count; i++)
+            SoldierLibrary[i] = MainScript.SoldierPrefabs[libraryIDs[i] - 1];
+    }
+    /// <summary>
+    /// 按服务器的士兵信息建兵（开局、重连、大营、呼救、强制布阵）
+    /// </summary>
+    public void fn_InitSoldiers(List<object> soldierInfos)
+    {
+        UnityEngine.Debug.Log(Player.name + "  fn_InitSoldiers:" + soldierInfos.Count);
+    }
+    public void fn_ResetBarrack(List<object> soldierInfos)
+    {
+        fn_InitSoldiers(soldierInfos);
+    }
+    public void fn_ClearBarrackSoldiers()
+    {
+        for (int i = 0; i < Barrack.childCount; i++)
+        {
+            SoldierScript soldier = Barrack.GetChild(i).GetComponent<BlockScript>().soldierScript;
+            if (soldier)
+                DestroyRemoveSoldierSets(soldier.sID);
+        }
+    }
+    //大营重置后刷新后备军按钮
+    public void fn_BarrackShow()
+    {
+        fn_ActiveBarrackSpareBtn(ActivePlayer);
+    }
+    int fn_GetBarrackSoldiersCount()
+    {
+        int count = 0;
+        for (int i = 0; i < Barrack.childCount; i++)
+        {
+            if (Barrack.GetChild(i).GetComponent<BlockScript>().soldierScript)
+                count++;
+        }
+        return count;
+    }
+    public void fn_SetBattleSupplySoldiers(List<object> soldierInfos, bool isStart)
+    {
+        WD_BattleSupplySoldiers = soldierInfos;
+        isStartEndSupply = isStart;
+        ExdSupplyNum = soldierInfos.Count;
+        Text_SupplySoldiers.GetComponent<Text>().text = "+" + ExdSupplyNum;
+        Text_SupplySoldiers.gameObject.SetActive(ExdSupplyNum > 0);
+    }
+    public void DestroyRemoveSoldierSets(int sID)
+    {
+        SoldierScript soldier = SoldiersSets[sID];
+        SoldiersSets.Remove(sID);
+        foreach (BlockScript block in fn_AllBlocks())
+        {
+            if (block.soldierScript == soldier)
+                block.soldierScript = null;
+        }
+        Destroy(soldier.gameObject);
+    }
+    public void fn_TempClearAllSoldiers()
+    {
+        foreach (int sID in new List<int>(SoldiersSets.Keys))
+            DestroyRemoveSoldierSets(sID);
+    }
+    void fn_SetSoldierBlock(SoldierScript soldier, BlockScript block)
+    {
+        if (soldier.curBlock && soldier.curBlock.soldierScript == soldier)
+            soldier.curBlock.soldierScript = null;
+        block.soldierScript = soldier;
+        soldier.curBlock = block;
+    }
+    public IEnumerator fn_SubSoldierMove(Transform trans, Vector3 DestPos, float speed)
+    {
+        while (trans && trans.position != DestPos)
+        {
+            trans.position = Vector3.MoveTowards(trans.position, DestPos, Time.deltaTime * speed);
+            yield return null;
+        }
+    }
+    //小队连线：从首个成员连到最后一个
+    public void fn_CreateLinkLine(Transform first, Transform last, bool isAnim)
+    {
+        Transform link = Instantiate(GroupLink);
+        link.SetParent(first, false);
+        link.position = (first.position + last.position) / 2;
+        link.localScale = new Vector3(1, 1, Vector3.Distance(first.position, last.position));
+        if (isAnim)
+            link.GetComponent<Animation>().Play();
+    }
+    #endregion
+
+    #region --- 回合 ---
+    public void fn_PlayerRoundStart(int roundNum, bool isSupply, bool isSelfRound, float roundTime)
+    {
+        fn_BurnerStart(roundNum, roundTime, isSelfRound);
+        fn_RoundObjectShow(true);
+        TalkScript.fn_StartCheckTalkWait(!isSelfRound);
+        SkillScript.fn_SkillUsed_RoundStart();
+        fn_CheckActiveAll();
+    }
+    public void fn_PlayerRoundEnd(bool isSelfRound)
+    {
+        ActivePlayer = false;
+        MainScript.Burner_RunStop(false);
+        MainScript.fn_ShowBurner_Light(false);
+        fn_RoundObjectShow(false);
+        fn_SetSkillMode(false);
+        fn_HeroMovableShow(false);
+        SkillButtonScript.fn_ButtonDisabled();
+        TalkScript.fn_StartCheckTalkWait(isSelfRound);
+        StartCoroutine(SkillScript.fn_SkillUsed_RoundEnd());
+    }
+    //重连后由当前回合的一方继续
+    public void fn_ReloginStart()
+    {
+        fn_RoundObjectShow(true);
+        fn_CheckActiveAll();
+    }
+    //发出请求后等待服务器结果，暂停操作
+    public void fn_CancelActive()
+    {
+        ActivePlayer = false;
+        fn_ClearAllShow();
+        fn_HeroMovableShow(false);
+        SkillButtonScript.fn_ButtonDisabled();
+    }
+    //自己回合且没有待播放的行为时恢复操作
+    public void fn_CheckActiveAll()
+    {
+        ActivePlayer = AVATAR.isSelfRound && !isLoopBehavior;
+        fn_HeroMovableShow(fn_TestHeroMoveble());
+        SkillButtonScript.fn_SetShow(SkillNum, SkillFreezeRound);
+    }
+    public void fn_TestAIFull_RoundEnd(int AIStatus)
+    {
+        UnityEngine.Debug.Log(Player.name + "  fn_TestAIFull_RoundEnd  AIStatus:" + AIStatus);
+    }
+    public void fn_StopAllCoroutines()
+    {
+        StopAllCoroutines();
+        isLoopBehavior = false;
+    }
+    #endregion
+
+    #region --- 行为序列 ---
+    /// <summary>
+    /// 服务器返回的行为依次播放
+    /// </summary>
+    public void fn_AddBehavior(string behavior, List<object> behaviorList)
+    {
+        WD_BehaviorSequence.Add(new List<object> { behavior, behaviorList });
+        if (!isLoopBehavior)
+            StartCoroutine(IE_LoopBehavior());
+    }
+    IEnumerator IE_LoopBehavior()
+    {
+        isLoopBehavior = true;
+        while (WD_BehaviorSequence.Count > 0)
+        {
+            List<object> item = (List<object>)WD_BehaviorSequence[0];
+            WD_BehaviorSequence.RemoveAt(0);
+            List<object> b = (List<object>)item[1];
+            switch ((string)item[0])
+            {
+                case "UseSkill":
+                    yield return StartCoroutine(IE_UseSkill(b));
+                    break;
+                case "SoldiersWarp":
+                    yield return StartCoroutine(IE_SoldiersWarp(SoldiersSets[(int)b[1]], SoldiersSets[(int)b[2]]));
+                    break;
+                case "MoveHero":
+                    yield return StartCoroutine(IE_MoveHero((int)b[1]));
+                    break;
+                case "CallForHelp":
+                    fn_InitSoldiers((List<object>)b[1]);
+                    break;
+                default:
+                    UnityEngine.Debug.Log(Player.name + "  behavior:" + item[0] + "  oID:" + b[0]);
+                    break;
+            }
+            fn_SyncAll((int)b[0]);
+        }
+        isLoopBehavior = false;
+        fn_CheckActiveAll();
+    }
+    IEnumerator IE_SoldiersWarp(SoldierScript soldier1, SoldierScript soldier2)
+    {
+        BlockScript block1 = soldier1.curBlock;
+        BlockScript block2 = soldier2.curBlock;
+        fn_SetSoldierBlock(soldier1, block2);
+        fn_SetSoldierBlock(soldier2, block1);
+        StartCoroutine(fn_SubSoldierMove(soldier2.transform, block1.transform.position, 10f));
+        yield return StartCoroutine(fn_SubSoldierMove(soldier1.transform, block2.transform.position, 10f));
+    }
+    //主将左右移动offsetPos列
+    IEnumerator IE_MoveHero(int offsetPos)
+    {
+        int pos1 = HeroPos1 + offsetPos;
+        yield return StartCoroutine(fn_SubSoldierMove(HeroTrans, new Vector3((pos1 - 2) * (fn_isPlayer1() ? 1 : -1), 0, HeroInitZ), 5f));
+        HeroPos1 = pos1;
+        HeroPos2 = pos1 + 1;
+    }
+    public void fn_AddOperateResult(int oID, Dictionary<int, Dictionary<string, int>> AllSoldierInfo)
+    {
+        WD_OperateResultList[oID] = AllSoldierInfo;
+    }
+    public void fn_AddTeamTimeResult(int oID, List<object> waitingTimesList)
+    {
+        WD_TeamWaitTime[oID] = waitingTimesList;
+    }
+    public void fn_AddOrderData_AverageHP(int oID, Dictionary<int, int> soldiersPosDict, Dictionary<int, int> teamHPDict)
+    {
+        WD_FroutOrder_AverageHP[oID] = new List<Dictionary<int, int>> { soldiersPosDict, teamHPDict };
+    }
+    public void AddBlocksInfo(int oID, List<object> infos)
+    {
+        WD_BlocksResultData[oID] = infos;
+    }
+    /// <summary>
+    /// 等待布阵结果：血量、小队与出征等待回合
+    /// </summary>
+    public IEnumerator Wait_CheckNewTeamData(int oID)
+    {
+        while (!WD_OperateResultList.ContainsKey(oID))
+            yield return null;
+        foreach (KeyValuePair<int, Dictionary<string, int>> item in WD_OperateResultList[oID])
+        {
+            if (!SoldiersSets.ContainsKey(item.Key))
+                continue;
+            SoldierScript soldier = SoldiersSets[item.Key];
+            soldier.fn_SetHP(item.Value["hp"]);
+            // No teamID means the soldier is single now.
+            soldier.Team_Index = item.Value.ContainsKey("teamID") ? item.Value["teamID"] : 0;
+            if (item.Value.ContainsKey("waitTime"))
+                soldier.fn_SetWT(item.Value["waitTime"], true);
+        }
+        WD_OperateResultList.Remove(oID);
+        if (WD_TeamWaitTime.ContainsKey(oID))
+        {
+            foreach (Dictionary<string, object> team in WD_TeamWaitTime[oID])
+                fn_SetTeamWaitTimes((int)team["teamID"], (int)team["waitingTimes"]);
+            WD_TeamWaitTime.Remove(oID);
+        }
+    }
+    void fn_SetTeamWaitTimes(int teamID, int waitingTimes)
+    {
+        foreach (SoldierScript soldier in SoldiersSets.Values)
+        {
+            if (soldier.Team_Index == teamID)
+                soldier.fn_SetWT(waitingTimes, true);
+        }
+    }
+    /// <summary>
+    /// 等待前移结果：士兵移到新格子（blockID = 行 * 6 + 列），小队血量取平均值
+    /// </summary>
+    public IEnumerator Wait_FroutOrder_AverageHP(int oID)
+    {
+        while (!WD_FroutOrder_AverageHP.ContainsKey(oID))
+            yield return null;
+        List<Dictionary<int, int>> orderData = WD_FroutOrder_AverageHP[oID];
+        WD_FroutOrder_AverageHP.Remove(oID);
+        foreach (KeyValuePair<int, int> item in orderData[0])
+        {
+            SoldierScript soldier = SoldiersSets[item.Key];
+            fn_SetSoldierBlock(soldier, slfBlocks[item.Value]);
+            StartCoroutine(fn_SubSoldierMove(soldier.transform, slfBlocks[item.Value].transform.position, 10f));
+        }
+        foreach (KeyValuePair<int, int> item in orderData[1])
+        {
+            foreach (SoldierScript soldier in SoldiersSets.Values)
+            {
+                if (soldier.Team_Index == item.Key)
+                    soldier.fn_SetHP(item.Value);
+            }
+        }
+    }
+    #endregion
+
+    #region --- 主将数值同步 ---
+    public void fn_AddSyncHeroHp(int oID, int[] values)
+    {
+        WD_SyncHeroHp[oID] = values;
+    }
+    public void fn_AddSyncHeroAp(int oID, int value)
+    {
+        WD_SyncHeroAp[oID] = value;
+    }
+    public void fn_AddSyncHeroPw(int oID, int[] values)
+    {
+        WD_SyncHeroPw[oID] = values;
+    }
+    public void fn_AddSyncHeroFc(int oID, int[] values)
+    {
+        WD_SyncHeroFc[oID] = values;
+    }
+    // The values of an operation may be queued on either side's script, so both are applied.
+    void fn_SyncAll(int oID)
+    {
+        fn_SyncHeroData(oID);
+        oppScript.fn_SyncHeroData(oID);
+    }
+    /// <summary>
+    /// 行为播放完后同步该操作ID的主将数值（自己, 对方）
+    /// </summary>
+    void fn_SyncHeroData(int oID)
+    {
+        if (WD_SyncHeroHp.ContainsKey(oID))
+        {
+            AVATAR.fn_SetHeroHp_All(WD_SyncHeroHp[oID][0]);
+            oppScript.AVATAR.fn_SetHeroHp_All(WD_SyncHeroHp[oID][1]);
+            WD_SyncHeroHp.Remove(oID);
+        }
+        if (WD_SyncHeroPw.ContainsKey(oID))
+        {
+            AVATAR.fn_SetHeroPw_All(WD_SyncHeroPw[oID][0]);
+            oppScript.AVATAR.fn_SetHeroPw_All(WD_SyncHeroPw[oID][1]);
+            WD_SyncHeroPw.Remove(oID);
+        }
+        if (WD_SyncHeroFc.ContainsKey(oID))
+        {
+            AVATAR.fn_SetHeroFc_All(WD_SyncHeroFc[oID][0]);
+            oppScript.AVATAR.fn_SetHeroFc_All(WD_SyncHeroFc[oID][1]);
+            WD_SyncHeroFc.Remove(oID);
+        }
+        if (WD_SyncHeroAp.ContainsKey(oID))
+        {
+            AVATAR.fn_SetHeroAp_All(WD_SyncHeroAp[oID]);
+            WD_SyncHeroAp.Remove(oID);
+        }
+    }
+    public void fn_ClearWD_AP()
+    {
+        WD_SyncHeroHp.Clear();
+        WD_SyncHeroAp.Clear();
+        WD_SyncHeroPw.Clear();
+        WD_SyncHeroFc.Clear();
+        HPArray.Clear();
+        APArray.Clear();
+    }
+    void fn_ResetDecHp_Lao()
+    {
+        DecHpDict_Lao.Clear();
+    }
+    #endregion
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using KBEngine;
+using GameObject = UnityEngine.GameObject;
 using UnityEngine.UI;
 
 /// <summary>

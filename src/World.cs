@@ -5,6 +5,7 @@ using LitJson;
 using KBEngine;
 using System;
 using UnityEngine.SceneManagement;
+using GameObject = UnityEngine.GameObject;
 public class World : MonoBehaviour {
 	public static World self;
 	public KBEngine.Avatar me;

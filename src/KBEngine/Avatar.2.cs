@@ -347,7 +347,7 @@ namespace KBEngine
 		public int fn_GetFarMoveNum( int HeroID )
 		{
 			Dictionary<string, int> HeroInfo = GetHeroInfoDict(HeroID);
-			return HeroInfo[GetAbilityName_ByType(ABILITY_TYPE.FAR)];
+			return HeroInfo[GetAbilityName_ByType((int)ABILITY_TYPE.FAR)];
 		}
 
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using KBEngine;
 namespace KBEngine
 {
-	public class Avatar : GameObject
+	public partial class Avatar : GameObject
 	{
 		public class ReqAddInfo
 		{
@@ -33,30 +33,6 @@ namespace KBEngine
 			public int status;
 		}
 
-
-		public string avatarName;
-		public ulong selfID;
-		public PlayerScript playerScript;
-		public bool isSelfRound;
-		public int HeroHp;
-
-		private int spaceType;
-
-		public List<Dictionary<string, int>> List_LingShang;
-		public List<Dictionary<string, int>> List_Quests;
-
-		//选择国家
-		public bool isNeedChooseState;
-		public int[] StatesSalary;
-
-		public List<int[]> QuestTipsList;
-		public Dictionary<string, object> AllTips;
-		private bool isFirstEntry;
-		public bool isFirstDoneTut;
-		public bool isDoneBaseLevel;
-		public List<int> DoneLevelsList;
-		public int guide;
-		private UnityEngine.UI.Text[,] BlockText;
 
 		//上阵武将信息
 		public void fn_SetPlayerHero(Dictionary<string, object> player, int actionAvatarID, int roundNum)

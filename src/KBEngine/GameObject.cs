@@ -1,4 +1,3 @@
-using U3D;
 using KBEngine;
 using LitJson;
 

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+//战场格子-----------------------------
+public class BlockScript : MonoBehaviour
+{
+	public enum DisplayState
+	{
+		NORMAL,
+		HIGHLIGHT,      //可选
+		SELFSELECT      //已选中
+	}
+	static readonly Color[] StateColors = { Color.white, Color.yellow, Color.green };
+
+	[HideInInspector]
+	public PlayerScript playerScript;   //格子所属玩家
+	[HideInInspector]
+	public SoldierScript soldierScript;
+	public DisplayState displayState;
+	public int Coord_X;
+	public int Coord_Y;
+	public int AreaID;      //0:战场  1:大营
+
+	public void fn_ChangeDisplayState(DisplayState state)
+	{
+		displayState = state;
+		GetComponent<MeshRenderer>().material.SetColor("_MainColor", StateColors[(int)state]);
+	}
+}

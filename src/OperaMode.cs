@@ -1,0 +1,4 @@
+//操作模式
+public enum OperaMode
+{
+}

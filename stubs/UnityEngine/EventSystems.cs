@@ -1,0 +1,257 @@
+// Stand-in for the Unity engine: UnityEngine.EventSystems (EventSystem, PointerEventData, the
+// handler interfaces) and the stub-only pointer dispatch the host calls:
+//
+//   Engine.PointerDown(go[, position])   IPointerDownHandler; selects the Selectable under it; mouse button 0 down next frame
+//   Engine.PointerUp(go[, position])     IPointerUpHandler; mouse button 0 up next frame
+//   Engine.Click(go[, position])         IPointerClickHandler (project handlers first, then Button.onClick if
+//                                        interactable / Toggle flips isOn); selects as a press does
+//   Engine.Drag(go, dx, dy[, position])  IBeginDragHandler, IDragHandler (delta = (dx,dy)), IEndDragHandler
+//   Engine.Drop(go[, dragged])           IDropHandler
+//   Engine.PointerEnter(go) / PointerExit(go)
+//
+// As in Unity, an event goes to the first object from go up through its parents that has an
+// active, enabled handler for it, and to every such handler on that object. The position defaults
+// to the object's position. Each returns true when some handler ran. Exceptions are reported like
+// Debug.LogException (Engine.Exceptions).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+
+    public class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() { return isActiveAndEnabled; }
+        public bool IsDestroyed() { return destroyed; }
+    }
+
+    public class BaseEventData
+    {
+        protected bool usedField;
+        public EventSystem currentInputModule { get { return EventSystem.current; } }
+        public GameObject selectedObject { get { return EventSystem.current?.currentSelectedGameObject; } set { EventSystem.current?.SetSelectedGameObject(value); } }
+        public bool used { get { return usedField; } }
+        public BaseEventData(EventSystem eventSystem) { }
+        public void Use() { usedField = true; }
+        public void Reset() { usedField = false; }
+    }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject;
+        public float distance, index;
+        public int depth, sortingLayer, sortingOrder;
+        public Vector3 worldPosition, worldNormal;
+        public Vector2 screenPosition;
+        public bool isValid { get { return gameObject != null; } }
+        public void Clear() { this = default(RaycastResult); }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum FramePressState { Pressed, Released, PressedAndReleased, NotChanged }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public int pointerId = -1;
+        public Vector2 position, delta, pressPosition, scrollDelta;
+        public Vector3 worldPosition, worldNormal;
+        public GameObject pointerEnter, pointerPress, rawPointerPress, pointerDrag, lastPress;
+        public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
+        public List<GameObject> hovered = new List<GameObject>();
+        public bool eligibleForClick, dragging, useDragThreshold = true;
+        public int clickCount;
+        public float clickTime;
+        public InputButton button;
+        public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
+        public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0f; }
+    }
+
+    /// <summary>
+    /// EventSystem.current is the scene's EventSystem (one is made when none is loaded). The selected
+    /// object is shared by all of them, so a script that cached an older one still sees it.
+    /// </summary>
+    public class EventSystem : UIBehaviour
+    {
+        static EventSystem currentField;
+        static GameObject selected;
+        public static EventSystem current
+        {
+            get
+            {
+                if (currentField != null && !currentField.gameObject.destroyed) return currentField;
+                currentField = Engine.AllSceneObjects().SelectMany(g => g.comps.OfType<EventSystem>()).FirstOrDefault(e => !e.destroyed);
+                if (currentField == null)
+                {
+                    var go = new GameObject("EventSystem");
+                    currentField = go.AddComponent<EventSystem>();
+                }
+                return currentField;
+            }
+            set { currentField = value; if (value == null) selected = null; }
+        }
+        public bool sendNavigationEvents = true;
+        public int pixelDragThreshold = 10;
+        public GameObject firstSelectedGameObject;
+        public GameObject currentSelectedGameObject { get { return selected != null ? selected : null; } }
+        public bool alreadySelecting { get { return false; } }
+        public void SetSelectedGameObject(GameObject go) { selected = go; }
+        public void SetSelectedGameObject(GameObject go, BaseEventData data) { selected = go; }
+        /// <summary>Always false: nothing is under a pointer here unless the host dispatches to it.</summary>
+        public bool IsPointerOverGameObject() { return false; }
+        public bool IsPointerOverGameObject(int pointerId) { return false; }
+        public void RaycastAll(PointerEventData data, List<RaycastResult> results) { }
+    }
+}
+
+namespace UnityEngine
+{
+    public static partial class Engine
+    {
+        static PointerEventData MakeEvent(GameObject go, Vector2? position)
+        {
+            var p = position ?? (Vector2)go.transform.position;
+            var e = new PointerEventData(EventSystem.current)
+            {
+                pointerId = -1,
+                position = p,
+                pressPosition = p,
+                button = PointerEventData.InputButton.Left,
+                clickCount = 1,
+                clickTime = Time.time,
+                eligibleForClick = true,
+            };
+            e.pointerCurrentRaycast = new RaycastResult { gameObject = go, screenPosition = p };
+            e.pointerPressRaycast = e.pointerCurrentRaycast;
+            e.pointerEnter = go;
+            e.hovered.Add(go);
+            Input.mousePosition = p;
+            return e;
+        }
+
+        /// <summary>The first object from go upwards with an active, enabled T handler, and those handlers.</summary>
+        static List<T> Handlers<T>(GameObject go, out GameObject target) where T : class
+        {
+            target = null;
+            for (var t = go.transform; !ReferenceEquals(t, null); t = t.parentField)
+            {
+                var g = t.gameObjectField;
+                if (g.destroyed || !g.activeInHierarchy) continue;
+                var hs = g.comps.Where(c => !c.destroyed && c is T && (!(c is Behaviour b) || b.enabledField)).ToList();
+                if (hs.Count > 0)
+                {
+                    target = g;
+                    // project handlers first, then the engine's own (Button, Toggle, ScrollRect)
+                    return hs.OrderBy(c => c.GetType().Assembly == stubAssembly ? 1 : 0).Cast<T>().ToList();
+                }
+            }
+            return new List<T>();
+        }
+        static bool Dispatch<T>(GameObject go, PointerEventData e, Action<T, PointerEventData> call) where T : class
+        {
+            if (ReferenceEquals(go, null) || go.destroyed || !go.activeInHierarchy) return false;
+            var hs = Handlers<T>(go, out _);
+            foreach (var h in hs)
+            {
+                try { call(h, e); }
+                catch (Exception ex) { Report(ex); }
+            }
+            return hs.Count > 0;
+        }
+        static void SelectFor(GameObject go)
+        {
+            GameObject sel = null;
+            for (var t = go.transform; !ReferenceEquals(t, null); t = t.parentField)
+            {
+                var s = t.gameObjectField.comps.OfType<Selectable>().FirstOrDefault(x => !x.destroyed && x.enabledField);
+                if (s != null) { if (s.IsInteractable()) sel = t.gameObjectField; break; }
+            }
+            EventSystem.current.SetSelectedGameObject(sel);
+        }
+
+        public static bool PointerDown(GameObject go, Vector2? position = null)
+        {
+            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
+            var e = MakeEvent(go, position);
+            Handlers<IPointerClickHandler>(go, out var press);
+            e.pointerPress = press ?? go; e.rawPointerPress = go;
+            Handlers<IDragHandler>(go, out var drag);
+            e.pointerDrag = drag;
+            SelectFor(go);
+            Input.SetMouseButtonForFrame(0);
+            return Dispatch<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
+        }
+        public static bool PointerUp(GameObject go, Vector2? position = null)
+        {
+            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
+            var e = MakeEvent(go, position);
+            Handlers<IPointerClickHandler>(go, out var press);
+            e.pointerPress = press ?? go; e.rawPointerPress = go;
+            return Dispatch<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
+        }
+        public static bool Click(GameObject go, Vector2? position = null)
+        {
+            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
+            var e = MakeEvent(go, position);
+            Handlers<IPointerClickHandler>(go, out var press);
+            e.pointerPress = press ?? go; e.rawPointerPress = go;
+            SelectFor(go);
+            Input.SetMouseButtonForFrame(0);
+            return Dispatch<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d));
+        }
+        public static bool Drag(GameObject go, float dx, float dy, Vector2? position = null)
+        {
+            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
+            var e = MakeEvent(go, position);
+            var start = e.position;
+            Handlers<IDragHandler>(go, out var dragTarget);
+            e.pointerDrag = dragTarget ?? go;
+            e.pointerPress = go;
+            e.dragging = true;
+            e.delta = Vector2.zero;
+            bool any = Dispatch<IBeginDragHandler>(go, e, (h, d) => h.OnBeginDrag(d));
+            e.delta = new Vector2(dx, dy);
+            e.position = start + e.delta;
+            e.pointerCurrentRaycast = new RaycastResult { gameObject = go, screenPosition = e.position };
+            Input.mousePosition = e.position;
+            any |= Dispatch<IDragHandler>(go, e, (h, d) => h.OnDrag(d));
+            e.dragging = false;
+            any |= Dispatch<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d));
+            return any;
+        }
+        public static bool Drop(GameObject go, GameObject dragged = null)
+        {
+            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
+            var e = MakeEvent(go, null);
+            e.pointerDrag = dragged;
+            return Dispatch<IDropHandler>(go, e, (h, d) => h.OnDrop(d));
+        }
+        public static bool PointerEnter(GameObject go, Vector2? position = null)
+        {
+            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
+            return Dispatch<IPointerEnterHandler>(go, MakeEvent(go, position), (h, d) => h.OnPointerEnter(d));
+        }
+        public static bool PointerExit(GameObject go, Vector2? position = null)
+        {
+            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
+            return Dispatch<IPointerExitHandler>(go, MakeEvent(go, position), (h, d) => h.OnPointerExit(d));
+        }
+    }
+}

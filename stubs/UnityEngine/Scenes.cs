@@ -1,0 +1,169 @@
+// Stand-in for the Unity engine: scenes (UnityEngine.SceneManagement) and the stub-only scene
+// registry the host fills in place of the scene files:
+//
+//   SceneRegistry.Define("MainUI", new SceneObject("Canvas", typeof(UI_ShowMode)).Add(new SceneObject("Panel")), ...)
+//   SceneRegistry.ArraySizes["GeneralResources.HeroIcon"] = 70;
+//   SceneManager.LoadScene("MainUI");
+//
+// Loading a scene makes its objects, fills their scripts' null serialised fields (Engine.FillFields),
+// then runs Awake/OnEnable; Start runs at the next Frame(). LoadScene and UnloadScene act at once;
+// LoadSceneAsync completes at the start of the next Engine.Frame() (while allowSceneActivation is true).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.SceneManagement
+{
+    /// <summary>One object of a scene definition: name, the script types on it, its children.</summary>
+    public class SceneObject
+    {
+        public string Name;
+        public List<Type> Scripts = new List<Type>();
+        public List<SceneObject> Children = new List<SceneObject>();
+        public bool Active = true;
+        public SceneObject(string name, params Type[] scripts) { Name = name; Scripts.AddRange(scripts); }
+        /// <summary>Adds children; returns this (for chaining).</summary>
+        public SceneObject Add(params SceneObject[] children) { Children.AddRange(children); return this; }
+        public SceneObject Inactive() { Active = false; return this; }
+    }
+
+    /// <summary>Stub-only: the scenes the host defines, and the sizes of art arrays ("ClassName.fieldName" -> count).</summary>
+    public static class SceneRegistry
+    {
+        public static readonly Dictionary<string, List<SceneObject>> Scenes = new Dictionary<string, List<SceneObject>>();
+        public static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int>();
+        public static void Define(string sceneName, params SceneObject[] roots) { Scenes[sceneName] = roots.ToList(); }
+        public static void Clear() { Scenes.Clear(); ArraySizes.Clear(); }
+    }
+
+    internal sealed class SceneData
+    {
+        static int nextHandle = 1;
+        public readonly string name;
+        public readonly int handle = nextHandle++;
+        public readonly List<GameObject> roots = new List<GameObject>();
+        public bool loaded = true;
+        public int buildIndex = -1;
+        public SceneData(string name) { this.name = name; }
+    }
+
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        internal readonly SceneData data;
+        internal Scene(SceneData d) { data = d; }
+        public string name { get { return data?.name; } }
+        public bool isLoaded { get { return data != null && data.loaded; } }
+        public int buildIndex { get { return data?.buildIndex ?? -1; } }
+        public int rootCount { get { return data?.roots.Count ?? 0; } }
+        public int handle { get { return data?.handle ?? 0; } }
+        public bool IsValid() { return data != null && data.loaded; }
+        public GameObject[] GetRootGameObjects() { return data == null ? new GameObject[0] : data.roots.Where(r => !r.destroyed).ToArray(); }
+        public static bool operator ==(Scene a, Scene b) { return ReferenceEquals(a.data, b.data); }
+        public static bool operator !=(Scene a, Scene b) { return !(a == b); }
+        public override bool Equals(object o) { return o is Scene s && s == this; }
+        public override int GetHashCode() { return data?.handle ?? 0; }
+    }
+
+    public static class SceneManager
+    {
+        public static int sceneCount { get { return Engine.LoadedScenes.Count(s => s != Engine.dontDestroyScene); } }
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+        public static Scene GetActiveScene() { return new Scene(Engine.EnsureActiveScene()); }
+        public static bool SetActiveScene(Scene s) { if (!s.IsValid()) return false; Engine.activeScene = s.data; return true; }
+        public static Scene GetSceneByName(string name)
+        {
+            return new Scene(Engine.LoadedScenes.FirstOrDefault(s => s.name == name && s != Engine.dontDestroyScene));
+        }
+        public static Scene GetSceneAt(int index) { return new Scene(Engine.LoadedScenes.Where(s => s != Engine.dontDestroyScene).ElementAt(index)); }
+
+        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { Load(sceneName, mode); }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        {
+            var op = new AsyncOperation();
+            op.onComplete = () => Load(sceneName, mode);
+            op.progressField = 0.9f;
+            Engine.pendingLoads.Add(op);
+            return op;
+        }
+        [Obsolete] public static bool UnloadScene(string sceneName) { return Unload(sceneName); }
+        public static AsyncOperation UnloadSceneAsync(string sceneName)
+        {
+            var op = new AsyncOperation();
+            if (!Unload(sceneName)) return null;
+            op.Complete();
+            return op;
+        }
+        public static AsyncOperation UnloadSceneAsync(Scene scene) { return UnloadSceneAsync(scene.name); }
+
+        static bool Unload(string sceneName)
+        {
+            var s = Engine.LoadedScenes.FirstOrDefault(x => x.name == sceneName && x != Engine.dontDestroyScene);
+            if (s == null) return false;
+            Engine.RemoveScene(s);
+            return true;
+        }
+
+        internal static void Load(string sceneName, LoadSceneMode mode)
+        {
+            if (!SceneRegistry.Scenes.TryGetValue(sceneName, out var def))
+            {
+                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+                return;
+            }
+            if (mode == LoadSceneMode.Single)
+                foreach (var s in Engine.LoadedScenes.Where(x => x != Engine.dontDestroyScene).ToList()) Engine.RemoveScene(s);
+            var scene = new SceneData(sceneName) { buildIndex = SceneRegistry.Scenes.Keys.ToList().IndexOf(sceneName) };
+            var roots = new List<GameObject>();
+            foreach (var d in def) roots.Add(Build(d, null));
+            // attach to the scene (not yet live: wasActiveInHierarchy stays false until Refresh)
+            Engine.AddScene(scene);
+            foreach (var r in roots) { r.sceneData = scene; scene.roots.Add(r); }
+            if (mode == LoadSceneMode.Single || Engine.activeScene == null || !Engine.LoadedScenes.Contains(Engine.activeScene)
+                || Engine.activeScene.name == "Untitled" && Engine.activeScene.roots.Count == 0)
+                Engine.activeScene = scene;
+            var comps = roots.SelectMany(r => Engine.Subtree(r, true)).SelectMany(g => g.comps).ToList();
+            foreach (var c in comps)
+                if (Engine.IsProjectScript(c.GetType())) Engine.FillFields(c, roots);
+            foreach (var r in roots) Engine.Refresh(r);
+            sceneLoaded?.Invoke(new Scene(scene), mode);
+        }
+
+        static GameObject Build(SceneObject d, Transform parent)
+        {
+            var go = new GameObject(d.Name, false);
+            go.wasActiveInHierarchy = false;
+            go.activeSelfField = d.Active;
+            if (parent != null) { go.transform.parentField = parent; parent.childList.Add(go.transform); }
+            foreach (var t in d.Scripts) Engine.AddComponent(go, t, false);
+            foreach (var ch in d.Children) Build(ch, go.transform);
+            return go;
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public class AsyncOperation : YieldInstruction
+    {
+        internal Action onComplete;
+        internal float progressField;
+        bool done;
+        public bool isDone { get { return done; } }
+        public float progress { get { return done ? 1f : progressField; } }
+        public bool allowSceneActivation { get; set; } = true;
+        public int priority { get; set; }
+        public event Action<AsyncOperation> completed;
+        internal void Complete()
+        {
+            if (done) return;
+            onComplete?.Invoke();
+            done = true;
+            completed?.Invoke(this);
+        }
+    }
+}
