@@ -16,7 +16,7 @@ namespace UnityEngine
         static readonly Assembly stubAssembly = typeof(Engine).Assembly;
 
         // ---------------- Instantiate ----------------
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot = null)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (ReferenceEquals(original, null) || original.destroyed)
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -38,8 +38,6 @@ namespace UnityEngine
                 parent.childList.Add(dstGo.transform);
             }
             else AddRoot(dstGo, null);
-            if (pos.HasValue) dstGo.transform.position = pos.Value;
-            if (rot.HasValue) dstGo.transform.rotation = rot.Value;
             Refresh(dstGo);
             return ReferenceEquals(original, srcGo) ? dstGo : map[original];
         }
@@ -49,7 +47,6 @@ namespace UnityEngine
             var dst = new GameObject(src.name, false);
             dst.wasActiveInHierarchy = false;
             dst.activeSelfField = src.activeSelfField;
-            dst.tag = src.tag; dst.layer = src.layer;
             map[src] = dst;
             map[src.transform] = dst.transform;
             pairs.Add(new KeyValuePair<Component, Component>(src.transform, dst.transform));
@@ -167,10 +164,13 @@ namespace UnityEngine
         // ---------------- scene field filling ----------------
         /// <summary>
         /// Fills the null serialised fields of a project script as a scene's links would: a project script
-        /// type links to a loaded object carrying it (null if none); any other Unity object type gets a blank
-        /// placeholder (a child named after the field with that component, or a blank asset). Arrays/lists
-        /// of those get SceneRegistry.ArraySizes["Class.field"] elements (else their null elements are
-        /// filled); null strings become "", null arrays/lists empty, as Unity's serialiser does.
+        /// type links to a loaded object carrying it (the one named like the field first, then its own
+        /// object, then the first found; null if none); any other Unity object type gets a blank
+        /// placeholder (the child named after the field, made if missing, with that component; or a blank
+        /// asset named after the field). Arrays/lists of those get SceneRegistry.ArraySizes["Class.field"]
+        /// elements (else their null elements are filled); null strings become "", null arrays/lists
+        /// empty, as Unity's serialiser does. [HideInInspector] fields cannot be linked in the editor:
+        /// their Unity object references stay null (arrays/lists become empty).
         /// </summary>
         internal static void FillFields(Component c, IList<GameObject> loading)
         {
@@ -181,11 +181,12 @@ namespace UnityEngine
                     if (!IsSerialized(f)) continue;
                     var ft = f.FieldType;
                     object v = f.GetValue(c);
+                    bool hidden = f.GetCustomAttribute<HideInInspector>() != null;
                     try
                     {
                         if (typeof(Object).IsAssignableFrom(ft))
                         {
-                            if (v == null || (v is Object uo && uo.destroyed))
+                            if (!hidden && (v == null || (v is Object uo && uo.destroyed)))
                                 f.SetValue(c, Placeholder(c, ft, f.Name, loading));
                         }
                         else if (ft.IsArray)
@@ -200,7 +201,7 @@ namespace UnityEngine
                                 a = na;
                             }
                             if (a == null) a = Array.CreateInstance(et, 0);
-                            if (typeof(Object).IsAssignableFrom(et) && !IsProjectScript(et))
+                            if (typeof(Object).IsAssignableFrom(et) && !IsProjectScript(et) && !hidden)
                                 for (int i = 0; i < a.Length; i++)
                                     if (a.GetValue(i) == null) a.SetValue(Placeholder(c, et, f.Name + i, loading), i);
                             f.SetValue(c, a);
@@ -211,7 +212,7 @@ namespace UnityEngine
                             var l = v as IList ?? (IList)Activator.CreateInstance(ft);
                             int? size = ArraySize(c.GetType(), t, f.Name);
                             if (size.HasValue) { while (l.Count > size.Value) l.RemoveAt(l.Count - 1); while (l.Count < size.Value) l.Add(null); }
-                            if (typeof(Object).IsAssignableFrom(et) && !IsProjectScript(et))
+                            if (typeof(Object).IsAssignableFrom(et) && !IsProjectScript(et) && !hidden)
                                 for (int i = 0; i < l.Count; i++)
                                     if (l[i] == null) l[i] = Placeholder(c, et, f.Name + i, loading);
                             f.SetValue(c, l);
@@ -234,14 +235,14 @@ namespace UnityEngine
         {
             if (IsProjectScript(ft))
             {
+                IEnumerable<GameObject> where = loading != null ? loading.SelectMany(r => Subtree(r, true)) : Enumerable.Empty<GameObject>();
+                var all = where.Concat(AllSceneObjects()).ToList();
+                foreach (var go in all)
+                    if (go.name == name && go.FindComponent(ft) is Component named) return named;
                 var own = owner.gameObjectField.FindComponent(ft);
                 if (own != null) return own;
-                IEnumerable<GameObject> where = loading != null ? loading.SelectMany(r => Subtree(r, true)) : Enumerable.Empty<GameObject>();
-                foreach (var go in where.Concat(AllSceneObjects()))
-                {
-                    var c = go.FindComponent(ft);
-                    if (c != null) return c;
-                }
+                foreach (var go in all)
+                    if (go.FindComponent(ft) is Component c) return c;
                 return null;
             }
             if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
@@ -263,7 +264,7 @@ namespace UnityEngine
 
     public partial class Object
     {
-        internal Object CloneAsset()
+        internal virtual Object CloneAsset()
         {
             var o = (Object)MemberwiseClone();
             o.instanceId = nextId++;

@@ -21,7 +21,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine.SceneManagement;
 
@@ -32,7 +31,7 @@ namespace UnityEngine
         // ---------------- state ----------------
         internal static int frameCount;
         internal static bool inFrame;
-        internal static double time, realTime;
+        internal static double time;
         static readonly List<SceneData> scenes = new List<SceneData>();
         internal static SceneData dontDestroyScene;
         internal static SceneData activeScene;
@@ -51,9 +50,9 @@ namespace UnityEngine
 
         // ---------------- frames ----------------
         /// <summary>
-        /// One frame: pending async scene loads, pending Starts, Update, coroutines (null / WaitForSeconds /
-        /// nested Coroutine / AsyncOperation), Invoke/InvokeRepeating that are due, LateUpdate,
-        /// WaitForEndOfFrame coroutines, then Destroy()ed objects go, Time.time += Time.deltaTime,
+        /// One frame: pending async scene loads complete, pending Starts, Update, Starts of what Update made,
+        /// coroutines (null / WaitForSeconds / nested Coroutine / AsyncOperation), Invoke/InvokeRepeating
+        /// that are due, WaitForEndOfFrame coroutines, then Destroy()ed objects go, Time.time += Time.deltaTime,
         /// and Input held for this frame is cleared.
         /// </summary>
         public static void Frame()
@@ -81,7 +80,6 @@ namespace UnityEngine
                     if (inv.repeat > 0) inv.time += Math.Max(inv.repeat, 1e-4f); else invokes.Remove(inv);
                     CallByName(inv.owner, inv.method);
                 }
-                foreach (var c in LiveBehaviours()) if (c.started && CanRun(c)) Call(c, "LateUpdate");
                 foreach (var co in coroutines.ToList())
                 {
                     if (co.done || co.wait != Wait.EndOfFrame || co.resumeFrame > frameCount) continue;
@@ -94,9 +92,7 @@ namespace UnityEngine
             finally
             {
                 inFrame = false;
-                float dt = Time.deltaTime;
-                time += dt;
-                realTime += Time.fixedDeltaTimeInternal;
+                time += Time.deltaTime;
                 Input.EndFrame();
             }
         }
@@ -106,7 +102,7 @@ namespace UnityEngine
         {
             double end = time + seconds - 1e-5;
             int guard = 0;
-            do { Frame(); } while (time < end && ++guard < 10000000 && Time.timeScale > 0);
+            do { Frame(); } while (time < end && ++guard < 10000000);
         }
 
         /// <summary>Destroys every object and clears all engine state so a test can start over.</summary>
@@ -117,8 +113,7 @@ namespace UnityEngine
             dontDestroyScene = null; activeScene = null;
             coroutines.Clear(); invokes.Clear(); startQueue.Clear(); destroyQueue.Clear(); pendingLoads.Clear();
             Exceptions.Clear();
-            frameCount = 0; time = 0; realTime = 0; inFrame = false;
-            Time.timeScale = 1f;
+            frameCount = 0; time = 0; inFrame = false;
             Random.Reset();
             PlayerPrefs.DeleteAll();
             Input.Reset();
@@ -354,18 +349,6 @@ namespace UnityEngine
             if (m == null) { Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + name + " couldn't be called."); return; }
             try { m.Invoke(b, null); } catch (Exception e) { Report(e); }
         }
-        internal static void SendMessage(GameObject go, string name, object value)
-        {
-            foreach (var c in go.comps.ToList())
-            {
-                if (!(c is MonoBehaviour b)) continue;
-                var m = value != null ? FindMethod(b.GetType(), name, 1) : null;
-                var args = m != null ? new[] { value } : null;
-                if (m == null) m = FindMethod(b.GetType(), name, 0);
-                if (m == null) continue;
-                try { m.Invoke(b, args); } catch (Exception e) { Report(e); }
-            }
-        }
 
         // ---------------- components ----------------
         internal static bool CanAdd(Type t)
@@ -502,13 +485,9 @@ namespace UnityEngine
         {
             invokes.RemoveAll(i => ReferenceEquals(i.owner, b) && (method == null || i.method == method));
         }
-        internal static bool IsInvoking(MonoBehaviour b, string method)
-        {
-            return invokes.Any(i => ReferenceEquals(i.owner, b) && (method == null || i.method == method));
-        }
 
         // ---------------- coroutines ----------------
-        internal enum Wait { NextFrame, Seconds, Realtime, EndOfFrame, Coroutine, Operation, Custom }
+        internal enum Wait { NextFrame, Seconds, EndOfFrame, Coroutine, Operation }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
         {
@@ -592,7 +571,7 @@ namespace UnityEngine
                     continue;
                 }
                 var y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction))
+                if (y is IEnumerator nested)
                 {
                     if (++guard > 100000) { Report(new InvalidOperationException("coroutine nesting too deep")); Kill(co); return; }
                     co.stack.Push(nested);
@@ -609,14 +588,12 @@ namespace UnityEngine
             switch (y)
             {
                 case WaitForSeconds w: co.wait = Wait.Seconds; co.resumeTime = time + w.seconds; break;
-                case WaitForSecondsRealtime w: co.wait = Wait.Realtime; co.resumeTime = realTime + w.waitTime; break;
                 case WaitForEndOfFrame _: co.wait = Wait.EndOfFrame; co.resumeFrame = inFrame ? frameCount : frameCount + 1; break;
                 case Coroutine c:
                     if (c.done) co.wait = Wait.NextFrame;
                     else { co.wait = Wait.Coroutine; co.waitOn = c; }
                     break;
                 case AsyncOperation op: co.wait = Wait.Operation; co.waitOn = op; break;
-                case CustomYieldInstruction cy: co.wait = Wait.Custom; co.waitOn = cy; break;
                 default: co.wait = Wait.NextFrame; break;
             }
         }
@@ -626,13 +603,9 @@ namespace UnityEngine
             {
                 case Wait.NextFrame: return frameCount >= co.resumeFrame;
                 case Wait.Seconds: return frameCount >= co.resumeFrame && time + 1e-5 >= co.resumeTime;
-                case Wait.Realtime: return frameCount >= co.resumeFrame && realTime + 1e-5 >= co.resumeTime;
                 case Wait.EndOfFrame: return false;
                 case Wait.Coroutine: return ((Coroutine)co.waitOn).done;
                 case Wait.Operation: return ((AsyncOperation)co.waitOn).isDone;
-                case Wait.Custom:
-                    try { return !((CustomYieldInstruction)co.waitOn).keepWaiting; }
-                    catch (Exception e) { Report(e); return true; }
             }
             return true;
         }
@@ -660,29 +633,4 @@ namespace UnityEngine
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting { get { return false; } }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> pred;
-        public WaitUntil(Func<bool> predicate) { pred = predicate; }
-        public override bool keepWaiting { get { return !pred(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> pred;
-        public WaitWhile(Func<bool> predicate) { pred = predicate; }
-        public override bool keepWaiting { get { return pred(); } }
-    }
 }

@@ -27,65 +27,40 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
-    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
-    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
 
     public class UIBehaviour : MonoBehaviour
     {
         public virtual bool IsActive() { return isActiveAndEnabled; }
-        public bool IsDestroyed() { return destroyed; }
     }
 
     public class BaseEventData
     {
-        protected bool usedField;
-        public EventSystem currentInputModule { get { return EventSystem.current; } }
-        public GameObject selectedObject { get { return EventSystem.current?.currentSelectedGameObject; } set { EventSystem.current?.SetSelectedGameObject(value); } }
-        public bool used { get { return usedField; } }
         public BaseEventData(EventSystem eventSystem) { }
-        public void Use() { usedField = true; }
-        public void Reset() { usedField = false; }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public float distance, index;
-        public int depth, sortingLayer, sortingOrder;
-        public Vector3 worldPosition, worldNormal;
-        public Vector2 screenPosition;
-        public bool isValid { get { return gameObject != null; } }
-        public void Clear() { this = default(RaycastResult); }
     }
 
     public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-        public enum FramePressState { Pressed, Released, PressedAndReleased, NotChanged }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public int pointerId = -1;
-        public Vector2 position, delta, pressPosition, scrollDelta;
-        public Vector3 worldPosition, worldNormal;
-        public GameObject pointerEnter, pointerPress, rawPointerPress, pointerDrag, lastPress;
-        public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
-        public List<GameObject> hovered = new List<GameObject>();
-        public bool eligibleForClick, dragging, useDragThreshold = true;
+        public Vector2 position, delta, pressPosition;
+        public GameObject pointerEnter, pointerPress, pointerDrag;
+        public RaycastResult pointerCurrentRaycast;
+        public bool dragging;
         public int clickCount;
-        public float clickTime;
         public InputButton button;
-        public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
-        public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0f; }
     }
 
     /// <summary>
-    /// EventSystem.current is the scene's EventSystem (one is made when none is loaded). The selected
+    /// EventSystem.current is the loaded EventSystem (one is made when none is loaded). The selected
     /// object is shared by all of them, so a script that cached an older one still sees it.
     /// </summary>
     public class EventSystem : UIBehaviour
@@ -98,26 +73,15 @@ namespace UnityEngine.EventSystems
             {
                 if (currentField != null && !currentField.gameObject.destroyed) return currentField;
                 currentField = Engine.AllSceneObjects().SelectMany(g => g.comps.OfType<EventSystem>()).FirstOrDefault(e => !e.destroyed);
-                if (currentField == null)
-                {
-                    var go = new GameObject("EventSystem");
-                    currentField = go.AddComponent<EventSystem>();
-                }
+                if (currentField == null) currentField = new GameObject("EventSystem").AddComponent<EventSystem>();
                 return currentField;
             }
             set { currentField = value; if (value == null) selected = null; }
         }
-        public bool sendNavigationEvents = true;
-        public int pixelDragThreshold = 10;
-        public GameObject firstSelectedGameObject;
         public GameObject currentSelectedGameObject { get { return selected != null ? selected : null; } }
-        public bool alreadySelecting { get { return false; } }
         public void SetSelectedGameObject(GameObject go) { selected = go; }
-        public void SetSelectedGameObject(GameObject go, BaseEventData data) { selected = go; }
-        /// <summary>Always false: nothing is under a pointer here unless the host dispatches to it.</summary>
+        /// <summary>Always false: no pointer is over anything unless the host dispatches to it.</summary>
         public bool IsPointerOverGameObject() { return false; }
-        public bool IsPointerOverGameObject(int pointerId) { return false; }
-        public void RaycastAll(PointerEventData data, List<RaycastResult> results) { }
     }
 }
 
@@ -130,18 +94,13 @@ namespace UnityEngine
             var p = position ?? (Vector2)go.transform.position;
             var e = new PointerEventData(EventSystem.current)
             {
-                pointerId = -1,
                 position = p,
                 pressPosition = p,
                 button = PointerEventData.InputButton.Left,
                 clickCount = 1,
-                clickTime = Time.time,
-                eligibleForClick = true,
             };
-            e.pointerCurrentRaycast = new RaycastResult { gameObject = go, screenPosition = p };
-            e.pointerPressRaycast = e.pointerCurrentRaycast;
+            e.pointerCurrentRaycast = new RaycastResult { gameObject = go };
             e.pointerEnter = go;
-            e.hovered.Add(go);
             Input.mousePosition = p;
             return e;
         }
@@ -191,7 +150,7 @@ namespace UnityEngine
             if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
             var e = MakeEvent(go, position);
             Handlers<IPointerClickHandler>(go, out var press);
-            e.pointerPress = press ?? go; e.rawPointerPress = go;
+            e.pointerPress = press ?? go;
             Handlers<IDragHandler>(go, out var drag);
             e.pointerDrag = drag;
             SelectFor(go);
@@ -203,7 +162,7 @@ namespace UnityEngine
             if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
             var e = MakeEvent(go, position);
             Handlers<IPointerClickHandler>(go, out var press);
-            e.pointerPress = press ?? go; e.rawPointerPress = go;
+            e.pointerPress = press ?? go;
             return Dispatch<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
         }
         public static bool Click(GameObject go, Vector2? position = null)
@@ -211,7 +170,7 @@ namespace UnityEngine
             if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
             var e = MakeEvent(go, position);
             Handlers<IPointerClickHandler>(go, out var press);
-            e.pointerPress = press ?? go; e.rawPointerPress = go;
+            e.pointerPress = press ?? go;
             SelectFor(go);
             Input.SetMouseButtonForFrame(0);
             return Dispatch<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d));
@@ -229,8 +188,7 @@ namespace UnityEngine
             bool any = Dispatch<IBeginDragHandler>(go, e, (h, d) => h.OnBeginDrag(d));
             e.delta = new Vector2(dx, dy);
             e.position = start + e.delta;
-            e.pointerCurrentRaycast = new RaycastResult { gameObject = go, screenPosition = e.position };
-            Input.mousePosition = e.position;
+                        Input.mousePosition = e.position;
             any |= Dispatch<IDragHandler>(go, e, (h, d) => h.OnDrag(d));
             e.dragging = false;
             any |= Dispatch<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d));

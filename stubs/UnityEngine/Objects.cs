@@ -18,7 +18,6 @@ namespace UnityEngine
         [NonSerialized] int instanceId = nextId++;
 
         public virtual string name { get { return objName; } set { objName = value ?? ""; } }
-        public int GetInstanceID() { return instanceId; }
 
         static bool IsNull(Object o) { return o is null || o.destroyed; }
         public static implicit operator bool(Object o) { return !IsNull(o); }
@@ -33,39 +32,15 @@ namespace UnityEngine
         public override int GetHashCode() { return instanceId; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null, false, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent, false, null); }
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Engine.Clone(original, parent, worldPositionStays, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, null, true, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Engine.Clone(original, parent, true, position, rotation); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, false, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, false, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Engine.Clone(original, parent, worldPositionStays, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, null, true, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, true, position, rotation); }
+        public static Object Instantiate(Object original) { return Engine.Clone(original, null); }
+        public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent); }
 
         /// <summary>Destroyed at the end of the frame (after t seconds when t &gt; 0).</summary>
         public static void Destroy(Object obj, float t = 0f) { Engine.ScheduleDestroy(obj, t); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target) { Engine.DontDestroy(target); }
-
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (var go in Engine.AllSceneObjects())
-                if (go.activeInHierarchy)
-                    foreach (var c in go.comps) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
-        }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var r = new List<T>();
-            foreach (var go in Engine.AllSceneObjects())
-                if (go.activeInHierarchy)
-                    foreach (var c in go.comps) if (c is T t && !c.destroyed) r.Add(t);
-            return r.ToArray();
-        }
     }
 
     public sealed class GameObject : Object
@@ -77,8 +52,6 @@ namespace UnityEngine
         /// <summary>A template (Resources prefab): never gets Awake/Start/Update.</summary>
         [NonSerialized] internal bool isAsset;
         [NonSerialized] internal bool wasActiveInHierarchy;
-        public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
@@ -109,8 +82,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-        public Scene scene { get { return new Scene(transform.root.gameObject.sceneData); } }
 
         public void SetActive(bool value)
         {
@@ -118,7 +89,6 @@ namespace UnityEngine
             activeSelfField = value;
             Engine.OnActivationChanged(this);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type)
@@ -128,18 +98,12 @@ namespace UnityEngine
             if (Engine.CanAdd(type)) return AddComponent(type);
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in comps) if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
         internal Component FindComponent(Type type)
         {
             foreach (var c in comps) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
         public T[] GetComponents<T>() { return comps.Where(c => !c.destroyed).OfType<T>().ToArray(); }
-        public Component[] GetComponents(Type type) { return comps.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
         {
@@ -157,9 +121,10 @@ namespace UnityEngine
             foreach (var go in Engine.Subtree(this, includeInactive)) r.AddRange(go.GetComponents<T>());
             return r.ToArray();
         }
+        /// <summary>The first T on this object or a parent (added here when none has it).</summary>
         public T GetComponentInParent<T>()
         {
-            for (Transform t = transform; t != null; t = t.parentField)
+            for (Transform t = transform; !ReferenceEquals(t, null); t = t.parentField)
             {
                 var c = t.gameObjectField.FindComponent(typeof(T));
                 if (c != null) return (T)(object)c;
@@ -171,16 +136,6 @@ namespace UnityEngine
 
         /// <summary>Finds an active object by name or path; a missing one is made (an empty object).</summary>
         public static GameObject Find(string name) { return Engine.FindOrMake(name); }
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (var go in Engine.AllSceneObjects()) if (go.activeInHierarchy && go.tag == tag) return go;
-            return null;
-        }
-        public void SendMessage(string methodName, object value = null) { Engine.SendMessage(this, methodName, value); }
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            foreach (var go in Engine.Subtree(this, false).ToList()) Engine.SendMessage(go, methodName, value);
-        }
     }
 
     public class Component : Object
@@ -191,19 +146,15 @@ namespace UnityEngine
         public GameObject gameObject { get { return gameObjectField; } }
         public Transform transform { get { return gameObjectField?.transform; } }
         public override string name { get { return gameObjectField != null ? gameObjectField.name : base.name; } set { if (gameObjectField != null) gameObjectField.name = value; else base.name = value; } }
-        public string tag { get { return gameObjectField.tag; } set { gameObjectField.tag = value; } }
-        public bool CompareTag(string t) { return gameObjectField.tag == t; }
 
         public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
-        public Component GetComponent(string type) { return gameObjectField.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObjectField.GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObjectField.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObjectField.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null) { gameObjectField.SendMessage(methodName, value); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentsInChildren<T>(includeInactive); }
     }
 
     public class Behaviour : Component
@@ -224,8 +175,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value) { return Engine.StartCoroutineByName(this, methodName, value); }
@@ -238,9 +187,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -274,8 +220,6 @@ namespace UnityEngine
         }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { if (parentField != null) SetSiblingIndex(parentField.childList.Count); }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (var c in childList.ToList()) c.SetParent(null); }
 
         /// <summary>Child by path "a/b"; a missing one is made (an empty child), as the scene is not written.</summary>
         public Transform Find(string path) { return Engine.FindChildOrMake(this, path, true); }
@@ -284,32 +228,12 @@ namespace UnityEngine
         public Vector3 localPosition { get { return localPositionField; } set { localPositionField = value; } }
         public Vector3 position { get { return localPositionField; } set { localPositionField = value; } }
         public Vector3 localScale { get { return localScaleField; } set { localScaleField = value; } }
-        public Vector3 lossyScale { get { var s = localScaleField; for (var t = parentField; t != null; t = t.parentField) s = Vector3.Scale(s, t.localScaleField); return s; } }
+        /// <summary>Stored as given (eulerAngles == localEulerAngles).</summary>
         public Vector3 localEulerAngles { get { return localEulerField; } set { localEulerField = value; } }
         public Vector3 eulerAngles { get { return localEulerField; } set { localEulerField = value; } }
-        public Quaternion localRotation { get { return Quaternion.Euler(localEulerField); } set { localEulerField = value.eulerAngles; } }
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-
-        public void Translate(Vector3 v) { localPositionField += v; }
-        public void Translate(float x, float y, float z) { localPositionField += new Vector3(x, y, z); }
-        public void Translate(Vector3 v, Space relativeTo) { localPositionField += v; }
         public void Rotate(Vector3 e) { localEulerField += e; }
         public void Rotate(float x, float y, float z) { localEulerField += new Vector3(x, y, z); }
-        public void Rotate(Vector3 e, Space relativeTo) { localEulerField += e; }
-        public void Rotate(Vector3 axis, float angle) { localEulerField += axis.normalized * angle; }
-        public void LookAt(Transform target) { if (target != null) LookAt(target.position); }
-        public void LookAt(Vector3 worldPosition)
-        {
-            var d = worldPosition - position;
-            if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d);
-        }
-        public Vector3 TransformPoint(Vector3 p) { return position + p; }
-        public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
-        public Vector3 TransformDirection(Vector3 d) { return d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return d; }
+        public bool IsChildOf(Transform p) { for (var t = this; !ReferenceEquals(t, null); t = t.parentField) if (ReferenceEquals(t, p)) return true; return false; }
     }
 
     /// <summary>Every GameObject's transform is a RectTransform here (so either lookup finds it).</summary>
@@ -329,32 +253,12 @@ namespace UnityEngine
         public Vector2 offsetMin { get { return offsetMinField; } set { offsetMinField = value; } }
         public Vector2 offsetMax { get { return offsetMaxField; } set { offsetMaxField = value; } }
         public Rect rect { get { return new Rect(-pivotField.x * sizeDeltaField.x, -pivotField.y * sizeDeltaField.y, sizeDeltaField.x, sizeDeltaField.y); } }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal) sizeDeltaField.x = size; else sizeDeltaField.y = size;
-        }
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            var r = rect; var p = position;
-            corners[0] = p + new Vector3(r.xMin, r.yMin); corners[1] = p + new Vector3(r.xMin, r.yMax);
-            corners[2] = p + new Vector3(r.xMax, r.yMax); corners[3] = p + new Vector3(r.xMax, r.yMin);
-        }
-        public enum Axis { Horizontal, Vertical }
     }
 
     public static class RectTransformUtility
     {
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) { return new Vector2(worldPoint.x, worldPoint.y); }
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            localPoint = screenPoint - (Vector2)rect.position;
-            return true;
-        }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) { return rect.rect.Contains(screenPoint - (Vector2)rect.position); }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) { return RectangleContainsScreenPoint(rect, screenPoint); }
     }
-
-    public enum Space { World, Self }
 
     public class UnityException : Exception { public UnityException(string m) : base(m) { } }
 
@@ -362,12 +266,4 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } public RequireComponent(Type t, Type t2) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 }

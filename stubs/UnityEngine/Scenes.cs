@@ -38,12 +38,9 @@ namespace UnityEngine.SceneManagement
 
     internal sealed class SceneData
     {
-        static int nextHandle = 1;
         public readonly string name;
-        public readonly int handle = nextHandle++;
         public readonly List<GameObject> roots = new List<GameObject>();
         public bool loaded = true;
-        public int buildIndex = -1;
         public SceneData(string name) { this.name = name; }
     }
 
@@ -55,29 +52,18 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData d) { data = d; }
         public string name { get { return data?.name; } }
         public bool isLoaded { get { return data != null && data.loaded; } }
-        public int buildIndex { get { return data?.buildIndex ?? -1; } }
-        public int rootCount { get { return data?.roots.Count ?? 0; } }
-        public int handle { get { return data?.handle ?? 0; } }
         public bool IsValid() { return data != null && data.loaded; }
         public GameObject[] GetRootGameObjects() { return data == null ? new GameObject[0] : data.roots.Where(r => !r.destroyed).ToArray(); }
-        public static bool operator ==(Scene a, Scene b) { return ReferenceEquals(a.data, b.data); }
-        public static bool operator !=(Scene a, Scene b) { return !(a == b); }
-        public override bool Equals(object o) { return o is Scene s && s == this; }
-        public override int GetHashCode() { return data?.handle ?? 0; }
     }
 
     public static class SceneManager
     {
-        public static int sceneCount { get { return Engine.LoadedScenes.Count(s => s != Engine.dontDestroyScene); } }
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() { return new Scene(Engine.EnsureActiveScene()); }
-        public static bool SetActiveScene(Scene s) { if (!s.IsValid()) return false; Engine.activeScene = s.data; return true; }
         public static Scene GetSceneByName(string name)
         {
             return new Scene(Engine.LoadedScenes.FirstOrDefault(s => s.name == name && s != Engine.dontDestroyScene));
         }
-        public static Scene GetSceneAt(int index) { return new Scene(Engine.LoadedScenes.Where(s => s != Engine.dontDestroyScene).ElementAt(index)); }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Load(sceneName, mode); }
@@ -98,7 +84,6 @@ namespace UnityEngine.SceneManagement
             op.Complete();
             return op;
         }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return UnloadSceneAsync(scene.name); }
 
         static bool Unload(string sceneName)
         {
@@ -117,7 +102,7 @@ namespace UnityEngine.SceneManagement
             }
             if (mode == LoadSceneMode.Single)
                 foreach (var s in Engine.LoadedScenes.Where(x => x != Engine.dontDestroyScene).ToList()) Engine.RemoveScene(s);
-            var scene = new SceneData(sceneName) { buildIndex = SceneRegistry.Scenes.Keys.ToList().IndexOf(sceneName) };
+            var scene = new SceneData(sceneName);
             var roots = new List<GameObject>();
             foreach (var d in def) roots.Add(Build(d, null));
             // attach to the scene (not yet live: wasActiveInHierarchy stays false until Refresh)
@@ -130,7 +115,6 @@ namespace UnityEngine.SceneManagement
             foreach (var c in comps)
                 if (Engine.IsProjectScript(c.GetType())) Engine.FillFields(c, roots);
             foreach (var r in roots) Engine.Refresh(r);
-            sceneLoaded?.Invoke(new Scene(scene), mode);
         }
 
         static GameObject Build(SceneObject d, Transform parent)
@@ -156,14 +140,11 @@ namespace UnityEngine
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1f : progressField; } }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
         internal void Complete()
         {
             if (done) return;
             onComplete?.Invoke();
             done = true;
-            completed?.Invoke(this);
         }
     }
 }
