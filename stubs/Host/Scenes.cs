@@ -19,13 +19,15 @@ static class Scenes
 			O("TutorialLevel", typeof(TutorialLevel)));
 
 		SceneRegistry.Define("MainUI",
+			O("Resources", typeof(GeneralResources)),
 			O("Canvas", typeof(Camera), typeof(UI_ShowMode), typeof(MainSound)).Add(
 				O("A_MainCity", typeof(Drag_City)),
 				O("B_HeroSetting", typeof(HeroConfig)),
 				O("C_Court", typeof(C_CourtMain)),
-				O("D_Home", typeof(Finding)),
+				O("D_Home", typeof(Finding)).Add(O("Door", typeof(Touch3DDoor)), O("Box", typeof(Touch3DBox))),
 				O("E_Guide", typeof(ZJ_ShareScript)),
-				O("F_Friends", typeof(ChallengeFriend), typeof(SendTalks_Friend)),
+				O("F_Friends", typeof(ChallengeFriend), typeof(SendTalks_Friend)).Add(
+					O("FriendList", typeof(Friends_SetParament)), O("AddList", typeof(AddFriends_SetParament))),
 				O("G_Shop", typeof(G_MainShop)).Add(O("Shop", typeof(Eq_SetParament)), O("Charge", typeof(Charge_SetParament))),
 				O("J_Match", typeof(MatchScript)),
 				O("N_PlayerData", typeof(PlayerInfo)),
@@ -34,13 +36,23 @@ static class Scenes
 				O("Panel_Pve", typeof(UI_PVE)),
 				O("Black_Ability", typeof(HeroAbility)),
 				O("Panel_SelectCountry", typeof(Z_SelectCountry)),
-				O("Panel_PoetrysScroll").Add(O("List", typeof(Poetrys_SetParament))),
-				O("TransCopper", typeof(TransCopper))),
-			O("Resources", typeof(GeneralResources)),
+				O("Panel_PoetrysScroll").Add(O("List", typeof(Poetrys_SetParament)), O("Combine", typeof(PoetryCombine)), O("Trans", typeof(PoetryTrans))),
+				O("TransCopper", typeof(TransCopper)),
+				O("SoldierHierarchy", typeof(UI_TouchSoldierAnim)),
+				O("Frame_Buy", typeof(BuyManager))),
 			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips), typeof(SmallMenu)),
-			O("Tutorial", typeof(Tut)),
-			O("BuyManager", typeof(BuyManager)));
+			O("Tutorial", typeof(Tut)));
 
-		SceneRegistry.ArraySizes["MainSound.BG_Scenes"] = 21;
+		// Art arrays: one blank image per row of the table that indexes them (hero ids reach 71 with
+		// the tutorial opponent, equip ids 36), or per value of the index the code uses.
+		foreach (string a in "HeroIcon:71 HeroType:4 PoetryIcon:8 EquipIcon:36 SoldierIcon:11 ConerIcon:4 BuyButtons:3 SoldierPrefabs:11 Icon_Frame:4 FlagSprites:8 FightButton:2 FightButtonText:2".Split(' '))
+			SceneRegistry.ArraySizes["GeneralResources." + a.Split(':')[0]] = int.Parse(a.Split(':')[1]);
+		foreach (string a in ("MainSound.BG_Scenes:21 UI_ShowMode.CountryTextImages:8 UI_ShowMode.OfficialTextImages:8 UI_ShowMode.BGPic:21 " +
+			"Drag_City.ButtonParentArray:6 Drag_City.ButtonArray:6 ZJ_ShareScript.LableArray:3 ZJ_ShareScript.ScroollArray:3 " +
+			"SmallMenu.RectBottomArray:7 SmallMenu.ButtonsArray:6 MatchScript.LabSprites:2 KXJ_SetParament.FlagSprites:8 KXJ_SetParament.ButtonSprites:4 " +
+			"RandomMap.Icons:13 RandomMap.ItemIcons:6 LevelAffect.Affects:6 UI_PVE.IllStates:3 Tut.LabBigs:3 TutorialBattle.NoviceResults:2 " +
+			"BattleStatistics.Win_Lose_Sprites:2 BattleTitle.Img_Offensive:2 BG_BGM.BGs:4 BG_BGM.BGMs:4 HeroTalk.TalkArray:6 " +
+			"MainManager.HeroIcon:71 MainManager.EquipIcon:36 MainManager.SoldierPrefabs:11").Split(' '))
+			SceneRegistry.ArraySizes[a.Split(':')[0]] = int.Parse(a.Split(':')[1]);
 	}
 }

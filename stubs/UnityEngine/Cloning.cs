@@ -81,16 +81,17 @@ namespace UnityEngine
                 bool engineType = t.Assembly == stubAssembly;
                 foreach (var f in t.GetFields(InstanceFields))
                 {
-                    if (f.IsNotSerialized || f.IsLiteral) continue;
+                    if (NotSerialized(f) || f.IsLiteral) continue;
                     if (!engineType && !IsSerialized(f)) continue;
                     if (f.IsInitOnly && !engineType) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), map, engineType, depth));
                 }
             }
         }
+        static bool NotSerialized(FieldInfo f) { return f.IsDefined(typeof(NonSerializedAttribute), false); }
         static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsInitOnly || f.IsNotSerialized) return false;
+            if (f.IsInitOnly || NotSerialized(f)) return false;
             if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) return false;
             return IsSerializableType(f.FieldType);
         }
@@ -108,7 +109,7 @@ namespace UnityEngine
             if (t.Assembly == stubAssembly) return true;
             if (t.IsGenericType || t.IsAbstract) return false;
             if (t.Namespace != null && t.Namespace.StartsWith("System")) return false;
-            return t.IsSerializable;
+            return t.IsDefined(typeof(SerializableAttribute), false);
         }
         static object CopyValue(object v, Dictionary<Object, Object> map, bool engineType, int depth)
         {
@@ -155,7 +156,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(InstanceFields))
                 {
                     if (f.IsLiteral) continue;
-                    if (!engineType && !IsSerialized(f)) { if (!f.IsNotSerialized) f.SetValue(dst, f.GetValue(src)); continue; }
+                    if (!engineType && !IsSerialized(f)) { if (!NotSerialized(f)) f.SetValue(dst, f.GetValue(src)); continue; }
                     f.SetValue(dst, CopyValue(f.GetValue(src), map, engineType, depth));
                 }
             }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the object model (Object, GameObject, Component, Behaviour,
 // MonoBehaviour, Transform, RectTransform) and the script attributes.
-// Lifecycle, frames, coroutines and cloning live in Engine.cs.
+// Lifecycle, frames and coroutines live in Engine.cs, Instantiate's copying in Cloning.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -203,7 +203,9 @@ namespace UnityEngine
         public int childCount { get { return childList.Count; } }
         public Transform GetChild(int index)
         {
-            if (index < 0 || index >= childList.Count) throw new UnityException("Transform child out of bounds");
+            if (index < 0) throw new UnityException("Transform child out of bounds");
+            // a child that is looked up and not there is made, as the scene or prefab that would hold it is not written
+            while (index >= childList.Count) Engine.MakeChild(this, childList.Count.ToString());
             return childList[index];
         }
         public IEnumerator GetEnumerator() { return childList.ToList().GetEnumerator(); }

@@ -58,7 +58,6 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-
         public static Scene GetActiveScene() { return new Scene(Engine.EnsureActiveScene()); }
         public static Scene GetSceneByName(string name)
         {
@@ -76,7 +75,7 @@ namespace UnityEngine.SceneManagement
             Engine.pendingLoads.Add(op);
             return op;
         }
-        [Obsolete] public static bool UnloadScene(string sceneName) { return Unload(sceneName); }
+        public static bool UnloadScene(string sceneName) { return Unload(sceneName); }
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation();
