@@ -14,6 +14,7 @@ public class IconParam : MonoBehaviour
 	public Vector2 posXY;
 	public bool isFeeder, isOpen;
 	public IconType iconType;
+	[HideInInspector]
 	public RectTransform FeederrRect;
 	public List<RectTransform> Icons = new List<RectTransform>();
 	public List<RectTransform> Roads = new List<RectTransform>();

@@ -113,6 +113,6 @@ public static class Host
 
 	static JsonData Json(string text)
 	{
-		return JsonMapper.ToObject(text.Length == 0 ? "{}" : text);
+		return JsonMapper.ToObject("[" + (text.Length == 0 ? "{}" : text) + "]")[0];
 	}
 }

@@ -100,6 +100,13 @@ namespace KBEngine
 			foreach (string key in props.Keys) e.properties[key] = PropertyValue(key, props[key]);
 			entities[eid] = e;
 			e.__init__();
+			// As the plug-in does once an entity is made: each property's set_<name> runs, its old value the type's default.
+			foreach (string key in props.Keys)
+			{
+				MethodInfo m = type.GetMethod("set_" + key, new Type[] { typeof(object) });
+				object value = e.properties[key];
+				if (m != null) m.Invoke(e, new object[] { value is string ? null : Activator.CreateInstance(value.GetType()) });
+			}
 			e.onEnterWorld();
 			Event.fireOut("onEnterWorld", e);
 			return e;
@@ -131,8 +138,9 @@ namespace KBEngine
 			if (m == null) throw new MissingMethodException(e.className, name);
 			ParameterInfo[] ps = m.GetParameters();
 			object[] values = new object[ps.Length];
+			bool ids64 = uint64Ids.Contains(name);
 			for (int i = 0; i < ps.Length; i++)
-				values[i] = i < args.Count ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
+				values[i] = i < args.Count ? Convert(args[i], ps[i].ParameterType, ids64) : ps[i].DefaultValue;
 			m.Invoke(e, values);
 		}
 
@@ -143,11 +151,18 @@ namespace KBEngine
 			return value.IsString ? (object)(string)value : Convert(value, typeof(int));
 		}
 
-		public static object Convert(JsonData v, Type t)
+		// The methods whose "id" fields (and bare id lists) the entity definitions declare as UINT64.
+		static readonly HashSet<string> uint64Ids = new HashSet<string> { "onSendFriendsList", "onReqAddFriend", "respLadderFriendRankList", "onReciveNewChat" };
+		// Fields of FIXED_DICT arguments whose definitions are not INT32.
+		static readonly Dictionary<string, Type> fieldTypes = new Dictionary<string, Type> {
+			{ "canUse", typeof(byte) }, { "dbid", typeof(ulong) }, { "senderID", typeof(ulong) }, { "reciverID", typeof(ulong) },
+		};
+
+		public static object Convert(JsonData v, Type t, bool ids64 = false)
 		{
 			if (t == typeof(string)) return v.IsString ? (string)v : v.ToJson();
 			if (t == typeof(UnityEngine.Vector2)) return new UnityEngine.Vector2((float)(double)Convert(v[0], typeof(double)), (float)(double)Convert(v[1], typeof(double)));
-			if (t == typeof(Dictionary<string, object>) || t == typeof(List<object>) || t == typeof(object)) return Plain(v);
+			if (t == typeof(Dictionary<string, object>) || t == typeof(List<object>) || t == typeof(object)) return Plain(v, null, ids64);
 			if (v.IsBoolean) return System.Convert.ChangeType((bool)v ? 1 : 0, t);
 			if (v.IsString) return System.Convert.ChangeType((string)v, t, System.Globalization.CultureInfo.InvariantCulture);
 			return System.Convert.ChangeType(Plain(v), t);
@@ -155,11 +170,14 @@ namespace KBEngine
 
 		// JSON as the plug-in hands it on: objects as Dictionary<string,object>, arrays as List<object>,
 		// whole numbers as int (ulong when too large), others as float.
-		static object Plain(JsonData v)
+		static object Plain(JsonData v, string key = null, bool ids64 = false)
 		{
 			if (v == null) return null;
-			if (v.IsObject) return v.Keys.ToDictionary(k => k, k => Plain(v[k]));
-			if (v.IsArray) { List<object> l = new List<object>(); for (int i = 0; i < v.Count; i++) l.Add(Plain(v[i])); return l; }
+			if (v.IsObject) return v.Keys.ToDictionary(k => k, k => Plain(v[k], k, ids64));
+			if (v.IsArray) { List<object> l = new List<object>(); for (int i = 0; i < v.Count; i++) l.Add(Plain(v[i], ids64 && key == null ? "id" : null, ids64)); return l; }
+			Type t;
+			if (key != null && (fieldTypes.TryGetValue(key, out t) || (ids64 && key == "id" && (t = typeof(ulong)) != null)))
+				return System.Convert.ChangeType(Plain(v), t);
 			if (v.IsString) return (string)v;
 			if (v.IsBoolean) return (bool)v;
 			if (v.IsInt) return (int)v;

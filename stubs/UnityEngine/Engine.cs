@@ -360,7 +360,9 @@ namespace UnityEngine
         {
             return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Engine).Assembly;
         }
-        internal static Component AddComponent(GameObject go, Type type, bool fill)
+        // A component that is looked up and not there stands in for one the scene or prefab held
+        // (lookedUp): it has woken already, as it would have when that object was first active.
+        internal static Component AddComponent(GameObject go, Type type, bool fill, bool lookedUp = false)
         {
             if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
             if (!CanAdd(type)) throw new ArgumentException("Cannot add component of type " + type);
@@ -369,6 +371,7 @@ namespace UnityEngine
             go.comps.Add(c);
             if (fill && IsProjectScript(type)) FillFields(c, null);
             if (go.wasActiveInHierarchy) Activate(c);
+            else if (lookedUp && c is Behaviour b) { c.awoken = true; Call(b, "Awake"); }
             return c;
         }
 

@@ -95,7 +95,7 @@ namespace UnityEngine
         {
             var c = FindComponent(type);
             if (c != null) return c;
-            if (Engine.CanAdd(type)) return AddComponent(type);
+            if (Engine.CanAdd(type)) return Engine.AddComponent(this, type, true, true);
             return null;
         }
         internal Component FindComponent(Type type)
