@@ -24,6 +24,7 @@ public class DFACheck : MonoBehaviour
     }
     void Start()
     {
+        fn_Init();
     }
     public void fn_Init()
     {

@@ -602,7 +602,7 @@ namespace KBEngine
 				}else if(errorID == 4){
 					createError = "IDS_FRIEND_InBattle";
 				}else if(errorID == 5){
-					createError = "IDS_FRIEND_ByRefuse ";
+					createError = "IDS_FRIEND_ByRefuse";
 				}
 			}
 			// The error is shown only if the challenge frame is still open. An unknown errorID
@@ -685,7 +685,7 @@ namespace KBEngine
 			Debug.Log("请求数量：" + friendsInfoList.Count);
 			foreach(Dictionary<string, object> item in friendsInfoList)
 			{
-				if(ReqAddList_Info.ContainsKey(ReqAddID))
+				if(GetReqAddInfo_byUID((ulong)item["id"]).Value != null)
 					continue;
 				Debug.Log("请求方ID:"+ item["id"]+"    "+item["id"].GetType());
 				ulong pID = (ulong)item["id"];

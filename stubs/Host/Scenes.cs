@@ -14,7 +14,7 @@ static class Scenes
 	public static void Define()
 	{
 		SceneRegistry.Define(First,
-			O("UI", typeof(UI), typeof(UI_Manager), typeof(JSonLoader)),
+			O("UI", typeof(UI), typeof(UI_Manager), typeof(JSonLoader), typeof(DFACheck)),
 			O("World", typeof(World)),
 			O("TutorialLevel", typeof(TutorialLevel)));
 
@@ -27,7 +27,8 @@ static class Scenes
 				O("D_Home", typeof(Finding)).Add(O("Door", typeof(Touch3DDoor)), O("Box", typeof(Touch3DBox))),
 				O("E_Guide", typeof(ZJ_ShareScript)),
 				O("F_Friends", typeof(ChallengeFriend), typeof(SendTalks_Friend)).Add(
-					O("FriendList", typeof(Friends_SetParament)), O("AddList", typeof(AddFriends_SetParament))),
+					O("FriendList", typeof(Friends_SetParament)).Add(O("Ref_ItemCell").Inactive().Add(O("F_Friend", typeof(UnityEngine.UI.Button)))),
+					O("AddList", typeof(AddFriends_SetParament))),
 				O("G_Shop", typeof(G_MainShop)).Add(O("Shop", typeof(Eq_SetParament)), O("Charge", typeof(Charge_SetParament))),
 				O("J_Match", typeof(MatchScript)).Add(O("Text_HeroSoldier", typeof(LocalizationText)), O("Text_Equip", typeof(LocalizationText)), O("Text_NoRuler", typeof(LocalizationText))),
 				O("N_PlayerData", typeof(PlayerInfo)),
@@ -40,7 +41,7 @@ static class Scenes
 				O("TransCopper", typeof(TransCopper)),
 				O("SoldierHierarchy", typeof(UI_TouchSoldierAnim)),
 				O("Frame_Buy", typeof(BuyManager))),
-			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips), typeof(SmallMenu)),
+			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips), typeof(SmallMenu)).Add(O("MenuRect").Inactive()),
 			O("Tutorial", typeof(Tut)));
 
 		// Art arrays: one blank image per row of the table that indexes them (hero ids reach 71 with
@@ -49,7 +50,7 @@ static class Scenes
 			SceneRegistry.ArraySizes["GeneralResources." + a.Split(':')[0]] = int.Parse(a.Split(':')[1]);
 		foreach (string a in ("MainSound.BG_Scenes:21 UI_ShowMode.CountryTextImages:8 UI_ShowMode.OfficialTextImages:8 UI_ShowMode.BGPic:21 " +
 			"Drag_City.ButtonParentArray:6 Drag_City.ButtonArray:6 ZJ_ShareScript.LableArray:3 ZJ_ShareScript.ScroollArray:3 " +
-			"SmallMenu.RectBottomArray:7 SmallMenu.ButtonsArray:6 MatchScript.LabSprites:2 KXJ_SetParament.FlagSprites:8 KXJ_SetParament.ButtonSprites:4 " +
+			"SmallMenu.RectBottomArray:7 SmallMenu.ButtonsArray:11 MatchScript.LabSprites:2 KXJ_SetParament.FlagSprites:8 KXJ_SetParament.ButtonSprites:4 " +
 			"RandomMap.Icons:13 RandomMap.ItemIcons:6 LevelAffect.Affects:6 UI_PVE.IllStates:3 Tut.LabBigs:3 TutorialBattle.NoviceResults:2 " +
 			"BattleStatistics.Win_Lose_Sprites:2 BattleTitle.Img_Offensive:2 BG_BGM.BGs:4 BG_BGM.BGMs:4 HeroTalk.TalkArray:6 " +
 			"MainManager.HeroIcon:71 MainManager.EquipIcon:36 MainManager.SoldierPrefabs:11").Split(' '))
