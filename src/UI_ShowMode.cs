@@ -1154,7 +1154,7 @@ public class UI_ShowMode : MonoBehaviour
 		// Overlay panels (friends, info views, guide mode) do not change CurScene or BackScene.
 		// Going back from them therefore returns to the scene underneath.
 		if(UIScene != SwitchedScene.F_Friends && UIScene != SwitchedScene.K_HeroInfo && UIScene != SwitchedScene.L_SoldierInfo &&
-		   UIScene != SwitchedScene.N_PlayerInfo && UIScene != SwitchedScene.E_GuideMode && UIScene != SwitchedScene.Q_EquipInfo)
+		   UIScene != SwitchedScene.N_PlayerInfo && UIScene != SwitchedScene.E_GuideMode && UIScene != SwitchedScene.Q_EquipInfo && UIScene != SwitchedScene.O_Setting)
 		{
 			//为了镀铜引导增加的初始化，如果已经处于要切换的场景中，则不过将当前场景更改
 			if(CurScene != UIScene)
@@ -1358,6 +1358,9 @@ public class UI_ShowMode : MonoBehaviour
 						break;
 					case SwitchedScene.Q_EquipInfo:
 						CurFrame_FS = Q_EquipData;
+						break;
+					case SwitchedScene.O_Setting:
+						CurFrame_FS = O_Setting;
 						break;
 				}
 				// Overlay enum values not listed above leave CurFrame_FS unchanged. This line then

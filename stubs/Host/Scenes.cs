@@ -48,7 +48,7 @@ static class Scenes
 		foreach (string a in "HeroIcon:71 HeroType:4 PoetryIcon:8 EquipIcon:36 SoldierIcon:11 ConerIcon:4 BuyButtons:3 SoldierPrefabs:11 Icon_Frame:4 FlagSprites:8 FightButton:2 FightButtonText:2".Split(' '))
 			SceneRegistry.ArraySizes["GeneralResources." + a.Split(':')[0]] = int.Parse(a.Split(':')[1]);
 		foreach (string a in ("MainSound.BG_Scenes:21 UI_ShowMode.CountryTextImages:8 UI_ShowMode.OfficialTextImages:8 UI_ShowMode.BGPic:21 " +
-			"Drag_City.ButtonParentArray:6 Drag_City.ButtonArray:6 ZJ_ShareScript.LableArray:3 ZJ_ShareScript.ScroollArray:3 " +
+			"Drag_City.ButtonParentArray:7 Drag_City.ButtonArray:7 ZJ_ShareScript.LableArray:3 ZJ_ShareScript.ScroollArray:3 " +
 			"SmallMenu.RectBottomArray:7 SmallMenu.ButtonsArray:6 MatchScript.LabSprites:2 KXJ_SetParament.FlagSprites:8 KXJ_SetParament.ButtonSprites:4 " +
 			"RandomMap.Icons:13 RandomMap.ItemIcons:6 LevelAffect.Affects:6 UI_PVE.IllStates:3 Tut.LabBigs:3 TutorialBattle.NoviceResults:2 " +
 			"BattleStatistics.Win_Lose_Sprites:2 BattleTitle.Img_Offensive:2 BG_BGM.BGs:4 BG_BGM.BGMs:4 HeroTalk.TalkArray:6 " +

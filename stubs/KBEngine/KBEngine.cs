@@ -152,7 +152,7 @@ namespace KBEngine
 		}
 
 		// The methods whose "id" fields (and bare id lists) the entity definitions declare as UINT64.
-		static readonly HashSet<string> uint64Ids = new HashSet<string> { "onSendFriendsList", "onReqAddFriend", "respLadderFriendRankList", "onReciveNewChat" };
+		static readonly HashSet<string> uint64Ids = new HashSet<string> { "onSendFriendsList", "onReqAddFriend", "respLadderFriendRankList", "onReciveNewChat", "respPlayerDetailsInfo" };
 		// Fields of FIXED_DICT arguments whose definitions are not INT32.
 		static readonly Dictionary<string, Type> fieldTypes = new Dictionary<string, Type> {
 			{ "canUse", typeof(byte) }, { "dbid", typeof(ulong) }, { "senderID", typeof(ulong) }, { "reciverID", typeof(ulong) },
