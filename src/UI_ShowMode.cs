@@ -1151,7 +1151,7 @@ public class UI_ShowMode : MonoBehaviour
 		{
 			fn_CloseSoldierView();
 		}
-		// Overlay panels (friends, info views, guide mode) do not change CurScene or BackScene.
+		// Overlay panels (friends, info views, settings, guide mode) do not change CurScene or BackScene.
 		// Going back from them therefore returns to the scene underneath.
 		if(UIScene != SwitchedScene.F_Friends && UIScene != SwitchedScene.K_HeroInfo && UIScene != SwitchedScene.L_SoldierInfo &&
 		   UIScene != SwitchedScene.N_PlayerInfo && UIScene != SwitchedScene.E_GuideMode && UIScene != SwitchedScene.Q_EquipInfo && UIScene != SwitchedScene.O_Setting)

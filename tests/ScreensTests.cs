@@ -84,8 +84,10 @@ public class ScreensTests
 		Assert.Equal("7", Play.Text("/Canvas/N_PlayerData/Bottom/Image_MatchWin/Text_Value"));
 		Assert.True(Active("/Canvas/N_PlayerData/ModifButton"));
 
-		Play.Run("set gold 60", "call /Canvas/N_PlayerData PlayerInfo.Click_OpenModifNamePanel []",
-			"type /Canvas/N_PlayerData/inputField_Rename Xuande", "call /Canvas/N_PlayerData PlayerInfo.Click_ModifName []");
+		Play.Run("set gold 60", "call /Canvas/N_PlayerData PlayerInfo.Click_OpenModifNamePanel []");
+		Assert.True(Active("/Canvas/N_PlayerData/Black_ModifName"));
+		Play.Run("type /Canvas/N_PlayerData/inputField_Rename Xuande", "call /Canvas/N_PlayerData PlayerInfo.Click_ModifName []");
+		Assert.False(Active("/Canvas/N_PlayerData/Black_ModifName"));
 		Assert.Contains("-> base reqChangeName [\"Xuande\"]", Server.calls);
 		Play.Run("server respChangeName [0,\"Xuande\"]");
 		Assert.Equal("Xuande", Play.Text("/Canvas/N_PlayerData/Bottom/PlayerName/Text_Name"));
