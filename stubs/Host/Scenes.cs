@@ -31,8 +31,8 @@ static class Scenes
 					O("AddList", typeof(AddFriends_SetParament))),
 				O("G_Shop", typeof(G_MainShop)).Add(O("Shop", typeof(Eq_SetParament)), O("Charge", typeof(Charge_SetParament))),
 				O("J_Match", typeof(MatchScript)).Add(O("Text_HeroSoldier", typeof(LocalizationText)), O("Text_Equip", typeof(LocalizationText)), O("Text_NoRuler", typeof(LocalizationText))),
-				O("N_PlayerData", typeof(PlayerInfo)),
-				O("O_Setting", typeof(O_Setting)),
+				O("N_PlayerData", typeof(PlayerInfo)).Add(O("Black_ModifName").Inactive()).Inactive(),
+				O("O_Setting", typeof(O_Setting)).Inactive(),
 				O("M_Map", typeof(RandomMap)),
 				O("Panel_Pve", typeof(UI_PVE)),
 				O("Black_Ability", typeof(HeroAbility)),
@@ -49,7 +49,7 @@ static class Scenes
 		foreach (string a in "HeroIcon:71 HeroType:4 PoetryIcon:8 EquipIcon:36 SoldierIcon:11 ConerIcon:4 BuyButtons:3 SoldierPrefabs:11 Icon_Frame:4 FlagSprites:8 FightButton:2 FightButtonText:2".Split(' '))
 			SceneRegistry.ArraySizes["GeneralResources." + a.Split(':')[0]] = int.Parse(a.Split(':')[1]);
 		foreach (string a in ("MainSound.BG_Scenes:21 UI_ShowMode.CountryTextImages:8 UI_ShowMode.OfficialTextImages:8 UI_ShowMode.BGPic:21 " +
-			"Drag_City.ButtonParentArray:6 Drag_City.ButtonArray:6 ZJ_ShareScript.LableArray:3 ZJ_ShareScript.ScroollArray:3 " +
+			"Drag_City.ButtonParentArray:7 Drag_City.ButtonArray:7 ZJ_ShareScript.LableArray:3 ZJ_ShareScript.ScroollArray:3 " +
 			"SmallMenu.RectBottomArray:7 SmallMenu.ButtonsArray:11 MatchScript.LabSprites:2 KXJ_SetParament.FlagSprites:8 KXJ_SetParament.ButtonSprites:4 " +
 			"RandomMap.Icons:13 RandomMap.ItemIcons:6 LevelAffect.Affects:6 UI_PVE.IllStates:3 Tut.LabBigs:3 TutorialBattle.NoviceResults:2 " +
 			"BattleStatistics.Win_Lose_Sprites:2 BattleTitle.Img_Offensive:2 BG_BGM.BGs:4 BG_BGM.BGMs:4 HeroTalk.TalkArray:6 " +
