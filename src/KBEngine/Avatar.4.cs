@@ -265,6 +265,7 @@ namespace KBEngine
 						Book1_Heros.self.fn_RefurbishItems();
 					}
 				}
+				OtherID = HeroID;
 				break;
 			case 2: //遇到老师
 				str = Localization.Get("IDS_INTERNAL_MasterDr");
@@ -371,6 +372,7 @@ namespace KBEngine
 						Book2_Equips.self.fn_RefurbishItems();
 					}
 				}
+				OtherID_Count = EquipID;
 				break;
 			case 2: //遇到专家
 				str = Localization.Get("IDS_INTERNAL_MasterBx");

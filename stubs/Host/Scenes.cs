@@ -24,7 +24,9 @@ static class Scenes
 				O("A_MainCity", typeof(Drag_City)),
 				O("B_HeroSetting", typeof(HeroConfig)),
 				O("C_Court", typeof(C_CourtMain)),
-				O("D_Home", typeof(Finding)).Add(O("Door", typeof(Touch3DDoor)), O("Box", typeof(Touch3DBox))),
+				O("D_Home", typeof(Finding)).Add(O("Plane_Finding").Add(O("Frame_Finding").Add(O("ContentBottom").Add(O("Text_Content", typeof(UnityEngine.UI.Text)), O("PoetryIcon"))),
+					O("Tale").Add(O("Text_Tale", typeof(UnityEngine.UI.Text))), O("DoorUIGroup").Add(O("Door", typeof(Touch3DDoor))), O("BoxUIGroup").Add(O("Box", typeof(Touch3DBox))),
+					O("LastResult").Add(O("Light"), O("Hero"), O("Equip"), O("Scroll")))),
 				O("E_Guide", typeof(ZJ_ShareScript)),
 				O("F_Friends", typeof(ChallengeFriend), typeof(SendTalks_Friend)).Add(
 					O("FriendList", typeof(Friends_SetParament)), O("AddList", typeof(AddFriends_SetParament))),

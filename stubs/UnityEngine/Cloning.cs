@@ -251,7 +251,7 @@ namespace UnityEngine
                 if (ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft) && !CanAdd(ft)) return null;
                 var tr = owner.transform;
                 var child = tr.childList.FirstOrDefault(ch => !ch.destroyed && ch.gameObjectField.name == name)?.gameObjectField
-                            ?? MakeChild(tr, name);
+                            ?? Subtree(owner.gameObjectField, true).Skip(1).FirstOrDefault(g => g.name == name) ?? MakeChild(tr, name);
                 if (ft == typeof(GameObject)) return child;
                 if (typeof(Transform).IsAssignableFrom(ft)) return child.transform;
                 return child.FindComponent(ft) ?? AddComponent(child, ft, true);

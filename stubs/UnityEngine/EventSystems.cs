@@ -2,7 +2,8 @@
 // handler interfaces) and the stub-only pointer dispatch the host calls:
 //
 //   Engine.PointerDown(go[, position])   IPointerDownHandler; selects the Selectable under it; mouse button 0 down next frame
-//   Engine.PointerUp(go[, position])     IPointerUpHandler; mouse button 0 up next frame
+//   Engine.PointerUp(go[, position])     IPointerUpHandler (after a PointerDown on go: at the last dragged-to
+//                                        position, with the press position); mouse button 0 up next frame
 //   Engine.Click(go[, position])         IPointerClickHandler (project handlers first, then Button.onClick if
 //                                        interactable / Toggle flips isOn); selects as a press does
 //   Engine.Drag(go, dx, dy[, position])  IBeginDragHandler, IDragHandler (delta = (dx,dy)), IEndDragHandler
@@ -89,6 +90,10 @@ namespace UnityEngine
 {
     public static partial class Engine
     {
+        // The press held since PointerDown: its release goes out where the pointer was last dragged to.
+        static GameObject pressed;
+        static Vector2 pressedAt;
+
         static PointerEventData MakeEvent(GameObject go, Vector2? position)
         {
             var p = position ?? (Vector2)go.transform.position;
@@ -155,12 +160,16 @@ namespace UnityEngine
             e.pointerDrag = drag;
             SelectFor(go);
             Input.SetMouseButtonForFrame(0);
+            pressed = go; pressedAt = e.position;
             return Dispatch<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
         }
         public static bool PointerUp(GameObject go, Vector2? position = null)
         {
             if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
-            var e = MakeEvent(go, position);
+            bool held = ReferenceEquals(pressed, go);
+            pressed = null;
+            var e = MakeEvent(go, position ?? (held ? (Vector2)Input.mousePosition : (Vector2?)null));
+            if (held) e.pressPosition = pressedAt;
             Handlers<IPointerClickHandler>(go, out var press);
             e.pointerPress = press ?? go;
             return Dispatch<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
