@@ -32,7 +32,7 @@ public class PoetryTrans : MonoBehaviour {
         ClassLV = classLv;
         // This key must be set before fn_SetDownList runs, because the list labels are built from
         // it.
-        ClassKeyTo = (classLv == 1 ? "IDS_FRAMEINFO_HasPoetry2" : "IDS_FRAMEINFO_HasPoetry3");
+        ClassKeyTo = (classLv == 1 ? "IDS_FRAMEINFO_HasPoetry1" : classLv == 2 ? "IDS_FRAMEINFO_HasPoetry2" : "IDS_FRAMEINFO_HasPoetry3");
         CurHeroType = heroType;
         Text_Poetry.text = UI_ShowMode.self.fn_GetPoetryTypeKeyName(heroType, classLv) + ": " + CurPoetryNum;
         fn_SetDownList(heroType);

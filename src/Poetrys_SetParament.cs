@@ -57,6 +57,10 @@ public class Poetrys_SetParament : CopyItem.Root_SetParament {
         Btn_Trans.GetComponent<Image>().sprite = ResScript.BuyButtons[(Btn_Trans.enabled ? 1 : 0)];
         Btn_Combine.transform.Find("Text").GetComponent<Text>().text = Localization.Get("IDS_FRAMEINFO_ButtonCombine") + "(" + (Lv == 1 ? 5 : 2) + ")";
         Btn_Trans.transform.Find("Text").GetComponent<Text>().text = Localization.Get("IDS_FRAMEINFO_ButtonTrans") + "(2)";
+        Btn_Combine.onClick.RemoveAllListeners();
+        Btn_Combine.onClick.AddListener(() => poetryCombineScritp.fn_OpenPanel(HeroType, Lv, Num));
+        Btn_Trans.onClick.RemoveAllListeners();
+        Btn_Trans.onClick.AddListener(() => poetryTransScript.fn_OpenPanel(HeroType, Lv, Num));
 
 
         // The row stores its hero type and grade so a click handler can read which collection it

@@ -38,7 +38,7 @@ static class Scenes
 				O("Panel_Pve", typeof(UI_PVE)),
 				O("Black_Ability", typeof(HeroAbility)),
 				O("Panel_SelectCountry", typeof(Z_SelectCountry)),
-				O("Panel_PoetrysScroll").Add(O("List", typeof(Poetrys_SetParament)), O("Combine", typeof(PoetryCombine)).Add(O("Text_Introduce", typeof(LocalizationText))), O("Trans", typeof(PoetryTrans))),
+				O("Panel_PoetrysScroll").Add(O("List", typeof(Poetrys_SetParament)), O("Combine", typeof(PoetryCombine)).Add(O("Text_Introduce", typeof(LocalizationText))).Inactive(), O("Trans", typeof(PoetryTrans)).Add(O("TransItem_Scroll").Add(O("SelectingItem"))).Inactive()),
 				O("TransCopper", typeof(TransCopper)),
 				O("SoldierHierarchy", typeof(UI_TouchSoldierAnim)),
 				O("Frame_Buy", typeof(BuyManager))),
@@ -47,7 +47,7 @@ static class Scenes
 
 		// Art arrays: one blank image per row of the table that indexes them (hero ids reach 71 with
 		// the tutorial opponent, equip ids 36), or per value of the index the code uses.
-		foreach (string a in "HeroIcon:71 HeroType:4 PoetryIcon:8 EquipIcon:36 SoldierIcon:11 ConerIcon:4 BuyButtons:3 SoldierPrefabs:11 Icon_Frame:4 FlagSprites:8 FightButton:2 FightButtonText:2".Split(' '))
+		foreach (string a in "HeroIcon:71 HeroType:10 PoetryIcon:8 EquipIcon:36 SoldierIcon:11 ConerIcon:4 BuyButtons:3 SoldierPrefabs:11 Icon_Frame:4 FlagSprites:8 FightButton:2 FightButtonText:2".Split(' '))
 			SceneRegistry.ArraySizes["GeneralResources." + a.Split(':')[0]] = int.Parse(a.Split(':')[1]);
 		foreach (string a in ("MainSound.BG_Scenes:21 UI_ShowMode.CountryTextImages:8 UI_ShowMode.OfficialTextImages:8 UI_ShowMode.BGPic:21 " +
 			"Drag_City.ButtonParentArray:6 Drag_City.ButtonArray:6 ZJ_ShareScript.LableArray:3 ZJ_ShareScript.ScroollArray:3 " +
