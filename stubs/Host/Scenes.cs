@@ -24,7 +24,9 @@ static class Scenes
 				O("A_MainCity", typeof(Drag_City)),
 				O("B_HeroSetting", typeof(HeroConfig)),
 				O("C_Court", typeof(C_CourtMain)),
-				O("D_Home", typeof(Finding)).Add(O("Door", typeof(Touch3DDoor)), O("Box", typeof(Touch3DBox))),
+				O("D_Home", typeof(Finding)).Add(O("Plane_Finding").Add(O("Frame_Finding").Add(O("ContentBottom").Add(O("Text_Content", typeof(UnityEngine.UI.Text)), O("PoetryIcon"))),
+					O("Tale").Add(O("Text_Tale", typeof(UnityEngine.UI.Text))), O("DoorUIGroup").Add(O("Door", typeof(Touch3DDoor))), O("BoxUIGroup").Add(O("Box", typeof(Touch3DBox))),
+					O("LastResult").Add(O("Light"), O("Hero"), O("Equip"), O("Scroll")))),
 				O("E_Guide", typeof(ZJ_ShareScript)),
 				O("F_Friends", typeof(ChallengeFriend), typeof(SendTalks_Friend)).Add(
 					O("FriendList", typeof(Friends_SetParament)).Add(O("Ref_ItemCell").Inactive().Add(O("F_Friend", typeof(UnityEngine.UI.Button)))),
@@ -37,7 +39,7 @@ static class Scenes
 				O("Panel_Pve", typeof(UI_PVE)),
 				O("Black_Ability", typeof(HeroAbility)),
 				O("Panel_SelectCountry", typeof(Z_SelectCountry)),
-				O("Panel_PoetrysScroll").Add(O("List", typeof(Poetrys_SetParament)), O("Combine", typeof(PoetryCombine)).Add(O("Text_Introduce", typeof(LocalizationText))), O("Trans", typeof(PoetryTrans))),
+				O("Panel_PoetrysScroll").Add(O("List", typeof(Poetrys_SetParament)), O("Combine", typeof(PoetryCombine)).Add(O("Text_Introduce", typeof(LocalizationText))).Inactive(), O("Trans", typeof(PoetryTrans)).Add(O("TransItem_Scroll").Add(O("SelectingItem"))).Inactive()),
 				O("TransCopper", typeof(TransCopper)),
 				O("SoldierHierarchy", typeof(UI_TouchSoldierAnim)),
 				O("Frame_Buy", typeof(BuyManager))),
@@ -46,7 +48,7 @@ static class Scenes
 
 		// Art arrays: one blank image per row of the table that indexes them (hero ids reach 71 with
 		// the tutorial opponent, equip ids 36), or per value of the index the code uses.
-		foreach (string a in "HeroIcon:71 HeroType:4 PoetryIcon:8 EquipIcon:36 SoldierIcon:11 ConerIcon:4 BuyButtons:3 SoldierPrefabs:11 Icon_Frame:4 FlagSprites:8 FightButton:2 FightButtonText:2".Split(' '))
+		foreach (string a in "HeroIcon:71 HeroType:10 PoetryIcon:8 EquipIcon:36 SoldierIcon:11 ConerIcon:4 BuyButtons:3 SoldierPrefabs:11 Icon_Frame:4 FlagSprites:8 FightButton:2 FightButtonText:2".Split(' '))
 			SceneRegistry.ArraySizes["GeneralResources." + a.Split(':')[0]] = int.Parse(a.Split(':')[1]);
 		foreach (string a in ("MainSound.BG_Scenes:21 UI_ShowMode.CountryTextImages:8 UI_ShowMode.OfficialTextImages:8 UI_ShowMode.BGPic:21 " +
 			"Drag_City.ButtonParentArray:7 Drag_City.ButtonArray:7 ZJ_ShareScript.LableArray:3 ZJ_ShareScript.ScroollArray:3 " +
