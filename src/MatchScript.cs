@@ -208,6 +208,7 @@ public class MatchScript : MonoBehaviour
         WinBar_QY.fillAmount = maxNum> 0? ((float)levelScore - minScore) / maxNum:0; 
         Text_CurAndMax_QY.text = levelScore + "/" + maxScore;
         Text_Level_QY.text = title.ToString();
+        UI.fn_SetTextKey(Text_TitleStr_QY, titleStr);
 
         bool isTop = levelRank == 1;
         // Rank 1 always shows an empty bar, whatever the score, and switches the explanation text
@@ -234,6 +235,7 @@ public class MatchScript : MonoBehaviour
         string Part2 = isTop ? string.Empty : "/ " + maxScore.ToString();
         Text_CurAndMax_DF.text = totalScore + Part2;
         Text_Title_DF.text = title.ToString();
+        UI.fn_SetTextKey(Text_TitleStr_DF, titleStr);
         Text_WorldRankNum.text = worldRank.ToString();
         fn_SetRankRows(RankRows_DF, title, WinBar_DF.fillAmount);
         fn_SetComboWinShow(comboWin);
@@ -312,14 +314,14 @@ public class MatchScript : MonoBehaviour
             Lab_DF.GetComponent<Image>().sprite = LabSprites[1];
             List_QY.gameObject.SetActive(true);
             List_DF.gameObject.SetActive(false);
+            // Leaving the senior list also turns off its following, which stops the periodic
+            // refresh in Update.
+            fn_RankFollowing(false);
             if (delayTime >= FreezenTime)
             {
                 Debug.Log("请求更新排名列表: 好友表：已过时间：  " + delayTime);
                 AVATAR.BackTime_QY = Time.time;
                 AVATAR.reqLadderFriendRankList();
-                // Leaving the senior list also turns off its following, which stops the periodic
-                // refresh in Update.
-                fn_RankFollowing(false);
             }
         }
         else if (id == 2) //全服巅峰
@@ -363,7 +365,7 @@ public class MatchScript : MonoBehaviour
                 // request or a stale opponent would end the wait at once.
                 OppHeroId = 0; //先清空之前的对手的主将的ID
                 AVATAR.reqAddLadderMate();
-                StartCoroutine(IE_WaitMatch());
+                StartCoroutine("IE_WaitMatch");
             }
             else //如果没选主将
             {
@@ -425,7 +427,8 @@ public class MatchScript : MonoBehaviour
     {
         if (UI.inst)
         {
-            AVATAR.reqCancelLadderMate();            
+            AVATAR.reqCancelLadderMate();
+            StopCoroutine("IE_WaitMatch");
             GetComponent<MatchOpponent>().fn_CloseMatchOpp();
         }
     }
@@ -647,7 +650,7 @@ public class MatchScript : MonoBehaviour
     {
         var p = AVATAR.rankPara;
         // Clearing hasData right away makes the result animation play only once per match.
-        p.hasData = false;
+        AVATAR.rankPara.hasData = false;
         MatchMode = p.matchMode;
         OldScore = p.oldScore;
         NewScore = p.newScore;
@@ -705,8 +708,8 @@ public class MatchScript : MonoBehaviour
         if (OldScore < UI.inst.AVATAR.con_MaxScore || NewScore < UI.inst.AVATAR.con_MaxScore)
         {
             // Without a tier change the bar runs straight to the new score; with one it first runs
-            // to the old tier's max.
-            int FirstScoreMax = RankUpDown == 0 ? NewScore : OldMax; //用来确定最大值
+            // to the old tier's max, or to its min on a drop.
+            int FirstScoreMax = RankUpDown == 0 ? NewScore : RankUpDown > 0 ? OldMax : OldMin; //用来确定最大值
 
             yield return StartCoroutine(IE_BarNumShow(RingBar, OldScore, FirstScoreMax, OldMin, OldMax, Text_Score));
             Debug.Log("--显示战绩1--  OldScore:" + OldScore + "  NewScore:" + NewScore + "  Min:" + OldMin + "  Max:" + OldMax + "  NewTitleStr:" + NewTitleStr + "  RankUpDown:" + RankUpDown);
@@ -720,11 +723,9 @@ public class MatchScript : MonoBehaviour
                 //如果结算的积分的满积分不是0
                 if (NextNewMin < NextNewMax)
                 {
-                    // This value is only shown for one frame: the bar is then animated from
-                    // NextNewMin even when the tier dropped.
                     int resetValue = RankUpDown > 0 ? NextNewMin : NextNewMax;
                     fn_ResetSlider(RingBar, resetValue, NextNewMin, NextNewMax, Text_Score);                    
-                    yield return StartCoroutine(IE_BarNumShow(RingBar, NextNewMin, NextNewScore, NextNewMin, NextNewMax, Text_Score));
+                    yield return StartCoroutine(IE_BarNumShow(RingBar, resetValue, NextNewScore, NextNewMin, NextNewMax, Text_Score));
                 }
                 else //如果结算的积分的满积分是0
                 {

@@ -718,10 +718,8 @@ namespace KBEngine {
 			if (matchData.Value != null) {
 				TopRankList_Info[matchData.Key].status = status;
 
-				if (MatchListFrd_SetParament.self) {
-					// This refreshes the friend list panel, even though the status belongs to the
-					// peak list.
-					MatchListFrd_SetParament.self.fn_UpdateItem(matchData.Key);
+				if (MatchListTop_SetParament.self) {
+					MatchListTop_SetParament.self.fn_UpdateItem(matchData.Key);
 				}
 			}
 		}
