@@ -365,6 +365,7 @@ public class MatchScript : MonoBehaviour
                 // request or a stale opponent would end the wait at once.
                 OppHeroId = 0; //先清空之前的对手的主将的ID
                 AVATAR.reqAddLadderMate();
+                StopCoroutine("IE_WaitMatch");
                 StartCoroutine("IE_WaitMatch");
             }
             else //如果没选主将
@@ -427,8 +428,7 @@ public class MatchScript : MonoBehaviour
     {
         if (UI.inst)
         {
-            AVATAR.reqCancelLadderMate();
-            StopCoroutine("IE_WaitMatch");
+            AVATAR.reqCancelLadderMate();            
             GetComponent<MatchOpponent>().fn_CloseMatchOpp();
         }
     }
