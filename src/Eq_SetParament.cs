@@ -19,8 +19,6 @@ public class Eq_SetParament : CopyItem.Root_SetParament {
 	
 	public override List<Dictionary<string, int>> fn_Init_GetListData() {
 		Debug.Log("------获取商店装备信息------");
-		// Country is set to 5 before the shop list is requested.
-		AVATAR.Country = 5;
 		self = this;
 		AVATAR.fn_onShopList();
 		return AVATAR.List_Shop;

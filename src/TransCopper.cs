@@ -42,7 +42,7 @@ public class TransCopper : MonoBehaviour {
 		Text_MinNum.text = MinNum.ToString();
 
 		slider.minValue = MinNum;
-		MaxNum = fn_GetMaxGlodLimit ();
+		fn_GetMaxGlodLimit ();
 
 		InputGold = MinNum;
 		fn_UpdateInOutShow ();
@@ -50,7 +50,7 @@ public class TransCopper : MonoBehaviour {
 	
 	public void fn_OpenTransWindow() {
 		// Recomputed on each open so the limit follows the current gold balance.
-		MaxNum = fn_GetMaxGlodLimit ();
+		fn_GetMaxGlodLimit ();
 		TransWindow.SetActive (true);
 	}
 	
@@ -68,7 +68,7 @@ public class TransCopper : MonoBehaviour {
 
 	public void Click_AddMoney(int value) {
 		// Button steps are clamped to the slider range, so they never go past the limits.
-		InputGold = Mathf.Clamp(InputGold + value, MinNum, MaxNum);
+		InputGold = Mathf.Clamp(InputGold + value, MinNum, (int)slider.maxValue);
 		fn_UpdateInOutShow ();
 	}
 	

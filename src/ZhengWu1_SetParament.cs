@@ -53,7 +53,10 @@ public class ZhengWu1_SetParament : CopyItem.Root_SetParament
 		                 itemId == 2 ? 
 		                 "IDS_QUEST_NoviceIntroduce" : "??");
 
-		// Buttons read the id back from Item_Parament when a reward is claimed.
+		// The claim button asks for this row's reward: 1 the salary, 2 the novice pay.
+		Button Button_LingQu = CurItem.FindChild("Button_LingQu").GetComponent<Button>();
+		Button_LingQu.onClick.RemoveAllListeners();
+		Button_LingQu.onClick.AddListener(itemId == 1 ? (UnityEngine.Events.UnityAction)AVATAR.reqReceiveStateSalary : AVATAR.reqReceiveNoviceSalary);
 		CurItem.GetComponent<Item_Parament>().ItemID = itemId;
 	}
 }

@@ -72,8 +72,8 @@ public class ZhengWu2_SetParament : CopyItem.Root_SetParament
 		}
 		else
 		{
-		// The equipment icon index is offset by one from equipId.
-		Icon_Award.sprite = ResScript.EquipIcon[equipID + 1];
+		// Equipment ids start at 1 while the icon array starts at 0.
+		Icon_Award.sprite = ResScript.EquipIcon[equipID - 1];
 		}
 		
 		// The claim button is enabled and relabelled only once progress reaches the required
@@ -81,6 +81,8 @@ public class ZhengWu2_SetParament : CopyItem.Root_SetParament
 		Button_LingQu.interactable = count >= needCount;
 		Button_LingQu.transform.Find("Text").GetComponent<LocalizationText>().KeyString = 
 		count >= needCount ? "IDS_GENERAL_Receive" : "IDS_GENERAL_NoReceive";
+		Button_LingQu.onClick.RemoveAllListeners();
+		Button_LingQu.onClick.AddListener(() => AVATAR.reqGetQuestAwards(id));
 
 		CurItem.GetComponent<Item_Parament>().ItemID = id;
 	}

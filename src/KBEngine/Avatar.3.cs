@@ -507,6 +507,7 @@ namespace KBEngine
         /// </summary>
         public void fn_onShopList()
         {
+            List_Shop.Clear();
             for (int i = 0; i < JSonLoader.self.HeroEquipList.Count; i++)
             {
                 LitJson.JsonData item = JSonLoader.self.HeroEquipList[i];
@@ -584,7 +585,7 @@ namespace KBEngine
             int usePosWeapon = 0;
             // Scans in table order. soulPos takes the last inShop==2 entry seen before the first
             // useId==0 entry, and the scan stops at that first useId==0 entry. With no inShop==2
-            // entry, soulPos stays 0, so the first shop entry gets moved.
+            // entry (no country yet) nothing is moved.
             for (int i = 0; i < List_Shop.Count; i++)
             {
                 if (List_Shop[i]["inShop"] == 2)
@@ -597,6 +598,7 @@ namespace KBEngine
                     break;
                 }
             }
+            if (List_Shop[soulPos]["inShop"] != 2) return;
             soulEquip = List_Shop[soulPos];
             List_Shop.RemoveAt(soulPos);
             // Moves the soul item out of its table position and reinserts it one slot before the

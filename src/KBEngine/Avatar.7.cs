@@ -104,14 +104,24 @@ namespace KBEngine
 		public void respChooseState(int StateId, int errorId)
 		{
 			Debug.Log("返回选择国家：  StateId:" + StateId + "  errorId:" + errorId);
-			// The flag is cleared and the guide starts whatever errorId comes back, so a failed
-			// choice still leaves the state-choice step.
+			// A failed choice keeps the panel open for another one.
+			if (errorId != 0)
+			{
+				DnyamicInfoManager.self.fn_AddShowDnyInfo(Localization.Get("IDS_PLAYERINFO_StateError"));
+				return;
+			}
+			Country = StateId;
 			isNeedChooseState = false;
 			UI.inst.AVATAR.reqSetTutorialID(1);
 			UI_ShowMode.self.fn_StartNewGuide();
 			if (Z_SelectCountry.self)
 			{
 				Z_SelectCountry.self.fn_CloseSelectCountry(StateId);
+			}
+			// The shop lists the new country's own item.
+			if (Eq_SetParament.self)
+			{
+				Eq_SetParament.self.fn_SetInitParament();
 			}
 		}
 
@@ -278,28 +288,6 @@ namespace KBEngine
 		public void onUpdateQuestInfo(List<object> QuestData)
 		{
 			Debug.Log("更新任务列表 onUpdateQuestInfo:" + QuestData.Count);
-			int removeID = -1;
-			// Only the last quest ID that appears in both the local list and the update is kept,
-			// and it is dropped before merging. Because it is then missing, that quest is added
-			// again as new, and no progress tip is shown for it.
-			foreach (Dictionary<string, int> ParaInfo in this.List_Quests)
-			{
-				int oldID = ParaInfo["questID"];
-				foreach (Dictionary<string, object> item in QuestData)
-				{
-					int questID = (int)item["questID"];
-					if (oldID == questID)
-					{
-						removeID = oldID;
-						break;
-					}
-				}
-			}
-			if (removeID > -1)
-			{
-				this.fn_RemoveOneQuest(removeID);
-			}
-
 			foreach (Dictionary<string, object> item in QuestData)
 			{
 				int questID = (int)item["questID"];

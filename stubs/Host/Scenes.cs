@@ -23,24 +23,25 @@ static class Scenes
 			O("Canvas", typeof(Camera), typeof(UI_ShowMode), typeof(MainSound)).Add(
 				O("A_MainCity", typeof(Drag_City)),
 				O("B_HeroSetting", typeof(HeroConfig)),
-				O("C_Court", typeof(C_CourtMain)),
+				O("C_Court", typeof(C_CourtMain)).Add(O("ZhengWu_Black", typeof(ZhengWu_Main)).Inactive().Add(
+					O("Frame_LingShang").Add(O("List_Salary", typeof(ZhengWu1_SetParament))), O("Frame_ZhengWu").Add(O("List_Quest", typeof(ZhengWu2_SetParament))))),
 				O("D_Home", typeof(Finding)).Add(O("Door", typeof(Touch3DDoor)), O("Box", typeof(Touch3DBox))),
 				O("E_Guide", typeof(ZJ_ShareScript)),
 				O("F_Friends", typeof(ChallengeFriend), typeof(SendTalks_Friend)).Add(
 					O("FriendList", typeof(Friends_SetParament)), O("AddList", typeof(AddFriends_SetParament))),
-				O("G_Shop", typeof(G_MainShop)).Add(O("Shop", typeof(Eq_SetParament)), O("Charge", typeof(Charge_SetParament))),
+				O("G_Shop", typeof(G_MainShop)).Add(O("List_Shop", typeof(Eq_SetParament)).Add(O("Ref_ItemCell", typeof(Item_Parament)).Set("Item_Parament.contentID", 3)), O("List_Charge", typeof(Charge_SetParament))),
 				O("J_Match", typeof(MatchScript)).Add(O("Text_HeroSoldier", typeof(LocalizationText)), O("Text_Equip", typeof(LocalizationText)), O("Text_NoRuler", typeof(LocalizationText))),
 				O("N_PlayerData", typeof(PlayerInfo)),
 				O("O_Setting", typeof(O_Setting)),
 				O("M_Map", typeof(RandomMap)),
 				O("Panel_Pve", typeof(UI_PVE)),
 				O("Black_Ability", typeof(HeroAbility)),
-				O("Panel_SelectCountry", typeof(Z_SelectCountry)),
+				O("Panel_SelectCountry", typeof(Z_SelectCountry)).Inactive(),
 				O("Panel_PoetrysScroll").Add(O("List", typeof(Poetrys_SetParament)), O("Combine", typeof(PoetryCombine)).Add(O("Text_Introduce", typeof(LocalizationText))), O("Trans", typeof(PoetryTrans))),
-				O("TransCopper", typeof(TransCopper)),
+				O("TransCopper", typeof(TransCopper)).Inactive(),
 				O("SoldierHierarchy", typeof(UI_TouchSoldierAnim)),
 				O("Frame_Buy", typeof(BuyManager))),
-			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips), typeof(SmallMenu)),
+			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips), typeof(SmallMenu)).Add(O("Panel_QuestUpdate").Inactive()),
 			O("Tutorial", typeof(Tut)));
 
 		// Art arrays: one blank image per row of the table that indexes them (hero ids reach 71 with

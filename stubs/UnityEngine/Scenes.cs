@@ -25,6 +25,9 @@ namespace UnityEngine.SceneManagement
         /// <summary>Adds children; returns this (for chaining).</summary>
         public SceneObject Add(params SceneObject[] children) { Children.AddRange(children); return this; }
         public SceneObject Inactive() { Active = false; return this; }
+        /// <summary>A value the scene sets on one of its scripts ("Script.field"), as the editor's Inspector would.</summary>
+        public SceneObject Set(string scriptField, object value) { Values[scriptField] = value; return this; }
+        public Dictionary<string, object> Values = new Dictionary<string, object>();
     }
 
     /// <summary>Stub-only: the scenes the host defines, and the sizes of art arrays ("ClassName.fieldName" -> count).</summary>
@@ -123,6 +126,11 @@ namespace UnityEngine.SceneManagement
             go.activeSelfField = d.Active;
             if (parent != null) { go.transform.parentField = parent; parent.childList.Add(go.transform); }
             foreach (var t in d.Scripts) Engine.AddComponent(go, t, false);
+            foreach (var v in d.Values)
+            {
+                var c = go.comps.First(x => x.GetType().Name == v.Key.Split('.')[0]);
+                c.GetType().GetField(v.Key.Split('.')[1]).SetValue(c, v.Value);
+            }
             foreach (var ch in d.Children) Build(ch, go.transform);
             return go;
         }
