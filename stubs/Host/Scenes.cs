@@ -23,7 +23,8 @@ static class Scenes
 			O("Canvas", typeof(Camera), typeof(UI_ShowMode), typeof(MainSound)).Add(
 				O("A_MainCity", typeof(Drag_City)),
 				O("B_HeroSetting", typeof(HeroConfig)),
-				O("C_Court", typeof(C_CourtMain)),
+				O("C_Court", typeof(C_CourtMain)).Add(O("ZhengWu_Black", typeof(ZhengWu_Main)).Inactive().Add(
+					O("Frame_LingShang").Add(O("List_Salary", typeof(ZhengWu1_SetParament))), O("Frame_ZhengWu").Add(O("List_Quest", typeof(ZhengWu2_SetParament))))),
 				O("D_Home", typeof(Finding)).Add(O("Plane_Finding").Add(O("Frame_Finding").Add(O("ContentBottom").Add(O("Text_Content", typeof(UnityEngine.UI.Text)), O("PoetryIcon"))),
 					O("Tale").Add(O("Text_Tale", typeof(UnityEngine.UI.Text))), O("DoorUIGroup").Add(O("Door", typeof(Touch3DDoor))), O("BoxUIGroup").Add(O("Box", typeof(Touch3DBox))),
 					O("LastResult").Add(O("Light"), O("Hero"), O("Equip"), O("Scroll")))),
@@ -31,7 +32,7 @@ static class Scenes
 				O("F_Friends", typeof(ChallengeFriend), typeof(SendTalks_Friend)).Add(
 					O("FriendList", typeof(Friends_SetParament)).Add(O("Ref_ItemCell").Inactive().Add(O("F_Friend", typeof(UnityEngine.UI.Button)))),
 					O("AddList", typeof(AddFriends_SetParament))),
-				O("G_Shop", typeof(G_MainShop)).Add(O("Shop", typeof(Eq_SetParament)), O("Charge", typeof(Charge_SetParament))),
+				O("G_Shop", typeof(G_MainShop)).Add(O("List_Shop", typeof(Eq_SetParament)).Add(O("Ref_ItemCell", typeof(Item_Parament)).Set("Item_Parament.contentID", 3)), O("List_Charge", typeof(Charge_SetParament))),
 				O("J_Match", typeof(MatchScript), typeof(MatchOpponent), typeof(AwardShow), typeof(AwardTable)).Add(O("Text_HeroSoldier", typeof(LocalizationText)), O("Text_Equip", typeof(LocalizationText)), O("Text_NoRuler", typeof(LocalizationText)),
 					O("Text_TitleStr_QY", typeof(LocalizationText)), O("Text_TitleStr_DF", typeof(LocalizationText)), O("Panel_DF").Inactive(), O("RankRows_DF").Inactive(),
 					O("WeekIconsParent").Add(O("1"), O("2"), O("3"), O("4"), O("5"), O("6"), O("7")), O("MonthIconsParent").Add(O("1"), O("2"), O("3"), O("4")),
@@ -41,12 +42,12 @@ static class Scenes
 				O("M_Map", typeof(RandomMap)),
 				O("Panel_Pve", typeof(UI_PVE)),
 				O("Black_Ability", typeof(HeroAbility)),
-				O("Panel_SelectCountry", typeof(Z_SelectCountry)),
+				O("Panel_SelectCountry", typeof(Z_SelectCountry)).Inactive(),
 				O("Panel_PoetrysScroll").Add(O("List", typeof(Poetrys_SetParament)), O("Combine", typeof(PoetryCombine)).Add(O("Text_Introduce", typeof(LocalizationText))).Inactive(), O("Trans", typeof(PoetryTrans)).Add(O("TransItem_Scroll").Add(O("SelectingItem"))).Inactive()),
-				O("TransCopper", typeof(TransCopper)),
+				O("TransCopper", typeof(TransCopper)).Inactive(),
 				O("SoldierHierarchy", typeof(UI_TouchSoldierAnim)),
 				O("Frame_Buy", typeof(BuyManager))),
-			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips), typeof(SmallMenu)).Add(O("MenuRect").Inactive()),
+			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips), typeof(SmallMenu)).Add(O("MenuRect").Inactive(), O("Panel_QuestUpdate").Inactive()),
 			O("Tutorial", typeof(Tut)));
 
 		// Art arrays: one blank image per row of the table that indexes them (hero ids reach 71 with
