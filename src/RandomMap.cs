@@ -485,7 +485,7 @@ public class RandomMap : MonoBehaviour
                 // Inns appear only once less than 70 percent of the battle count is left, and they
                 // become likelier as it shrinks. Example: Battles 10 and MasterTatal 5 give a
                 // threshold of 20, so a roll of 20..99 passes, 80 percent.
-                if (mapData.Inn > 0 && MasterTatal < mapData.Battles * 0.7f && Random.Range(0, 100) >= ((float)MasterTatal / mapData.Battles * 100 - 30))
+                if (mapData.Inn > 0 && MasterTatal > OneLastAward && MasterTatal < mapData.Battles * 0.7f && Random.Range(0, 100) >= ((float)MasterTatal / mapData.Battles * 100 - 30))
                 {
                     fn_SetIcon(newRect, IconParam.IconType.Inn, 0, true);
                     mapData.Inn--;
@@ -1033,8 +1033,8 @@ public class RandomMap : MonoBehaviour
     //先打开再starRun层升级
     public void fn_OpenBattleAffectFrame(bool open)
     {
-        // The award panel is always shown. The level effect runs only for map type 0.
-        Panel_BattleAward.gameObject.SetActive(true);
+        // The level effect runs only for map type 0.
+        Panel_BattleAward.gameObject.SetActive(open);
         if (open && avatar.MapParamArray[0] == 0)
         {
             LevelAffect.self.fn_StartRun();

@@ -32,7 +32,11 @@ static class Scenes
 				O("J_Match", typeof(MatchScript)).Add(O("Text_HeroSoldier", typeof(LocalizationText)), O("Text_Equip", typeof(LocalizationText)), O("Text_NoRuler", typeof(LocalizationText))),
 				O("N_PlayerData", typeof(PlayerInfo)),
 				O("O_Setting", typeof(O_Setting)),
-				O("M_Map", typeof(RandomMap)),
+				O("Panel_RandomMap", typeof(RandomMap), typeof(Sleep)).Add(
+					O("IconRef", typeof(IconParam), typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Image)).Add(O("Num").Inactive().Add(O("Text", typeof(UnityEngine.UI.Text))), O("NumBottom"), O("Swords", typeof(SwordRot)).Inactive()),
+					O("RoadRef", typeof(RoadParam), typeof(UnityEngine.UI.Image)),
+					O("Panel_Battle").Inactive(), O("Panel_BattleAward", typeof(LevelAffect)).Inactive(), O("Panel_Box").Inactive(), O("Panel_Mystery", typeof(Fan)).Inactive(),
+					O("Panel_Inn").Inactive(), O("Panel_HotSpring").Inactive(), O("Panel_ItemFrame").Inactive(), O("Panel_Frame_Tips").Inactive(), O("Panel_Frame_Award").Inactive()),
 				O("Panel_Pve", typeof(UI_PVE)),
 				O("Black_Ability", typeof(HeroAbility)),
 				O("Panel_SelectCountry", typeof(Z_SelectCountry)),
@@ -50,7 +54,7 @@ static class Scenes
 		foreach (string a in ("MainSound.BG_Scenes:21 UI_ShowMode.CountryTextImages:8 UI_ShowMode.OfficialTextImages:8 UI_ShowMode.BGPic:21 " +
 			"Drag_City.ButtonParentArray:6 Drag_City.ButtonArray:6 ZJ_ShareScript.LableArray:3 ZJ_ShareScript.ScroollArray:3 " +
 			"SmallMenu.RectBottomArray:7 SmallMenu.ButtonsArray:6 MatchScript.LabSprites:2 KXJ_SetParament.FlagSprites:8 KXJ_SetParament.ButtonSprites:4 " +
-			"RandomMap.Icons:13 RandomMap.ItemIcons:6 LevelAffect.Affects:6 UI_PVE.IllStates:3 Tut.LabBigs:3 TutorialBattle.NoviceResults:2 " +
+			"RandomMap.Icons:13 RandomMap.ItemIcons:5 LevelAffect.Affects:6 UI_PVE.IllStates:4 Tut.LabBigs:3 TutorialBattle.NoviceResults:3 " +
 			"BattleStatistics.Win_Lose_Sprites:2 BattleTitle.Img_Offensive:2 BG_BGM.BGs:4 BG_BGM.BGMs:4 HeroTalk.TalkArray:6 " +
 			"MainManager.HeroIcon:71 MainManager.EquipIcon:36 MainManager.SoldierPrefabs:11").Split(' '))
 			SceneRegistry.ArraySizes[a.Split(':')[0]] = int.Parse(a.Split(':')[1]);

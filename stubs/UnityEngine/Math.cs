@@ -149,6 +149,7 @@ namespace UnityEngine
         const int Seed = 12345;
         static System.Random rng = new System.Random(Seed);
         internal static void Reset() { rng = new System.Random(Seed); }
+        public static void InitState(int seed) { rng = new System.Random(seed); }
         /// <summary>Upper bound excluded (returns min when max &lt;= min).</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         /// <summary>Both bounds included.</summary>

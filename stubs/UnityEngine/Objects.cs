@@ -230,9 +230,10 @@ namespace UnityEngine
         public Vector3 localPosition { get { return localPositionField; } set { localPositionField = value; } }
         public Vector3 position { get { return localPositionField; } set { localPositionField = value; } }
         public Vector3 localScale { get { return localScaleField; } set { localScaleField = value; } }
-        /// <summary>Stored as given (eulerAngles == localEulerAngles).</summary>
-        public Vector3 localEulerAngles { get { return localEulerField; } set { localEulerField = value; } }
-        public Vector3 eulerAngles { get { return localEulerField; } set { localEulerField = value; } }
+        /// <summary>Read back in 0..360 as Unity does (eulerAngles == localEulerAngles).</summary>
+        public Vector3 localEulerAngles { get { return Wrap(localEulerField); } set { localEulerField = value; } }
+        public Vector3 eulerAngles { get { return Wrap(localEulerField); } set { localEulerField = value; } }
+        static Vector3 Wrap(Vector3 e) { return new Vector3((e.x % 360 + 360) % 360, (e.y % 360 + 360) % 360, (e.z % 360 + 360) % 360); }
         public void Rotate(Vector3 e) { localEulerField += e; }
         public void Rotate(float x, float y, float z) { localEulerField += new Vector3(x, y, z); }
         public bool IsChildOf(Transform p) { for (var t = this; !ReferenceEquals(t, null); t = t.parentField) if (ReferenceEquals(t, p)) return true; return false; }
