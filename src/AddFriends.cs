@@ -6,7 +6,7 @@ public class AddFriends : CopyItem.Root_SetParament
 {
     void Start()
     { 
-
+        fn_SetInitParament();
     }
 
     //-------官衔，名字，称号

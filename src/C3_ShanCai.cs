@@ -51,7 +51,7 @@ public class C3_ShanCai : MonoBehaviour
 		CurCount = MinCount;
 		Text_CurCount.text = CurCount.ToString();
 		Slider_Count.minValue = MinCount;
-		Slider_Count.maxValue = MaxCount;
+		fn_SetMaxCount();
 		Slider_Count.value = CurCount;
 	}
 

@@ -34,8 +34,17 @@ namespace CopyItem
 			fn_CopyItem();
 		}
 
+		// 没有自己数据的列表读 Resources/Lists/<类名>: 每行一条, 字段以逗号分隔
 		public virtual List<Dictionary<string, int>> fn_Init_GetListData()
 		{
+			string[] rows = Resources.Load<TextAsset>("Lists/" + GetType().Name).text.Trim().Split('\n');
+			Array2D_Base = new string[rows[0].Split(',').Length, rows.Length];
+			for (int r = 0; r < rows.Length; r++)
+			{
+				string[] fields = rows[r].Trim().Split(',');
+				for (int f = 0; f < fields.Length; f++)
+					Array2D_Base[f, r] = fields[f];
+			}
 			return null;
 		}
 

@@ -7,6 +7,11 @@ using UnityEngine.UI;
 /// </summary>
 public class EncSelf_SetParament : CopyItem.Root_SetParament
 {
+    void Start()
+    {
+        fn_SetInitParament();
+    }
+
 	public override void fn_SetParament (int i, RectTransform CurItem = null)
     {
         // Rows before CurStartPos are not filled here.

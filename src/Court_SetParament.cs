@@ -8,6 +8,7 @@ public class Court_SetParament : CopyItem.Root_SetParament
 {
 	void Start () 
 	{
+		fn_SetInitParament();
 	}
 
 	/// <summary>

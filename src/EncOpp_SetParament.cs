@@ -6,6 +6,10 @@ using UnityEngine.UI;
 /// </summary>
 public class EncOpp_SetParament : CopyItem.Root_SetParament {
 
+	void Start () {
+		fn_SetInitParament();
+	}
+
 	public override void fn_SetParament (int i, RectTransform CurItem = null) {
 		if (i < CurStartPos)return;
 		if (CurItem == null)CurItem = fn_GetItemRect (i);

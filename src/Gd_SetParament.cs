@@ -12,7 +12,7 @@ public class Gd_SetParament : CopyItem.Root_SetParament {
 	
 	
 	void Start () {
-		
+		fn_SetInitParament();
 	}
 
 	

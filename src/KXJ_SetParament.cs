@@ -50,6 +50,7 @@ public class KXJ_SetParament:CopyItem.Root_SetParament
 	{
 		EvtSys = EventSystem.current;
 		InitArrowPos = GreenArrow.anchoredPosition;
+		fn_SetInitParament();
 	}
 
 	public override void fn_SetParament (int i, RectTransform CurItem=null)
@@ -250,7 +251,7 @@ public class KXJ_SetParament:CopyItem.Root_SetParament
 		Transform LocalCountry = EventObj.GetChild(3);
 		Text_Country1.text = EventObj.GetChild(1).GetChild(0).GetComponent<Text>().text+"国";
 		Text_Country2.text = EventObj.GetChild(2).GetChild(0).GetComponent<Text>().text+"国";
-		Text_City = LocalCountry.GetChild(0).GetComponent<Text>();
+		Text_City.text = LocalCountry.GetChild(0).GetComponent<Text>().text;
 		P_ButtonIndex ButtonIndex = EvtSys.currentSelectedGameObject.GetComponent<P_ButtonIndex>();
 		if(ButtonIndex.Att_Def){
 			Text_BetCountry = EventObj.GetChild(1).GetChild(0).GetComponent<Text>();

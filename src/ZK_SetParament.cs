@@ -9,7 +9,7 @@ public class ZK_SetParament:CopyItem.Root_SetParament
 {
 	void Start()
 	{
-
+		fn_SetInitParament();
 	}
 
 	#region CopyItem.Root_SetParament

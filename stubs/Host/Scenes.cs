@@ -10,6 +10,8 @@ static class Scenes
 	public const string First = "Start";
 
 	static SceneObject O(string name, params Type[] scripts) { return new SceneObject(name, scripts); }
+	// A list (CopyItem.Root_SetParament): its content first, then its inactive row template.
+	static SceneObject L(string name, Type list, params SceneObject[] row) { return O(name, list).Add(O("Scrooll_ItemParent"), O("Ref_ItemCell").Inactive().Add(row)); }
 
 	public static void Define()
 	{
@@ -23,9 +25,14 @@ static class Scenes
 			O("Canvas", typeof(Camera), typeof(UI_ShowMode), typeof(MainSound)).Add(
 				O("A_MainCity", typeof(Drag_City)),
 				O("B_HeroSetting", typeof(HeroConfig)),
-				O("C_Court", typeof(C_CourtMain)),
+				O("C_Court", typeof(C_CourtMain)).Add(L("Records", typeof(Court_SetParament))),
 				O("D_Home", typeof(Finding)).Add(O("Door", typeof(Touch3DDoor)), O("Box", typeof(Touch3DBox))),
-				O("E_Guide", typeof(ZJ_ShareScript)),
+				O("E_Guide", typeof(ZJ_ShareScript)).Inactive().Add(L("ScroollArray0", typeof(Book1_Heros)), L("ScroollArray1", typeof(Book2_Equips)), L("ScroollArray2", typeof(Book3_Base)),
+					L("HeroStrategies", typeof(Book4_HeroStrategy), O("Goto", typeof(UnityEngine.UI.Text)), O("GoToClose", typeof(UnityEngine.UI.Text)), O("GoToExist", typeof(UnityEngine.UI.Text))),
+					L("SoldierStrategies", typeof(Book5_SoldierStrategy), O("Goto", typeof(UnityEngine.UI.Text)), O("GoToClose", typeof(UnityEngine.UI.Text)), O("GoToExist", typeof(UnityEngine.UI.Text)))),
+				O("H_Encounter").Add(L("OppList", typeof(EncOpp_SetParament)), L("SelfList", typeof(EncSelf_SetParament))),
+				O("I_Contend").Add(L("Builders", typeof(AddFriends)), L("Treasures", typeof(Gd_SetParament)), L("Cards", typeof(ZK_SetParament))),
+				O("P_KeXiangJu").Add(L("Bets", typeof(KXJ_SetParament)).Add(O("BetWindow", typeof(P_BetWindow)).Inactive()), O("ShanCai", typeof(C3_ShanCai))),
 				O("F_Friends", typeof(ChallengeFriend), typeof(SendTalks_Friend)).Add(
 					O("FriendList", typeof(Friends_SetParament)), O("AddList", typeof(AddFriends_SetParament))),
 				O("G_Shop", typeof(G_MainShop)).Add(O("Shop", typeof(Eq_SetParament)), O("Charge", typeof(Charge_SetParament))),
