@@ -56,7 +56,7 @@ public class CourtTests
 		ClickClaim(Salaries, 1);
 		Assert.Contains("-> base reqReceiveNoviceSalary []", Server.calls);
 		Play.Run("server respReceiveNoviceSalary [0]");
-		Assert.Equal("Got 50 novice pay.", Play.Text("/Canvas/M_Map/Panel_Frame_Tips/Frame/BottomFrame/ContentBoard/Text_Content"));
+		Assert.Equal("Got 50 novice pay.", Play.Text("/Canvas/Panel_RandomMap/Panel_Frame_Tips/Frame/BottomFrame/ContentBoard/Text_Content"));
 		ClickClaim(Salaries, 0);
 		Assert.Contains("-> base reqReceiveStateSalary []", Server.calls);
 		Play.Run("server respReceiveStateSalary [0]");

@@ -26,9 +26,9 @@ public class ScreensTests
 		Assert.True(Active("/Canvas/A_MainCity"));
 		Assert.False(Active("/Canvas/G_Shop"));
 		Assert.Equal(UI_ShowMode.SwitchedScene.A_MainCity, UI_Manager.self.CurSceneMode);
-		Assert.Equal("Heroes waiting: Lian Po,", Play.Text("/Canvas/M_Map/Panel_Frame_Tips/Frame/BottomFrame/ContentBoard/Text_Content"));
+		Assert.Equal("Heroes waiting: Lian Po,", Play.Text("/Canvas/Panel_RandomMap/Panel_Frame_Tips/Frame/BottomFrame/ContentBoard/Text_Content"));
 		Play.Run("call /Canvas UI_ShowMode.Click_NextTipsInfo []");
-		Assert.Equal("Gear waiting: Bronze Sword,", Play.Text("/Canvas/M_Map/Panel_Frame_Tips/Frame/BottomFrame/ContentBoard/Text_Content"));
+		Assert.Equal("Gear waiting: Bronze Sword,", Play.Text("/Canvas/Panel_RandomMap/Panel_Frame_Tips/Frame/BottomFrame/ContentBoard/Text_Content"));
 		Assert.Empty(Engine.Exceptions);
 	}
 

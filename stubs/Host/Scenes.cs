@@ -10,6 +10,8 @@ static class Scenes
 	public const string First = "Start";
 
 	static SceneObject O(string name, params Type[] scripts) { return new SceneObject(name, scripts); }
+	// A list (CopyItem.Root_SetParament): its content first, then its inactive row template.
+	static SceneObject L(string name, Type list, params SceneObject[] row) { return O(name, list).Add(O("Scrooll_ItemParent"), O("Ref_ItemCell").Inactive().Add(row)); }
 
 	public static void Define()
 	{
@@ -23,12 +25,17 @@ static class Scenes
 			O("Canvas", typeof(Camera), typeof(UI_ShowMode), typeof(MainSound)).Add(
 				O("A_MainCity", typeof(Drag_City)),
 				O("B_HeroSetting", typeof(HeroConfig)),
-				O("C_Court", typeof(C_CourtMain)).Add(O("ZhengWu_Black", typeof(ZhengWu_Main)).Inactive().Add(
+				O("C_Court", typeof(C_CourtMain)).Add(L("Records", typeof(Court_SetParament)), O("ZhengWu_Black", typeof(ZhengWu_Main)).Inactive().Add(
 					O("Frame_LingShang").Add(O("List_Salary", typeof(ZhengWu1_SetParament))), O("Frame_ZhengWu").Add(O("List_Quest", typeof(ZhengWu2_SetParament))))),
 				O("D_Home", typeof(Finding)).Add(O("Plane_Finding").Add(O("Frame_Finding").Add(O("ContentBottom").Add(O("Text_Content", typeof(UnityEngine.UI.Text)), O("PoetryIcon"))),
 					O("Tale").Add(O("Text_Tale", typeof(UnityEngine.UI.Text))), O("DoorUIGroup").Add(O("Door", typeof(Touch3DDoor))), O("BoxUIGroup").Add(O("Box", typeof(Touch3DBox))),
 					O("LastResult").Add(O("Light"), O("Hero"), O("Equip"), O("Scroll")))),
-				O("E_Guide", typeof(ZJ_ShareScript)),
+				O("E_Guide", typeof(ZJ_ShareScript)).Inactive().Add(L("ScroollArray0", typeof(Book1_Heros)), L("ScroollArray1", typeof(Book2_Equips)), L("ScroollArray2", typeof(Book3_Base)),
+					L("HeroStrategies", typeof(Book4_HeroStrategy), O("Goto", typeof(UnityEngine.UI.Text)), O("GoToClose", typeof(UnityEngine.UI.Text)), O("GoToExist", typeof(UnityEngine.UI.Text))),
+					L("SoldierStrategies", typeof(Book5_SoldierStrategy), O("Goto", typeof(UnityEngine.UI.Text)), O("GoToClose", typeof(UnityEngine.UI.Text)), O("GoToExist", typeof(UnityEngine.UI.Text)))),
+				O("H_Encounter").Add(L("OppList", typeof(EncOpp_SetParament)), L("SelfList", typeof(EncSelf_SetParament))),
+				O("I_Contend").Add(L("Builders", typeof(AddFriends)), L("Treasures", typeof(Gd_SetParament)), L("Cards", typeof(ZK_SetParament))),
+				O("P_KeXiangJu").Add(L("Bets", typeof(KXJ_SetParament)).Add(O("BetWindow", typeof(P_BetWindow)).Inactive()), O("ShanCai", typeof(C3_ShanCai))),
 				O("F_Friends", typeof(ChallengeFriend), typeof(SendTalks_Friend)).Add(
 					O("FriendList", typeof(Friends_SetParament)).Add(O("Ref_ItemCell").Inactive().Add(O("F_Friend", typeof(UnityEngine.UI.Button)))),
 					O("AddList", typeof(AddFriends_SetParament))),
@@ -39,7 +46,11 @@ static class Scenes
 					O("Panel_AddScore").Inactive(), O("Black_MatchOpp").Inactive(), O("Black_MatchAward_Copper").Inactive(), O("Black_MatchAward_Item").Inactive(), O("Black_AwardTable").Inactive()),
 				O("N_PlayerData", typeof(PlayerInfo)).Add(O("Black_ModifName").Inactive()).Inactive(),
 				O("O_Setting", typeof(O_Setting)).Inactive(),
-				O("M_Map", typeof(RandomMap)),
+				O("Panel_RandomMap", typeof(RandomMap), typeof(Sleep)).Add(
+					O("IconRef", typeof(IconParam), typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Image)).Add(O("Num").Inactive().Add(O("Text", typeof(UnityEngine.UI.Text))), O("NumBottom"), O("Swords", typeof(SwordRot)).Inactive()),
+					O("RoadRef", typeof(RoadParam), typeof(UnityEngine.UI.Image)),
+					O("Panel_Battle").Inactive(), O("Panel_BattleAward", typeof(LevelAffect)).Inactive(), O("Panel_Box").Inactive(), O("Panel_Mystery", typeof(Fan)).Inactive(),
+					O("Panel_Inn").Inactive(), O("Panel_HotSpring").Inactive(), O("Panel_ItemFrame").Inactive(), O("Panel_Frame_Tips").Inactive(), O("Panel_Frame_Award").Inactive()),
 				O("Panel_Pve", typeof(UI_PVE)),
 				O("Black_Ability", typeof(HeroAbility)),
 				O("Panel_SelectCountry", typeof(Z_SelectCountry)).Inactive(),
@@ -57,7 +68,7 @@ static class Scenes
 		foreach (string a in ("MainSound.BG_Scenes:21 UI_ShowMode.CountryTextImages:8 UI_ShowMode.OfficialTextImages:8 UI_ShowMode.BGPic:21 " +
 			"Drag_City.ButtonParentArray:7 Drag_City.ButtonArray:7 ZJ_ShareScript.LableArray:3 ZJ_ShareScript.ScroollArray:3 " +
 			"SmallMenu.RectBottomArray:7 SmallMenu.ButtonsArray:11 MatchScript.LabSprites:2 KXJ_SetParament.FlagSprites:8 KXJ_SetParament.ButtonSprites:4 " +
-			"RandomMap.Icons:13 RandomMap.ItemIcons:6 LevelAffect.Affects:6 UI_PVE.IllStates:3 Tut.LabBigs:3 TutorialBattle.NoviceResults:2 " +
+			"RandomMap.Icons:13 RandomMap.ItemIcons:5 LevelAffect.Affects:6 UI_PVE.IllStates:4 Tut.LabBigs:3 TutorialBattle.NoviceResults:3 " +
 			"BattleStatistics.Win_Lose_Sprites:2 BattleTitle.Img_Offensive:2 BG_BGM.BGs:4 BG_BGM.BGMs:4 HeroTalk.TalkArray:6 " +
 			"MainManager.HeroIcon:71 MainManager.EquipIcon:36 MainManager.SoldierPrefabs:11").Split(' '))
 			SceneRegistry.ArraySizes[a.Split(':')[0]] = int.Parse(a.Split(':')[1]);
