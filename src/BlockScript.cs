@@ -1,7 +1,8 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
-//战场格子-----------------------------
-public class BlockScript : MonoBehaviour
+//战场格子：拖动与点击交给所属玩家-----------------------------
+public class BlockScript : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IPointerClickHandler
 {
 	public enum DisplayState
 	{
@@ -24,5 +25,25 @@ public class BlockScript : MonoBehaviour
 	{
 		displayState = state;
 		GetComponent<MeshRenderer>().material.SetColor("_MainColor", StateColors[(int)state]);
+	}
+
+	public void OnBeginDrag(PointerEventData eventData)
+	{
+		playerScript.fn_PickDown(this);
+	}
+
+	public void OnDrag(PointerEventData eventData)
+	{
+		playerScript.fn_PickDrag(this, eventData.position - eventData.pressPosition);
+	}
+
+	public void OnEndDrag(PointerEventData eventData)
+	{
+		playerScript.fn_PickUp(this, eventData.position - eventData.pressPosition);
+	}
+
+	public void OnPointerClick(PointerEventData eventData)
+	{
+		playerScript.fn_PickClick(this);
 	}
 }

@@ -348,6 +348,8 @@ public partial class PlayerScript : MonoBehaviour
         DragArrowOrgW = DragArrow.sizeDelta.x;
         EvtSys = EventSystem.current;
         Awake_SetSkillUI();
+        Button_CallForHel_Parent.GetComponentInChildren<Button>().onClick.AddListener(Click_CallForHelp);
+        Button_BarrackSpare.GetComponent<Button>().onClick.AddListener(Click_BarrackSpare);
         Img_HeroPic.enabled = false;
         Text_HitPoint.enabled = false;
         // The equip image's starting sprite is kept as the empty-slot icon, which is put back on
@@ -608,6 +610,7 @@ public partial class PlayerScript : MonoBehaviour
         SkillButtonScript.fn_ResetButton();
         fn_AddSkillComponent(hID);
         fn_SetSkillParament(hID);
+        fn_ActiveForceUI(hID > 0);
     }
     public void fn_SetHero_Tutoria()
     {
@@ -810,6 +813,8 @@ public partial class PlayerScript : MonoBehaviour
     void fn_ActiveForceUI(bool OnOff)
     {
         isHasForceAbility = OnOff;
+        Force_Max = (int)Sld_Force.maxValue;
+        MaxForceText.text = Force_Max.ToString();
         Sld_Force.gameObject.SetActive(OnOff);
     }
     void fn_HeroMovableShow(bool OnOff)
@@ -949,13 +954,14 @@ public partial class PlayerScript : MonoBehaviour
     {
         Transform sample = Resources.Load<Transform>("Block");
         for (int i = 0; i < 3; i++)
-            fn_NewBlock(sample, Barrack, new Vector3(i - 1, 0, 0), i, 0, 1);
+            fn_NewBlock(sample, Barrack, new Vector3(i - 1.5f, 0, 0), i, 0, 1);
     }
     BlockScript fn_NewBlock(Transform sample, Transform parent, Vector3 pos, int x, int y, int areaID)
     {
         BlockScript block = Instantiate(sample).GetComponent<BlockScript>();
         block.transform.SetParent(parent, false);
         block.transform.localPosition = pos;
+        block.name = "Block_" + x + (areaID == 0 ? "_" + y : string.Empty);
         block.Coord_X = x;
         block.Coord_Y = y;
         block.AreaID = areaID;
@@ -1004,6 +1010,165 @@ public partial class PlayerScript : MonoBehaviour
     }
     #endregion
 
+    #region --- 操作 ---
+    //本地玩家在自己回合、没有待播放的行为时才能操作
+    bool fn_CanOperate()
+    {
+        return AVATAR.isPlayer() && ActivePlayer;
+    }
+    //主将站在最后一行的HeroPos1、HeroPos2两格
+    bool fn_IsHeroBlock(BlockScript block)
+    {
+        return block.AreaID == 0 && block.Coord_Y == LISTNUM_Y && block.Coord_X >= HeroPos1 && block.Coord_X <= HeroPos2;
+    }
+    /// <summary>
+    /// 拖动的落点：按屏幕上一格的宽度换算，向上为向前，越过前排为对方战场
+    /// </summary>
+    BlockScript fn_GetDragBlock(BlockScript from, Vector2 delta)
+    {
+        float screenX0 = Camera.main.WorldToScreenPoint(Blocks[0, 0].transform.position).x;
+        float cell = Camera.main.WorldToScreenPoint(Blocks[1, 0].transform.position).x - screenX0;
+        int x = Mathf.RoundToInt((Camera.main.WorldToScreenPoint(from.transform.position).x + delta.x - screenX0) / cell);
+        int y = from.AreaID == 0 ? from.Coord_Y - Mathf.RoundToInt(delta.y / Mathf.Abs(cell)) : LISTNUM_Y - 1;
+        if (x < 0 || x >= LISTNUM_X || y > LISTNUM_Y || y < -1 - LISTNUM_Y)
+            return null;
+        return y >= 0 ? Blocks[x, y] : oppBlocks[LISTNUM_X - 1 - x, -1 - y];
+    }
+    //该列从前排起第一个空格：兵向前排靠拢
+    BlockScript fn_GetColumnEnd(int x)
+    {
+        for (int y = 0; y < LISTNUM_Y; y++)
+        {
+            if (!Blocks[x, y].soldierScript)
+                return Blocks[x, y];
+        }
+        return null;
+    }
+    /// <summary>
+    /// 按下：自己的兵（战场或大营）或主将为第一选择；技能模式下交给技能
+    /// </summary>
+    public void fn_PickDown(BlockScript block)
+    {
+        if (!fn_CanOperate())
+            return;
+        if (isSkillMode)
+        {
+            SkillScript.fn_SetPick1(block.transform);
+            SkillScript.fn_SkillMode_PickDown();
+            return;
+        }
+        PickBlock_1 = block.playerScript == this && (block.soldierScript || fn_IsHeroBlock(block)) ? block.transform : null;
+        fn_SetPickFrameShow(PickBlock_1 ? 1 : 0, block);
+    }
+    public void fn_PickDrag(BlockScript block, Vector2 delta)
+    {
+        if (!fn_CanOperate())
+            return;
+        BlockScript dest = fn_GetDragBlock(block, delta);
+        if (isSkillMode)
+        {
+            SkillScript.fn_SetPick2(dest ? dest.transform : null);
+            SkillScript.fn_SkillMode_Drag();
+        }
+        else if (PickBlock_1)
+        {
+            PickBlock_2 = dest ? dest.transform : null;
+            fn_SetPickFrameShow(2, dest);
+        }
+    }
+    /// <summary>
+    /// 松开：主将左右移动；小队越过前排出击，或左右移动；单兵与单兵换位，或移到该列末尾
+    /// </summary>
+    public void fn_PickUp(BlockScript block, Vector2 delta)
+    {
+        if (!fn_CanOperate())
+            return;
+        if (isSkillMode)
+        {
+            SkillScript.fn_isSkillUseable();
+            return;
+        }
+        fn_SetPickFrameShow(0, null);
+        BlockScript dest = fn_GetDragBlock(block, delta);
+        bool picked = PickBlock_1;
+        PickBlock_1 = PickBlock_2 = null;
+        if (!picked || !dest)
+            return;
+        int oID = AVATAR.GetOperateID;
+        SoldierScript soldier = block.soldierScript;
+        int offset = dest.Coord_X - block.Coord_X;
+        BlockScript end = fn_GetColumnEnd(dest.Coord_X);
+        if (!soldier)
+        {
+            if (dest.playerScript == this && offset != 0 && fn_TestHeroMoveble() && HeroPos1 + offset >= 0 && HeroPos2 + offset < LISTNUM_X)
+                AVATAR.reqMoveHero(oID, offset);
+        }
+        else if (dest.playerScript != this)
+        {
+            if (soldier.Team_Index > 0 && soldier.WaitTimes == 0)
+                AVATAR.reqStartAttack(oID, soldier.sID, dest.Coord_Y * LISTNUM_X + dest.Coord_X);
+        }
+        else if (dest.Coord_Y == LISTNUM_Y)
+            return;
+        else if (soldier.Team_Index > 0)
+        {
+            if (offset != 0)
+                AVATAR.reqTeamMove(oID, soldier.Team_Index, offset);
+        }
+        else if (dest.soldierScript)
+        {
+            if (dest.soldierScript != soldier && dest.soldierScript.Team_Index == 0)
+                AVATAR.reqSoldiersWarp(oID, soldier.sID, dest.soldierScript.sID);
+        }
+        else if (end && (block.AreaID == 1 || offset != 0))
+            AVATAR.reqSoldierMove(oID, soldier.sID, 0, end.Coord_Y * LISTNUM_X + end.Coord_X);
+    }
+    //呼救选位：点自己战场的格子定下呼救的列
+    public void fn_PickClick(BlockScript block)
+    {
+        if (fn_CanOperate() && isCallHelpPosMode && fn_IsBlockPickable(block, true))
+        {
+            isCallHelpPosMode = false;
+            AVATAR.reqCallForHelp(AVATAR.GetOperateID, block.Coord_X);
+        }
+    }
+    //呼救按钮：有呼救位置能力时先点选列，否则援兵在主将前方
+    public void Click_CallForHelp()
+    {
+        if (!fn_CanOperate())
+            return;
+        Button_CallForHel_Parent.SetActive(false);
+        if (AVATAR.GetHeroInfoDict((int)playerHero)[AVATAR.GetAbilityName_ByType(5)] > 0)
+            isCallHelpPosMode = true;
+        else
+            AVATAR.reqCallForHelp(AVATAR.GetOperateID, HeroPos1);
+    }
+    //后备军按钮
+    public void Click_BarrackSpare()
+    {
+        if (!fn_CanOperate())
+            return;
+        Button_BarrackSpare.SetActive(false);
+        AVATAR.reqUseBarrackSpare();
+    }
+    //结束回合
+    public void Click_RoundEnd()
+    {
+        if (!fn_CanOperate())
+            return;
+        fn_CancelActive();
+        AVATAR.reqRoundEnd();
+    }
+    //霸主之力满时强制出击
+    public void Click_ForceAttack()
+    {
+        if (!fn_CanOperate() || !isHasForceAbility || ForceValue < Force_Max)
+            return;
+        fn_CancelActive();
+        AVATAR.reqForceAttack(AVATAR.GetOperateID);
+    }
+    #endregion
+
     #region --- 士兵 ---
     public void fn_SetSoldierLibrary(List<int> libraryIDs)
     {
@@ -1017,6 +1182,28 @@ public partial class PlayerScript : MonoBehaviour
     public void fn_InitSoldiers(List<object> soldierInfos)
     {
         UnityEngine.Debug.Log(Player.name + "  fn_InitSoldiers:" + soldierInfos.Count);
+        foreach (Dictionary<string, object> info in soldierInfos)
+        {
+            int typeID = (int)info["typeID"];
+            SoldierScript soldier = Instantiate(MainScript.SoldierPrefabs[typeID - 1]).GetComponent<SoldierScript>();
+            soldier.sID = (int)info["id"];
+            soldier.name = "Soldier" + soldier.sID;
+            soldier.soldierType = (SoldierScript.SoldierType)(typeID - 1);
+            soldier.playerScript = this;
+            soldier.fn_SetHP((int)info["hp"]);
+            soldier.fn_SetWT(0, false);
+            SoldiersSets[soldier.sID] = soldier;
+            BlockScript block = fn_GetBlock((int)info["area"], (int)info["blockID"]);
+            fn_SetSoldierBlock(soldier, block);
+            soldier.transform.position = block.transform.position;
+        }
+    }
+    /// <summary>
+    /// area 0:战场（blockID = 行 * 6 + 列） 1:大营
+    /// </summary>
+    BlockScript fn_GetBlock(int area, int blockID)
+    {
+        return area == 0 ? slfBlocks[blockID] : Barrack.GetChild(blockID).GetComponent<BlockScript>();
     }
     public void fn_ResetBarrack(List<object> soldierInfos)
     {
@@ -1076,6 +1263,12 @@ public partial class PlayerScript : MonoBehaviour
             soldier.curBlock.soldierScript = null;
         block.soldierScript = soldier;
         soldier.curBlock = block;
+        soldier.transform.SetParent(block.transform);
+    }
+    IEnumerator IE_MoveSoldier(SoldierScript soldier, BlockScript block)
+    {
+        fn_SetSoldierBlock(soldier, block);
+        yield return StartCoroutine(fn_SubSoldierMove(soldier.transform, block.transform.position, 10f));
     }
     public IEnumerator fn_SubSoldierMove(Transform trans, Vector3 DestPos, float speed)
     {
@@ -1101,6 +1294,12 @@ public partial class PlayerScript : MonoBehaviour
     public void fn_PlayerRoundStart(int roundNum, bool isSupply, bool isSelfRound, float roundTime)
     {
         fn_BurnerStart(roundNum, roundTime, isSelfRound);
+        //回合补兵：上场收到的补兵
+        if (isSupply && ExdSupplyNum > 0)
+        {
+            fn_InitSoldiers(WD_BattleSupplySoldiers);
+            fn_SetBattleSupplySoldiers(new List<object>(), isStartEndSupply);
+        }
         fn_RoundObjectShow(true);
         TalkScript.fn_StartCheckTalkWait(!isSelfRound);
         SkillScript.fn_SkillUsed_RoundStart();
@@ -1163,6 +1362,7 @@ public partial class PlayerScript : MonoBehaviour
     IEnumerator IE_LoopBehavior()
     {
         isLoopBehavior = true;
+        ActivePlayer = false;
         while (WD_BehaviorSequence.Count > 0)
         {
             List<object> item = (List<object>)WD_BehaviorSequence[0];
@@ -1173,8 +1373,23 @@ public partial class PlayerScript : MonoBehaviour
                 case "UseSkill":
                     yield return StartCoroutine(IE_UseSkill(b));
                     break;
+                case "SoldierMove":
+                    MainScript.fn_PlayGlobalSound(MainScript.Sound_Move);
+                    yield return StartCoroutine(IE_MoveSoldier(SoldiersSets[(int)b[1]], fn_GetBlock((int)b[2], (int)b[3])));
+                    yield return StartCoroutine(Wait_CheckNewTeamData((int)b[0]));
+                    break;
                 case "SoldiersWarp":
-                    yield return StartCoroutine(IE_SoldiersWarp(SoldiersSets[(int)b[1]], SoldiersSets[(int)b[2]]));
+                    yield return StartCoroutine(IE_SoldiersWarp(SoldiersSets[(int)b[1]].curBlock, SoldiersSets[(int)b[2]].curBlock));
+                    yield return StartCoroutine(Wait_CheckNewTeamData((int)b[0]));
+                    break;
+                case "TeamMove":
+                    yield return StartCoroutine(IE_TeamMove((int)b[1], (int)b[2]));
+                    yield return StartCoroutine(Wait_CheckNewTeamData((int)b[0]));
+                    break;
+                case "StartAttack":
+                    yield return StartCoroutine(IE_StartAttack((Dictionary<int, Dictionary<int, List<Dictionary<string, int>>>>)b[4]));
+                    yield return StartCoroutine(oppScript.Wait_FroutOrder_AverageHP((int)b[0]));
+                    yield return StartCoroutine(Wait_CheckNewTeamData((int)b[0]));
                     break;
                 case "MoveHero":
                     yield return StartCoroutine(IE_MoveHero((int)b[1]));
@@ -1191,14 +1406,62 @@ public partial class PlayerScript : MonoBehaviour
         isLoopBehavior = false;
         fn_CheckActiveAll();
     }
-    IEnumerator IE_SoldiersWarp(SoldierScript soldier1, SoldierScript soldier2)
+    //两格的兵互换，其中一格可为空
+    IEnumerator IE_SoldiersWarp(BlockScript block1, BlockScript block2)
     {
-        BlockScript block1 = soldier1.curBlock;
-        BlockScript block2 = soldier2.curBlock;
-        fn_SetSoldierBlock(soldier1, block2);
-        fn_SetSoldierBlock(soldier2, block1);
-        StartCoroutine(fn_SubSoldierMove(soldier2.transform, block1.transform.position, 10f));
-        yield return StartCoroutine(fn_SubSoldierMove(soldier1.transform, block2.transform.position, 10f));
+        SoldierScript soldier1 = block1.soldierScript;
+        SoldierScript soldier2 = block2.soldierScript;
+        block1.soldierScript = block2.soldierScript = null;
+        if (soldier2)
+            StartCoroutine(IE_MoveSoldier(soldier2, block1));
+        if (soldier1)
+            yield return StartCoroutine(IE_MoveSoldier(soldier1, block2));
+    }
+    //小队左右移动offsetValue列，与目标格的兵互换
+    IEnumerator IE_TeamMove(int teamID, int offsetValue)
+    {
+        Coroutine last = null;
+        foreach (SoldierScript soldier in new List<SoldierScript>(SoldiersSets.Values))
+        {
+            if (soldier.Team_Index == teamID)
+                last = StartCoroutine(IE_SoldiersWarp(soldier.curBlock, Blocks[soldier.curBlock.Coord_X + offsetValue, soldier.curBlock.Coord_Y]));
+        }
+        yield return last;
+    }
+    /// <summary>
+    /// 出击：攻击者冲向对方的兵，双方按服务器的减血显示；宝珠减值扣在对方护盾上
+    /// </summary>
+    IEnumerator IE_StartAttack(Dictionary<int, Dictionary<int, List<Dictionary<string, int>>>> fightList)
+    {
+        fn_SetAnimState(AnimState.Attack);
+        foreach (KeyValuePair<int, Dictionary<int, List<Dictionary<string, int>>>> attacker in fightList)
+        {
+            // 内应登记在对方
+            SoldierScript soldier = SoldiersSets.ContainsKey(attacker.Key) ? SoldiersSets[attacker.Key] : oppScript.SoldiersSets[attacker.Key];
+            foreach (List<Dictionary<string, int>> fights in attacker.Value.Values)
+            {
+                foreach (Dictionary<string, int> fight in fights)
+                {
+                    if (oppScript.SoldiersSets.ContainsKey(fight["oppSoldierID"]))
+                    {
+                        SoldierScript oppSoldier = oppScript.SoldiersSets[fight["oppSoldierID"]];
+                        yield return StartCoroutine(fn_SubSoldierMove(soldier.transform, oppSoldier.transform.position, 10f));
+                        MainScript.fn_PlayGlobalSound(MainScript.Sound_Blade);
+                        oppSoldier.fn_UpdateHP(-fight["oppHpDec"], string.Empty);
+                        oppSoldier.fn_CheckDestroy(false, SoldierScript.PowerAddTo.Both);
+                    }
+                    soldier.fn_UpdateHP(-fight["myHpDec"], string.Empty);
+                    if (fight["baozhuDec"] > 0)
+                    {
+                        oppScript.AVATAR.BaoZhuHp -= fight["baozhuDec"];
+                        oppScript.fn_AddEquipEffect_Init(true, oppScript.playerEquip);
+                    }
+                }
+            }
+            yield return StartCoroutine(fn_SubSoldierMove(soldier.transform, soldier.curBlock.transform.position, 10f));
+            soldier.fn_CheckDestroy(false, SoldierScript.PowerAddTo.Both);
+        }
+        fn_SetAnimState(AnimState.Idel);
     }
     //主将左右移动offsetPos列
     IEnumerator IE_MoveHero(int offsetPos)

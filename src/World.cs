@@ -253,6 +253,7 @@ public class World : MonoBehaviour {
 			opp.playerScript.fn_StopAllCoroutines ();
 		}
 		Debug.Log ("IE_ResetBattle  me:"+me+"  opp:"+opp+"  DB:"+me.DB_BATTLE_INFOS.Count);
+		me.reqBattleInfo ();
 		// Waits for both avatars and at least one battle info record, which fn_SetBattleInfos
 		// needs to restore the battle.
 		while (me == null || opp == null || me.DB_BATTLE_INFOS.Count==0) {

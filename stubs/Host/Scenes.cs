@@ -43,6 +43,20 @@ static class Scenes
 			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips), typeof(SmallMenu)),
 			O("Tutorial", typeof(Tut)));
 
+		// The battle: World binds the roots MainManager, Player1, Player2 and BG_BGM. The players' blocks
+		// are their only children; what their fields reach is under /Parts/PlayerN.
+		SceneRegistry.Define("BattleLand",
+			O("MainManager", typeof(MainManager), typeof(BattleStatistics), typeof(AudioSource)),
+			O("Player1", typeof(PlayerScript)).At("/Parts/Player1").Link("oppScript", "/Player2"),
+			O("Player2", typeof(PlayerScript)).At("/Parts/Player2").Link("oppScript", "/Player1"),
+			O("BG_BGM", typeof(BG_BGM), typeof(AudioSource)),
+			O("Parts", typeof(Camera)).Add(
+				O("Player1").Add(O("SkillButtonScript", typeof(UnityEngine.UI.Button), typeof(Button_Skill))),
+				O("Player2").Add(O("SkillButtonScript", typeof(UnityEngine.UI.Button), typeof(Button_Skill))),
+				O("TitleScript", typeof(Animation), typeof(BattleTitle)),
+				O("TalkScript", typeof(HeroTalk)),
+				O("TextNumScript", typeof(Text2DMove))));
+
 		// Art arrays: one blank image per row of the table that indexes them (hero ids reach 71 with
 		// the tutorial opponent, equip ids 36), or per value of the index the code uses.
 		foreach (string a in "HeroIcon:71 HeroType:4 PoetryIcon:8 EquipIcon:36 SoldierIcon:11 ConerIcon:4 BuyButtons:3 SoldierPrefabs:11 Icon_Frame:4 FlagSprites:8 FightButton:2 FightButtonText:2".Split(' '))
@@ -51,7 +65,7 @@ static class Scenes
 			"Drag_City.ButtonParentArray:6 Drag_City.ButtonArray:6 ZJ_ShareScript.LableArray:3 ZJ_ShareScript.ScroollArray:3 " +
 			"SmallMenu.RectBottomArray:7 SmallMenu.ButtonsArray:6 MatchScript.LabSprites:2 KXJ_SetParament.FlagSprites:8 KXJ_SetParament.ButtonSprites:4 " +
 			"RandomMap.Icons:13 RandomMap.ItemIcons:6 LevelAffect.Affects:6 UI_PVE.IllStates:3 Tut.LabBigs:3 TutorialBattle.NoviceResults:2 " +
-			"BattleStatistics.Win_Lose_Sprites:2 BattleTitle.Img_Offensive:2 BG_BGM.BGs:4 BG_BGM.BGMs:4 HeroTalk.TalkArray:6 " +
+			"BattleStatistics.Win_Lose_Sprites:2 BattleTitle.Img_Offensive:2 BG_BGM.BGs:4 BG_BGM.BGMs:4 HeroTalk.TalkArray:5 " +
 			"MainManager.HeroIcon:71 MainManager.EquipIcon:36 MainManager.SoldierPrefabs:11").Split(' '))
 			SceneRegistry.ArraySizes[a.Split(':')[0]] = int.Parse(a.Split(':')[1]);
 	}

@@ -234,9 +234,17 @@ namespace UnityEngine
         }
         static object Placeholder(Component owner, Type ft, string name, IList<GameObject> loading)
         {
+            var def = owner.gameObjectField.sceneDef;
+            if (def != null && def.Links.TryGetValue(name, out var path))
+            {
+                var linked = Find(path);
+                return ft == typeof(GameObject) ? linked : linked.GetComponent(ft);
+            }
+            var holder = def?.FieldsAt != null ? Find(def.FieldsAt) : null;
             if (IsProjectScript(ft))
             {
                 IEnumerable<GameObject> where = loading != null ? loading.SelectMany(r => Subtree(r, true)) : Enumerable.Empty<GameObject>();
+                if (holder != null) where = Subtree(holder, true).Concat(where);
                 var all = where.Concat(AllSceneObjects()).ToList();
                 foreach (var go in all)
                     if (go.name == name && go.FindComponent(ft) is Component named) return named;
@@ -249,7 +257,7 @@ namespace UnityEngine
             if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
             {
                 if (ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft) && !CanAdd(ft)) return null;
-                var tr = owner.transform;
+                var tr = holder != null ? holder.transform : owner.transform;
                 var child = tr.childList.FirstOrDefault(ch => !ch.destroyed && ch.gameObjectField.name == name)?.gameObjectField
                             ?? MakeChild(tr, name);
                 if (ft == typeof(GameObject)) return child;

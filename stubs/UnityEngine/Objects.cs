@@ -52,6 +52,8 @@ namespace UnityEngine
         /// <summary>A template (Resources prefab): never gets Awake/Start/Update.</summary>
         [NonSerialized] internal bool isAsset;
         [NonSerialized] internal bool wasActiveInHierarchy;
+        /// <summary>The scene list's entry this object was made from (its field links).</summary>
+        [NonSerialized] internal SceneObject sceneDef;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }

@@ -21,7 +21,13 @@ namespace UnityEngine.SceneManagement
         public List<Type> Scripts = new List<Type>();
         public List<SceneObject> Children = new List<SceneObject>();
         public bool Active = true;
+        public string FieldsAt;
+        public Dictionary<string, string> Links = new Dictionary<string, string>();
         public SceneObject(string name, params Type[] scripts) { Name = name; Scripts.AddRange(scripts); }
+        /// <summary>The scripts' fields link to objects under the object at path (named after the fields), not under this one.</summary>
+        public SceneObject At(string path) { FieldsAt = path; return this; }
+        /// <summary>The scripts' field links to the object at path.</summary>
+        public SceneObject Link(string field, string path) { Links[field] = path; return this; }
         /// <summary>Adds children; returns this (for chaining).</summary>
         public SceneObject Add(params SceneObject[] children) { Children.AddRange(children); return this; }
         public SceneObject Inactive() { Active = false; return this; }
@@ -121,6 +127,7 @@ namespace UnityEngine.SceneManagement
             var go = new GameObject(d.Name, false);
             go.wasActiveInHierarchy = false;
             go.activeSelfField = d.Active;
+            go.sceneDef = d;
             if (parent != null) { go.transform.parentField = parent; parent.childList.Add(go.transform); }
             foreach (var t in d.Scripts) Engine.AddComponent(go, t, false);
             foreach (var ch in d.Children) Build(ch, go.transform);
