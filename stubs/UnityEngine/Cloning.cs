@@ -170,7 +170,9 @@ namespace UnityEngine
         /// placeholder (the child named after the field, made if missing, with that component; or a blank
         /// asset named after the field). Arrays/lists of those get SceneRegistry.ArraySizes["Class.field"]
         /// elements (else their null elements are filled); null strings become "", null arrays/lists
-        /// empty, as Unity's serialiser does. [HideInInspector] fields cannot be linked in the editor:
+        /// empty, as Unity's serialiser does. A scene object's Link(field, path) links that field to the
+        /// object at path; At(path) puts the named objects of its fields under the object at path, as
+        /// the editor's links to other parts of the scene would. [HideInInspector] fields cannot be linked in the editor:
         /// their Unity object references stay null (arrays/lists become empty).
         /// </summary>
         internal static void FillFields(Component c, IList<GameObject> loading)
