@@ -74,6 +74,7 @@ public class BattleStatistics : MonoBehaviour
             child.gameObject.SetActive(false);
         Text_Score = StatPanel.FindChild("Panel_Score/Text_Score").GetComponent<Text>();
         ExitButton = StatPanel.parent.FindChild("ButtonExit").GetComponent<Button>();
+        ExitButton.onClick.AddListener(UI.inst.fn_ResetToMainUI);
     }
 
     bool isFriendFight = false;
@@ -152,7 +153,7 @@ public class BattleStatistics : MonoBehaviour
         Text_OppHeroName.text = oppAvtName;
         Text_OppLV.text = oppLV.ToString();
         OppLV = oppLV;
-        OppStrength = int.Parse(JSonLoader.self.GetTableInfo(JSonLoader.self.HeroSkillList, heroID, "strength").ToString());
+        OppStrength = int.Parse(JSonLoader.self.GetTableInfo(JSonLoader.self.HeroSkillList, heroID + 1, "strength").ToString());
 
         // The button stays enabled only when the opponent is neither a friend nor already has a
         // pending request; -1 means not found.
@@ -178,8 +179,6 @@ public class BattleStatistics : MonoBehaviour
     public void Click_ReqBattleAffterTalk(int tID)
     {
         TalkScript.fn_ShowTalk_Me(tID);
-        if (World.self.opp != null)
-            UI.inst.AVATAR.reqBattleTalk(tID);
 
         // After one greeting is sent, every greeting button in the shown panel is locked and its
         // label is faded to 0.2 alpha.

@@ -979,11 +979,11 @@ public partial class PlayerScript : MonoBehaviour
             yield return Barrack.GetChild(i).GetComponent<BlockScript>();
     }
     /// <summary>
-    /// 可选格子：isSelf为true时须是自己战场的格子，否则须是对方的
+    /// 可选格子：技能亮起（或已选中）的战场格子；isSelf为true时须是自己的，否则须是对方的
     /// </summary>
     public bool fn_IsBlockPickable(BlockScript block, bool isSelf)
     {
-        return block && block.AreaID == 0 && block.playerScript == (isSelf ? this : oppScript);
+        return block && block.AreaID == 0 && block.displayState != BlockScript.DisplayState.NORMAL && block.playerScript == (isSelf ? this : oppScript);
     }
     /// <summary>
     /// side 1:自己的战场  2:对方的战场
@@ -1004,7 +1004,7 @@ public partial class PlayerScript : MonoBehaviour
     {
         foreach (BlockScript block in slfBlocks)
         {
-            if (fn_IsBlockPickable(block, true) && block.soldierScript && block.soldierScript.Team_Index == 0)
+            if (block.soldierScript && block.soldierScript.Team_Index == 0)
                 block.fn_ChangeDisplayState(BlockScript.DisplayState.HIGHLIGHT);
         }
     }
@@ -1126,7 +1126,7 @@ public partial class PlayerScript : MonoBehaviour
     //呼救选位：点自己战场的格子定下呼救的列
     public void fn_PickClick(BlockScript block)
     {
-        if (fn_CanOperate() && isCallHelpPosMode && fn_IsBlockPickable(block, true))
+        if (fn_CanOperate() && isCallHelpPosMode && block.playerScript == this && block.AreaID == 0)
         {
             isCallHelpPosMode = false;
             AVATAR.reqCallForHelp(AVATAR.GetOperateID, block.Coord_X);

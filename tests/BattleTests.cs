@@ -10,18 +10,24 @@ public class BattleTests
 	// Login, an opponent, both boards from battleDataInit, the space mapping and the title.
 	static void Load(params string[] before)
 	{
+		LoadAgainst(Opp, before);
+	}
+
+	static void LoadAgainst(string opp, params string[] before)
+	{
 		Play.Login();
 		Play.Run(before);
-		Play.Run(Opp, "set spaceType 1",
+		Play.Run(opp, "set spaceType 1",
 			"server battleDataInit [1,{\"values\":[{\"id\":1,\"typeID\":1,\"hp\":3,\"area\":0,\"blockID\":0},{\"id\":3,\"typeID\":2,\"hp\":2,\"area\":0,\"blockID\":1},{\"id\":5,\"typeID\":1,\"hp\":3,\"area\":1,\"blockID\":0}]},[1,2,3],1,2,1]",
 			"server@2 battleDataInit [0,{\"values\":[{\"id\":2,\"typeID\":7,\"hp\":4,\"area\":0,\"blockID\":2}]},[1,7,3],1,2,1]",
 			"fire addSpaceGeometryMapping [\"battle\"]", "wait 12", "server battleStart []", "set heroMN 2");
 	}
 
 	// Load, then the player's first round.
-	static void Round()
+	static void Round(params string[] during)
 	{
-		Load();
+		Load("set heroID 5");
+		Play.Run(during);
 		Play.Run("server roundStart [1,1,30.0,0]", "wait 1");
 		Server.calls.Clear();
 	}
@@ -161,6 +167,106 @@ public class BattleTests
 		Server.calls.Clear();
 		Play.Run("call /Player1 PlayerScript.Click_ForceAttack []", "server onUpdateForce [-10,1,0]", "call /Player1 PlayerScript.Click_ForceAttack []");
 		Assert.Equal(new[] { "-> cell reqForceAttack [3]" }, Server.calls);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	static BlockScript.DisplayState State(string path)
+	{
+		return Engine.Find(path).GetComponent<BlockScript>().displayState;
+	}
+
+	[Fact]
+	public void JingKesSkillPicksAnOwnSoldierThenAnEnemyAndTheAnswerPlaysOut()
+	{
+		Round("set heroSkillUseRemain 1");
+		Assert.Equal("1", Play.Text("/Parts/Player1/SkillButtonScript/Text_SkillNum"));
+		Play.Run("click /Parts/Player1/SkillButtonScript");
+		Assert.Equal(BlockScript.DisplayState.HIGHLIGHT, State("/Player1/Block_0_0"));
+		Play.Run("drag /Player1/Block_0_0 3 1");
+		Assert.Equal(new[] { "-> cell reqSkill [1,1,2,0,[0.0,0.0],[2.0,0.0]]" }, Server.calls);
+
+		Play.Run("server respSkill [1,1,{\"values\":[]},{\"values\":[{\"id\":2,\"hp\":1}]},[1],{\"values\":[]},[0,0],[2,0]]", "wait 2",
+			"server@2 oppFroutMoveResult [1,{\"values\":[]},{\"values\":[]}]",
+			"server onAlignmentInfo [1,{\"values\":[]},{\"members\":[],\"waitingTimes\":[]},{\"values\":[]}]", "wait 1");
+		Assert.False(Has("/Player1/Block_0_0/Soldier1"));
+		Assert.Equal("1", Play.Text("/Player2/Block_2_0/Soldier2/Text_HP"));
+		Assert.True(World.self.me.playerScript.ActivePlayer);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheSkillStartsOnlyFromALitSoldierAndLandsOnlyOnAnEnemySoldier()
+	{
+		Round("set heroSkillUseRemain 1", "set skillCoolDown 2");
+		Play.Run("click /Parts/Player1/SkillButtonScript", "drag /Player1/Block_0_0 3 1");
+		Assert.Empty(Server.calls);
+
+		Play.Run("set skillCoolDown 0", "click /Parts/Player1/SkillButtonScript",
+			"drag /Player1/Block_0_1 3 2", "drag /Player1/Block_0_0 4 1", "drag /Player1/Block_0_0 1 0");
+		Assert.Empty(Server.calls);
+		Assert.Equal(BlockScript.DisplayState.HIGHLIGHT, State("/Player1/Block_1_0"));
+		Assert.Equal(BlockScript.DisplayState.NORMAL, State("/Player2/Block_1_0"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TappingTheHeroOpensThePhrasesAndTalkGoesBothWays()
+	{
+		Round();
+		Play.Run("down /Parts/TalkScript", "click /Parts/TalkScript", "wait 1");
+		Assert.True(Engine.Find("/Parts/TalkScript/TalkArray0").activeSelf);
+		Play.Run("call /Parts/TalkScript HeroTalk.Click_SendTalk [2]", "server onBattleTalk [3]", "wait 0.5");
+		Assert.False(Engine.Find("/Parts/TalkScript/TalkArray0").activeSelf);
+		Assert.Equal("Hurry up!", Play.Text("/Parts/TalkScript/TalkFrameSelf/Text"));
+		Assert.Equal("Nice move.", Play.Text("/Parts/TalkScript/TalkFrameOpp/Text"));
+		Play.Run("call /Parts/TalkScript HeroTalk.Click_SendTalk [5]");
+		Assert.Equal(new[] { "-> cell reqBattleTalk [2]", "-> cell reqExitBattle []" }, Server.calls);
+	}
+
+	[Fact]
+	public void InABossBattleTheHeroOffersOnlyTheExitWhichAsksToSurrender()
+	{
+		Round("server onUpdateHp [-10,20,20]");
+		World.self.me.playerScript.spaceType = 5;
+		Play.Run("down /Parts/TalkScript", "click /Parts/TalkScript", "wait 1");
+		Assert.True(Engine.Find("/Parts/TalkScript/TalkExit").activeSelf);
+		Assert.False(Engine.Find("/Parts/TalkScript/TalkArray0").activeSelf);
+		Play.Run("call /Parts/TalkScript HeroTalk.Click_LeaveNovice []");
+		Assert.True(Engine.Find("/Parts/TalkScript/SurrenderWindow").activeSelf);
+		Assert.Empty(Server.calls);
+	}
+
+	[Fact]
+	public void TheResultShowsTheEndPanelAndExitBringsBackTheMainScreen()
+	{
+		Round("server onUpdateHp [-10,100,20]");
+		Play.Run("server onLadderBattleResult [1,35,2,2,9,95]", "wait 8");
+		Assert.True(Engine.Find("/MainManager/EndPanel").activeSelf);
+		Assert.Equal("9", Play.Text("/MainManager/TopPanel/HeroBG/Text_St"));
+		Assert.Equal("95", Play.Text("/MainManager/TopPanel/HeroBG/Text_Hp"));
+		Assert.Equal("Lv. 2", Play.Text("/MainManager/StatPanel/Panel_Exp/Text_LV"));
+		Assert.Equal(35f, Engine.Find("/MainManager/StatPanel/Panel_Exp/Slider_Exp").GetComponent<UnityEngine.UI.Slider>().value);
+		Assert.True(Engine.Find("/Tips/Panel_LevelUp").activeSelf);
+		Assert.True(Engine.Find("/MainManager/StatPanel/Remarks/FullHp").activeSelf);
+		Assert.True(Engine.Find("/MainManager/OppPanel/PanelHello_Win").activeSelf);
+
+		Play.Run("call /MainManager BattleStatistics.Click_ReqAddFriend []", "call /MainManager BattleStatistics.Click_ReqBattleAffterTalk [9]", "click /MainManager/ButtonExit", "wait 3");
+		Assert.Equal(new[] { "-> base reqAddFriend [0,\"Cao Cao\"]", "-> cell reqBattleTalk [9]" }, Server.calls.Where(c => c.Contains("Friend ") || c.Contains("Talk")));
+		Assert.False(Has("/Player1"));
+		Assert.Equal("Liu Bei", Play.Text("/Canvas/IF_PlayerInfo/Text_PlayerName"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AnOpponentWithTheFirstHeroLoadsAndALossShowsNoBadges()
+	{
+		LoadAgainst(Opp.Replace("\"heroID\":2", "\"heroID\":1"));
+		Assert.Contains("-> cell reqBeReady []", Server.calls);
+		Play.Run("server onLadderBattleResult [0,10,1,2,9,90]", "wait 8");
+		Assert.True(Engine.Find("/MainManager/OppPanel/PanelHello_Lose").activeSelf);
+		Assert.Equal("Lv. 1", Play.Text("/MainManager/StatPanel/Panel_Exp/Text_LV"));
+		Assert.DoesNotContain(Engine.Find("/MainManager/StatPanel/Remarks").GetComponentsInChildren<CanvasGroup>(true), r => r.gameObject.activeSelf);
+		Assert.True(Engine.Find("/MainManager/ButtonExit").activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -2,6 +2,7 @@
 // holds, with which scripts (children named after the fields that reach them), and how many blank
 // images each art array gets.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -46,7 +47,8 @@ static class Scenes
 		// The battle: World binds the roots MainManager, Player1, Player2 and BG_BGM. The players' blocks
 		// are their only children; what their fields reach is under /Parts/PlayerN.
 		SceneRegistry.Define("BattleLand",
-			O("MainManager", typeof(MainManager), typeof(BattleStatistics), typeof(AudioSource)),
+			O("MainManager", typeof(MainManager), typeof(BattleStatistics), typeof(AudioSource)).Add(
+				O("StatPanel").Add(O("Remarks").Add(new[] { "FullHp", "OneHp", "Quick", "Killer", "Skilled", "Stronger" }.Select(n => O(n, typeof(CanvasGroup))).ToArray()))),
 			O("Player1", typeof(PlayerScript)).At("/Parts/Player1").Link("oppScript", "/Player2"),
 			O("Player2", typeof(PlayerScript)).At("/Parts/Player2").Link("oppScript", "/Player1"),
 			O("BG_BGM", typeof(BG_BGM), typeof(AudioSource)),
@@ -54,8 +56,11 @@ static class Scenes
 				O("Player1").Add(O("SkillButtonScript", typeof(UnityEngine.UI.Button), typeof(Button_Skill))),
 				O("Player2").Add(O("SkillButtonScript", typeof(UnityEngine.UI.Button), typeof(Button_Skill))),
 				O("TitleScript", typeof(Animation), typeof(BattleTitle)),
-				O("TalkScript", typeof(HeroTalk)),
-				O("TextNumScript", typeof(Text2DMove))));
+				O("TalkScript", typeof(UnityEngine.UI.Button), typeof(HeroTalk)).Add(
+					"TalkArray0 TalkArray1 TalkArray2 TalkArray3 TalkArray4 TalkFrameSelf TalkFrameOpp TalkThinkOpp".Split(' ').Select(n => O(n).Inactive().Add(O("Text", typeof(UnityEngine.UI.Text)))).ToArray())
+					.Add(O("TalkExit").Inactive(), O("SurrenderWindow").Inactive()),
+				O("TextNumScript", typeof(Text2DMove))),
+			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips)));
 
 		// Art arrays: one blank image per row of the table that indexes them (hero ids reach 71 with
 		// the tutorial opponent, equip ids 36), or per value of the index the code uses.
