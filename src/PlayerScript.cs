@@ -1022,7 +1022,7 @@ public partial class PlayerScript : MonoBehaviour
         return block.AreaID == 0 && block.Coord_Y == LISTNUM_Y && block.Coord_X >= HeroPos1 && block.Coord_X <= HeroPos2;
     }
     /// <summary>
-    /// 拖动的落点：按屏幕上一格的宽度换算，向上为向前，越过前排为对方战场
+    /// 拖动的落点：按屏幕上一格的宽度换算，向上为向前，越过前排为对方战场；大营的兵只取列
     /// </summary>
     BlockScript fn_GetDragBlock(BlockScript from, Vector2 delta)
     {

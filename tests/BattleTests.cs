@@ -239,8 +239,8 @@ public class BattleTests
 	[Fact]
 	public void TheResultShowsTheEndPanelAndExitBringsBackTheMainScreen()
 	{
-		Round("server onUpdateHp [-10,100,20]");
-		Play.Run("server onLadderBattleResult [1,35,2,2,9,95]", "wait 8");
+		Load("call /Canvas UI_ShowMode.Click_SwitchUIScene [2]");
+		Play.Run("server onUpdateHp [-10,100,20]", "server roundStart [1,1,30.0,0]", "server onLadderBattleResult [1,35,2,2,9,95]", "wait 8");
 		Assert.True(Engine.Find("/MainManager/EndPanel").activeSelf);
 		Assert.Equal("9", Play.Text("/MainManager/TopPanel/HeroBG/Text_St"));
 		Assert.Equal("95", Play.Text("/MainManager/TopPanel/HeroBG/Text_Hp"));
@@ -251,9 +251,11 @@ public class BattleTests
 		Assert.True(Engine.Find("/MainManager/OppPanel/PanelHello_Win").activeSelf);
 
 		Play.Run("call /MainManager BattleStatistics.Click_ReqAddFriend []", "call /MainManager BattleStatistics.Click_ReqBattleAffterTalk [9]", "click /MainManager/ButtonExit", "wait 3");
-		Assert.Equal(new[] { "-> base reqAddFriend [0,\"Cao Cao\"]", "-> cell reqBattleTalk [9]" }, Server.calls.Where(c => c.Contains("Friend ") || c.Contains("Talk")));
+		Assert.Equal(new[] { "-> base reqAddFriend [0,\"Cao Cao\"]", "-> cell reqBattleTalk [9]" }, Server.calls.Where(c => c.Contains("reqAddFriend") || c.Contains("Talk")));
 		Assert.False(Has("/Player1"));
 		Assert.Equal("Liu Bei", Play.Text("/Canvas/IF_PlayerInfo/Text_PlayerName"));
+		Assert.True(Engine.Find("/Canvas/G_Shop").activeSelf);
+		Assert.False(Engine.Find("/Canvas/A_MainCity").activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}
 
