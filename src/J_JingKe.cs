@@ -159,7 +159,7 @@ public class J_JingKe : HeroClass.Skill_Base
 		{
 			Delay -= Time.deltaTime;
 			// The effect lasts about one second. Rate = Delay², so at Delay 0.5 the scale is 1.75
-			// and alpha is 0.25, shrinking toward 1 as it fades.
+			// and alpha is 0.25, growing toward 2 as it fades.
 			float Rate = Mathf.Pow(Delay, 2f);
 			
 			this.KillCross.localScale = Vector3.Lerp(Vector3.one * 2f, Vector3.one, Rate);
