@@ -23,7 +23,7 @@ public class BattleTests
 			"fire addSpaceGeometryMapping [\"battle\"]", "wait 12", "server battleStart []", "set heroMN 2");
 	}
 
-	// Load, then the player's first round.
+	// Load with Jing Ke as the player's hero, then the player's first round.
 	static void Round(params string[] during)
 	{
 		Load("set heroID 5");
