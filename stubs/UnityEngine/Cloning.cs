@@ -170,7 +170,9 @@ namespace UnityEngine
         /// placeholder (the child named after the field, made if missing, with that component; or a blank
         /// asset named after the field). Arrays/lists of those get SceneRegistry.ArraySizes["Class.field"]
         /// elements (else their null elements are filled); null strings become "", null arrays/lists
-        /// empty, as Unity's serialiser does. [HideInInspector] fields cannot be linked in the editor:
+        /// empty, as Unity's serialiser does. A scene object's Link(field, path) links that field to the
+        /// object at path; At(path) puts the named objects of its fields under the object at path, as
+        /// the editor's links to other parts of the scene would. [HideInInspector] fields cannot be linked in the editor:
         /// their Unity object references stay null (arrays/lists become empty).
         /// </summary>
         internal static void FillFields(Component c, IList<GameObject> loading)
@@ -234,9 +236,17 @@ namespace UnityEngine
         }
         static object Placeholder(Component owner, Type ft, string name, IList<GameObject> loading)
         {
+            var def = owner.gameObjectField.sceneDef;
+            if (def != null && def.Links.TryGetValue(name, out var path))
+            {
+                var linked = Find(path);
+                return ft == typeof(GameObject) ? linked : linked.GetComponent(ft);
+            }
+            var holder = def?.FieldsAt != null ? Find(def.FieldsAt) : null;
             if (IsProjectScript(ft))
             {
                 IEnumerable<GameObject> where = loading != null ? loading.SelectMany(r => Subtree(r, true)) : Enumerable.Empty<GameObject>();
+                if (holder != null) where = Subtree(holder, true).Concat(where);
                 var all = where.Concat(AllSceneObjects()).ToList();
                 foreach (var go in all)
                     if (go.name == name && go.FindComponent(ft) is Component named) return named;
@@ -249,7 +259,7 @@ namespace UnityEngine
             if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
             {
                 if (ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft) && !CanAdd(ft)) return null;
-                var tr = owner.transform;
+                var tr = holder != null ? holder.transform : owner.transform;
                 var child = tr.childList.FirstOrDefault(ch => !ch.destroyed && ch.gameObjectField.name == name)?.gameObjectField
                             ?? Subtree(owner.gameObjectField, true).Skip(1).FirstOrDefault(g => g.name == name) ?? MakeChild(tr, name);
                 if (ft == typeof(GameObject)) return child;
