@@ -72,6 +72,8 @@ public class Dismiss_SetParament : CopyItem.Root_SetParament
 		Component_RecruitDate.text = DictList [i] ["recruitDate"].ToString ();
 
 		CurItem.GetComponent<Item_Parament> ().ItemID = HERO_ID;
+		CurItem.GetComponent<Button> ().onClick.RemoveAllListeners ();
+		CurItem.GetComponent<Button> ().onClick.AddListener (() => DismissHero.self.fn_OpenDismissWindow (HERO_ID));
 	}
 
 	public void fn_RemoveItem (int HeroID)

@@ -117,6 +117,8 @@ public class Equip_SetParament : CopyItem.Root_SetParament {
             buyButton.SetActive(false);
             useButton.SetActive(true);
             useButton.GetComponent<Button>().interactable = hasNum > 0;
+            useButton.GetComponent<Button>().onClick.RemoveAllListeners();
+            useButton.GetComponent<Button>().onClick.AddListener(() => BuyManager.self.fn_OpenUseItemEnter(equipID));
             CurItem.GetComponent<Item_Parament>().isUseItem = isUse;
         }
         CurItem.Find("Text_BuyLimit").gameObject.SetActive(false);

@@ -89,6 +89,9 @@ public class Hero_SetParament : CopyItem.Root_SetParament
         // Ability type 1 is equipment, type 2 soldiers; type 3 decides whether slot 5 is locked.
         fn_SetAbilityFlagShow(EquipAbi, 1, HERO_ID);
         fn_SetAbilityFlagShow(SoldierAbi, 2, HERO_ID);		
+        Button AbilityButton = CurItem.FindChild("Abilitys").GetComponent<Button>();
+        AbilityButton.onClick.RemoveAllListeners();
+        AbilityButton.onClick.AddListener(() => HeroAbility.self.fn_OpenAbilityPanel(HERO_ID));
 
 
         //[----------- 士兵栏 ------------]

@@ -3,7 +3,8 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// 拖动图标: a soldier or item icon is dragged from its list row onto a slot of the hero HeroConfig has
-/// opened, or out of that hero's slot (Soldiers_Bottom child, Equip/Equip_Icon) to take it off.
+/// opened, or out of that hero's slot (Soldiers_Bottom child, Equip/Equip_Icon) to take it off; a hero's
+/// icon is dragged from its row onto the portrait (HeroPortrait_Parent) to make it the main hero.
 /// PickableOn is false on an empty slot and while a slot waits for the server's reply.
 /// </summary>
 public class Icon_Drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
@@ -12,6 +13,7 @@ public class Icon_Drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 	RectTransform DragIcon;
 	bool FromHero;
 	bool isSoldier;
+	bool isHeroIcon;
 	int PickID;
 
 	public void OnBeginDrag(PointerEventData eventData)
@@ -19,13 +21,15 @@ public class Icon_Drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 		if (!PickableOn)
 			return;
 		FromHero = transform.parent.name == "Soldiers_Bottom" || name == "Equip_Icon";
-		isSoldier = FromHero ? transform.parent.name == "Soldiers_Bottom" : GetComponentInParent<Soldier_SetParament>() != null;
+		CopyItem.Root_SetParament List = FromHero ? null : GetComponentInParent<CopyItem.Root_SetParament>();
+		isSoldier = FromHero ? transform.parent.name == "Soldiers_Bottom" : List is Soldier_SetParament;
+		isHeroIcon = List is Hero_SetParament;
 		if (!FromHero)
 		{
 			PickID = GetComponentInParent<Item_Parament>().ItemID;
 			if (isSoldier)
 				HeroConfig.self.fn_ShowSoldierSlotLight(true, PickID);
-			else
+			else if (!isHeroIcon)
 				HeroConfig.self.fn_ShowEquipLight(true, PickID);
 		}
 		// The copy follows the pointer; it lets the pointer through to the slot below it
@@ -48,13 +52,19 @@ public class Icon_Drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 		DragIcon = null;
 		if (isSoldier)
 			HeroConfig.self.fn_ShowSoldierSlotLight(false);
-		else
+		else if (!isHeroIcon)
 			HeroConfig.self.fn_ShowEquipLight(false);
 
-		int HeroID = HeroConfig.self.CurHeroID;
-		RectTransform HeroRect = HeroConfig.self.CurRectItem;
 		GameObject Hit = eventData.pointerCurrentRaycast.gameObject;
 		Transform Target = Hit ? Hit.transform : null;
+		if (isHeroIcon)
+		{
+			if (Target && Target.IsChildOf(Hero_SetParament.self.HeroPortrait_Parent))
+				Hero_SetParament.self.fn_reqChangeHero(PickID);
+			return;
+		}
+		int HeroID = HeroConfig.self.CurHeroID;
+		RectTransform HeroRect = HeroConfig.self.CurRectItem;
 		bool OnHero = Target && Target.IsChildOf(HeroRect);
 
 		// 拖出栏位 = 卸下

@@ -581,7 +581,7 @@ namespace KBEngine
 					// recruitDate 100, DismissDayNum 3 and today 101 give 100 + 3 - 101 = 2.
 					item["recruitDate"] = recruitDate + DismissDayNum - LocalTime.GetDateNum();
 					item["recruitPriceType"] = recruitPriceType;
-					item["recruitePrice"] = recruitePrice;
+					item["recruitPrice"] = recruitePrice;
 
 					List_Hero.Add(item);
 					// -1 marks a recruited hero. respVisitHero logs a re-found hero only when the

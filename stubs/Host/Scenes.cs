@@ -2,7 +2,9 @@
 // holds, with which scripts (children named after the fields that reach them), and how many blank
 // images each art array gets.
 using System;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 static class Scenes
@@ -10,6 +12,15 @@ static class Scenes
 	public const string First = "Start";
 
 	static SceneObject O(string name, params Type[] scripts) { return new SceneObject(name, scripts); }
+	// A list (CopyItem.Root_SetParament): its content "Scrooll_Parent" and its row template, whose buy button opens the buy window's content.
+	static SceneObject List(string name, Type script, int content, params SceneObject[] row)
+	{
+		return O(name, script).Set("Scrooll_ItemParent", "Scrooll_Parent").Add(O("Scrooll_Parent"),
+			O("Ref_ItemCell", typeof(Image), typeof(Item_Parament)).Set("contentID", content).Inactive().Add(row));
+	}
+	static SceneObject Drag(string name, params Type[] more) { return O(name, new[] { typeof(Image), typeof(Icon_Drag) }.Concat(more).ToArray()); }
+	static SceneObject Ab(int id) { return O("Ability" + id, typeof(Image), typeof(Ability_Button)).Set("AbilityID", id); }
+	static SceneObject Buy() { return O("BuyButton_Both", typeof(Image), typeof(BuyButton_OpenWin)); }
 
 	public static void Define()
 	{
@@ -22,7 +33,19 @@ static class Scenes
 			O("Resources", typeof(GeneralResources)),
 			O("Canvas", typeof(Camera), typeof(UI_ShowMode), typeof(MainSound)).Add(
 				O("A_MainCity", typeof(Drag_City)),
-				O("B_HeroSetting", typeof(HeroConfig)),
+				O("B_HeroSetting", typeof(HeroConfig)).Set("Scrooll_Hero", "List_Heros_Main/Scrooll_Parent").Set("Scrooll_Soldier", "List_Soldiers_Main/Scrooll_Parent")
+					.Set("Scrooll_SoldierWait", "List_Soldiers/List_Waiting/Scrooll_Parent").Set("Scrooll_Equip", "List_Equips_Main/Scrooll_Parent")
+					.Set("Scrooll_EquipWait", "List_Equips/List_Waiting/Scrooll_Parent").Add(
+					O("Lists"),
+					List("List_Heros_Main", typeof(Hero_SetParament), 0, O("Sprite_BG").Add(Drag("Sprite_Icon", typeof(Button))), O("Abilitys", typeof(Button)),
+						O("Soldiers_Bottom", typeof(Button)).Add(Drag("Slot1"), Drag("Slot2"), Drag("Slot3"), Drag("Slot4"), Drag("Slot5"), O("SlotArrow")), O("Equip").Add(Drag("Equip_Icon", typeof(Button)))),
+					O("List_Heros").Add(List("List_Waiting", typeof(StayHero_SetParament), 1, Buy())),
+					List("List_Soldiers_Main", typeof(Soldier_SetParament), 2, O("Equip").Add(Drag("Sprite_Icon")), Buy()),
+					O("List_Soldiers").Add(List("List_Waiting", typeof(StaySoldier_SetParament), 2, Buy())),
+					List("List_Equips_Main", typeof(Equip_SetParament), 3, O("Equip").Add(Drag("Sprite_Icon")), Buy(), O("UseButton", typeof(Button))),
+					O("List_Equips").Add(List("List_Waiting", typeof(StayEquip_SetParament), 3, Buy())),
+					O("DismissHero", typeof(DismissHero)).Add(O("DismissAskWindow").Inactive(), O("DismissList").Inactive().Add(List("List", typeof(Dismiss_SetParament), 0,
+						O("Text_Name", typeof(Text)), O("Text_Introduce", typeof(Text)), O("Sprite_BG", typeof(Image)).Add(O("Sprite_Frame", typeof(Image)), O("Sprite_Icon", typeof(Image))))))),
 				O("C_Court", typeof(C_CourtMain)),
 				O("D_Home", typeof(Finding)).Add(O("Door", typeof(Touch3DDoor)), O("Box", typeof(Touch3DBox))),
 				O("E_Guide", typeof(ZJ_ShareScript)),
@@ -34,7 +57,9 @@ static class Scenes
 				O("O_Setting", typeof(O_Setting)),
 				O("M_Map", typeof(RandomMap)),
 				O("Panel_Pve", typeof(UI_PVE)),
-				O("Black_Ability", typeof(HeroAbility)),
+				O("Black_Ability", typeof(HeroAbility)).Inactive().Add(O("Panel_Equip").Add(Ab(1), Ab(11), Ab(12)), O("Panel_Soldier").Add(Ab(2), Ab(13)),
+					O("Panel_BackSoldier").Add(Ab(3)), O("Panel_CallHelp").Add(Ab(4), Ab(14)), O("Panel_CallHelpPos").Add(Ab(5), Ab(15)), O("Panel_MoraleAttack").Add(Ab(6)),
+					O("Panel_SuperStamina").Add(Ab(7)), O("Panel_FarMove").Add(Ab(9)), O("Black_AddAbility").Inactive()),
 				O("Panel_SelectCountry", typeof(Z_SelectCountry)),
 				O("Panel_PoetrysScroll").Add(O("List", typeof(Poetrys_SetParament)), O("Combine", typeof(PoetryCombine)).Add(O("Text_Introduce", typeof(LocalizationText))), O("Trans", typeof(PoetryTrans))),
 				O("TransCopper", typeof(TransCopper)),

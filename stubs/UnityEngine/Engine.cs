@@ -5,7 +5,7 @@
 //   UnityEngine.Engine.Reset()                      destroy everything, clear scenes, coroutines, invokes,
 //                                                   time, Random seed, PlayerPrefs, Input, SceneRegistry,
 //                                                   Resources cache and the exception list
-//   UnityEngine.Engine.Find(string path)            "/Root/Child/..." from the loaded roots; never creates; null if missing
+//   UnityEngine.Engine.Find(string path)            "/Root/Child/..." ("Child[n]": the n-th of that name) from the loaded roots; never creates; null if missing
 //   UnityEngine.Engine.Show(GameObject go)          the tree under go as text
 //   UnityEngine.Engine.PointerDown/PointerUp/Click/Drag/PointerEnter/PointerExit(GameObject ...)
 //                                                   pointer events (in EventSystems.cs)
@@ -124,7 +124,8 @@ namespace UnityEngine
         }
 
         // ---------------- lookups for the host ----------------
-        /// <summary>"/Root/Child/..." from the loaded roots (any scene, DontDestroyOnLoad too). Never creates. Inactive objects are found.</summary>
+        /// <summary>"/Root/Child/..." from the loaded roots (any scene, DontDestroyOnLoad too); "Child[n]" is the n-th child of that name,
+        /// from 0. Never creates. Inactive objects are found.</summary>
         public static GameObject Find(string path)
         {
             if (string.IsNullOrEmpty(path)) return null;
@@ -137,7 +138,10 @@ namespace UnityEngine
             }
             for (int i = 1; i < parts.Length && !ReferenceEquals(cur, null); i++)
             {
-                var t = cur.transform.childList.FirstOrDefault(c => !c.destroyed && c.gameObjectField.name == parts[i]);
+                string n = parts[i];
+                int k = 0, b = n.LastIndexOf('[');
+                if (b > 0 && n.EndsWith("]") && int.TryParse(n.Substring(b + 1, n.Length - b - 2), out k)) n = n.Substring(0, b);
+                var t = cur.transform.childList.Where(c => !c.destroyed && c.gameObjectField.name == n).Skip(k).FirstOrDefault();
                 cur = t?.gameObjectField;
             }
             return cur;

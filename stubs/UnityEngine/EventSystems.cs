@@ -5,7 +5,8 @@
 //   Engine.PointerUp(go[, position])     IPointerUpHandler; mouse button 0 up next frame
 //   Engine.Click(go[, position])         IPointerClickHandler (project handlers first, then Button.onClick if
 //                                        interactable / Toggle flips isOn); selects as a press does
-//   Engine.Drag(go, dx, dy[, position])  IBeginDragHandler, IDragHandler (delta = (dx,dy)), IEndDragHandler
+//   Engine.Drag(go, dx, dy[, position][, over])  IBeginDragHandler, IDragHandler (delta = (dx,dy)), then released
+//                                        over the object named (the raycast hit): its IDropHandler, IEndDragHandler
 //   Engine.Drop(go[, dragged])           IDropHandler
 //   Engine.PointerEnter(go) / PointerExit(go)
 //
@@ -175,7 +176,7 @@ namespace UnityEngine
             Input.SetMouseButtonForFrame(0);
             return Dispatch<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d));
         }
-        public static bool Drag(GameObject go, float dx, float dy, Vector2? position = null)
+        public static bool Drag(GameObject go, float dx, float dy, Vector2? position = null, GameObject over = null)
         {
             if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
             var e = MakeEvent(go, position);
@@ -191,6 +192,12 @@ namespace UnityEngine
                         Input.mousePosition = e.position;
             any |= Dispatch<IDragHandler>(go, e, (h, d) => h.OnDrag(d));
             e.dragging = false;
+            if (over != null)
+            {
+                e.pointerCurrentRaycast = new RaycastResult { gameObject = over };
+                e.pointerEnter = over;
+                any |= Dispatch<IDropHandler>(over, e, (h, d) => h.OnDrop(d));
+            }
             any |= Dispatch<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d));
             return any;
         }

@@ -2,10 +2,11 @@
 // registry the host fills in place of the scene files:
 //
 //   SceneRegistry.Define("MainUI", new SceneObject("Canvas", typeof(UI_ShowMode)).Add(new SceneObject("Panel")), ...)
+//   new SceneObject("Row", typeof(Item_Parament)).Set("contentID", 1)   // a value (or a link, by path) the scene holds
 //   SceneRegistry.ArraySizes["GeneralResources.HeroIcon"] = 70;
 //   SceneManager.LoadScene("MainUI");
 //
-// Loading a scene makes its objects, fills their scripts' null serialised fields (Engine.FillFields),
+// Loading a scene makes its objects, sets the values it holds, fills their scripts' other null serialised fields (Engine.FillFields),
 // then runs Awake/OnEnable; Start runs at the next Frame(). LoadScene and UnloadScene act at once;
 // LoadSceneAsync completes at the start of the next Engine.Frame() (while allowSceneActivation is true).
 using System;
@@ -20,11 +21,14 @@ namespace UnityEngine.SceneManagement
         public string Name;
         public List<Type> Scripts = new List<Type>();
         public List<SceneObject> Children = new List<SceneObject>();
+        public Dictionary<string, object> Values = new Dictionary<string, object>();
         public bool Active = true;
         public SceneObject(string name, params Type[] scripts) { Name = name; Scripts.AddRange(scripts); }
         /// <summary>Adds children; returns this (for chaining).</summary>
         public SceneObject Add(params SceneObject[] children) { Children.AddRange(children); return this; }
         public SceneObject Inactive() { Active = false; return this; }
+        /// <summary>A field the scene holds for this object's scripts: a value, or the path (from this object) of the object it links to.</summary>
+        public SceneObject Set(string field, object value) { Values[field] = value; return this; }
     }
 
     /// <summary>Stub-only: the scenes the host defines, and the sizes of art arrays ("ClassName.fieldName" -> count).</summary>
@@ -103,7 +107,9 @@ namespace UnityEngine.SceneManagement
                 foreach (var s in Engine.LoadedScenes.Where(x => x != Engine.dontDestroyScene).ToList()) Engine.RemoveScene(s);
             var scene = new SceneData(sceneName);
             var roots = new List<GameObject>();
-            foreach (var d in def) roots.Add(Build(d, null));
+            var values = new List<KeyValuePair<GameObject, SceneObject>>();
+            foreach (var d in def) roots.Add(Build(d, null, values));
+            foreach (var v in values) SetValues(v.Key, v.Value.Values);
             // attach to the scene (not yet live: wasActiveInHierarchy stays false until Refresh)
             Engine.AddScene(scene);
             foreach (var r in roots) { r.sceneData = scene; scene.roots.Add(r); }
@@ -116,14 +122,28 @@ namespace UnityEngine.SceneManagement
             foreach (var r in roots) Engine.Refresh(r);
         }
 
-        static GameObject Build(SceneObject d, Transform parent)
+        static void SetValues(GameObject go, Dictionary<string, object> values)
+        {
+            foreach (var c in go.comps)
+                foreach (var v in values)
+                {
+                    var f = c.GetType().GetField(v.Key, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                    if (f == null) continue;
+                    if (!typeof(Object).IsAssignableFrom(f.FieldType)) { f.SetValue(c, Convert.ChangeType(v.Value, f.FieldType)); continue; }
+                    var t = Engine.FindChildNoMake(go.transform, (string)v.Value);
+                    f.SetValue(c, f.FieldType == typeof(GameObject) ? t.gameObjectField : typeof(Transform).IsAssignableFrom(f.FieldType) ? t : (object)t.gameObjectField.FindComponent(f.FieldType));
+                }
+        }
+
+        static GameObject Build(SceneObject d, Transform parent, List<KeyValuePair<GameObject, SceneObject>> values)
         {
             var go = new GameObject(d.Name, false);
             go.wasActiveInHierarchy = false;
             go.activeSelfField = d.Active;
             if (parent != null) { go.transform.parentField = parent; parent.childList.Add(go.transform); }
             foreach (var t in d.Scripts) Engine.AddComponent(go, t, false);
-            foreach (var ch in d.Children) Build(ch, go.transform);
+            if (d.Values.Count > 0) values.Add(new KeyValuePair<GameObject, SceneObject>(go, d));
+            foreach (var ch in d.Children) Build(ch, go.transform, values);
             return go;
         }
     }
