@@ -42,8 +42,8 @@ public class BuyManager : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Gold price of the hero in BuyItemID, minus the poetry discount when the toggle is on and the
-	/// avatar holds a matching poetry item; otherwise the table price.
+	/// Gold price of the hero in BuyItemID, minus the poetry discount (at most poetryMax poems, as on the
+	/// row) when the toggle is on and the avatar holds a matching poetry item; otherwise the table price.
 	/// </summary>
 	private int fn_GetLastGold_ByHeroData()
 	{
@@ -58,9 +58,7 @@ public class BuyManager : MonoBehaviour
 			Dictionary<string, int> dictionary = UI.inst.AVATAR.fn_FindPoetryItem(typeID, poetryClassID);
 			if (dictionary != null)
 			{
-				// Only the owned count ("num") drives the discount; poetryMax is read but never
-				// caps it.
-				result = this.fn_GetLastGold_SubPoetry(num, poetryClassID, dictionary["num"]);
+				result = this.fn_GetLastGold_SubPoetry(num, poetryClassID, Mathf.Min(dictionary["num"], num2));
 			}
 		}
 		return result;

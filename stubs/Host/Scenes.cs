@@ -33,17 +33,18 @@ static class Scenes
 			O("Resources", typeof(GeneralResources)),
 			O("Canvas", typeof(Camera), typeof(UI_ShowMode), typeof(MainSound)).Add(
 				O("A_MainCity", typeof(Drag_City)),
-				O("B_HeroSetting", typeof(HeroConfig)).Set("Scrooll_Hero", "List_Heros_Main/Scrooll_Parent").Set("Scrooll_Soldier", "List_Soldiers_Main/Scrooll_Parent")
-					.Set("Scrooll_SoldierWait", "List_Soldiers/List_Waiting/Scrooll_Parent").Set("Scrooll_Equip", "List_Equips_Main/Scrooll_Parent")
-					.Set("Scrooll_EquipWait", "List_Equips/List_Waiting/Scrooll_Parent").Add(
+				O("B_HeroSetting", typeof(HeroConfig)).Set("List_Heros_Main", "List_Heros/List_Heros_Main").Set("Scrooll_Hero", "List_Heros/List_Heros_Main/Scrooll_Parent")
+					.Set("List_Soldiers_Main", "List_Soldiers/List_Soldiers_Main").Set("Scrooll_Soldier", "List_Soldiers/List_Soldiers_Main/Scrooll_Parent")
+					.Set("Scrooll_SoldierWait", "List_Soldiers/List_Waiting/Scrooll_Parent").Set("List_Equips_Main", "List_Equips/List_Equips_Main")
+					.Set("Scrooll_Equip", "List_Equips/List_Equips_Main/Scrooll_Parent").Set("Scrooll_EquipWait", "List_Equips/List_Waiting/Scrooll_Parent").Add(
 					O("Lists"),
-					List("List_Heros_Main", typeof(Hero_SetParament), 0, O("Sprite_BG").Add(Drag("Sprite_Icon", typeof(Button))), O("Abilitys", typeof(Button)),
-						O("Soldiers_Bottom", typeof(Button)).Add(Drag("Slot1"), Drag("Slot2"), Drag("Slot3"), Drag("Slot4"), Drag("Slot5"), O("SlotArrow")), O("Equip").Add(Drag("Equip_Icon", typeof(Button)))),
-					O("List_Heros").Add(List("List_Waiting", typeof(StayHero_SetParament), 1, Buy())),
-					List("List_Soldiers_Main", typeof(Soldier_SetParament), 2, O("Equip").Add(Drag("Sprite_Icon")), Buy()),
-					O("List_Soldiers").Add(List("List_Waiting", typeof(StaySoldier_SetParament), 2, Buy())),
-					List("List_Equips_Main", typeof(Equip_SetParament), 3, O("Equip").Add(Drag("Sprite_Icon")), Buy(), O("UseButton", typeof(Button))),
-					O("List_Equips").Add(List("List_Waiting", typeof(StayEquip_SetParament), 3, Buy())),
+					O("List_Heros").Add(List("List_Heros_Main", typeof(Hero_SetParament), 0, O("Sprite_BG").Add(Drag("Sprite_Icon", typeof(Button))), O("Abilitys", typeof(Button)),
+							O("Soldiers_Bottom", typeof(Button)).Add(Drag("Slot1"), Drag("Slot2"), Drag("Slot3"), Drag("Slot4"), Drag("Slot5"), O("SlotArrow")), O("Equip").Add(Drag("Equip_Icon", typeof(Button)))),
+						List("List_Waiting", typeof(StayHero_SetParament), 1, Buy())),
+					O("List_Soldiers").Add(List("List_Soldiers_Main", typeof(Soldier_SetParament), 2, O("Equip").Add(Drag("Sprite_Icon")), Buy()),
+						List("List_Waiting", typeof(StaySoldier_SetParament), 2, Buy())),
+					O("List_Equips").Add(List("List_Equips_Main", typeof(Equip_SetParament), 3, O("Equip").Add(Drag("Sprite_Icon")), Buy(), O("UseButton", typeof(Button))),
+						List("List_Waiting", typeof(StayEquip_SetParament), 3, Buy())),
 					O("DismissHero", typeof(DismissHero)).Add(O("DismissAskWindow").Inactive(), O("DismissList").Inactive().Add(List("List", typeof(Dismiss_SetParament), 0,
 						O("Text_Name", typeof(Text)), O("Text_Introduce", typeof(Text)), O("Sprite_BG", typeof(Image)).Add(O("Sprite_Frame", typeof(Image)), O("Sprite_Icon", typeof(Image))))))),
 				O("C_Court", typeof(C_CourtMain)),
