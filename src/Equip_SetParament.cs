@@ -119,8 +119,8 @@ public class Equip_SetParament : CopyItem.Root_SetParament {
             useButton.GetComponent<Button>().interactable = hasNum > 0;
             useButton.GetComponent<Button>().onClick.RemoveAllListeners();
             useButton.GetComponent<Button>().onClick.AddListener(() => BuyManager.self.fn_OpenUseItemEnter(equipID));
-            CurItem.GetComponent<Item_Parament>().isUseItem = isUse;
         }
+        CurItem.GetComponent<Item_Parament>().isUseItem = isUse;
         CurItem.Find("Text_BuyLimit").gameObject.SetActive(false);
 
 

@@ -345,7 +345,7 @@ public class HeroAbility : MonoBehaviour {
 			return ;
 		}
 
-		fn_SetAbilityPanle( curPanel, Level );
+		fn_SetAbilityPanle( curPanel, Level, HeroID );
 
         // Call-help position buttons depend on call-help levels, so that panel is redrawn too.
         if( curPanel == Panel_CallHelp ) {

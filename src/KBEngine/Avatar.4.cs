@@ -743,7 +743,7 @@ namespace KBEngine
 							{
 								Soldier_SetParament.self.fn_AddItem();
 								Soldier_SetParament.self.fn_RefurbishItems();
-								Soldier_SetParament.self.fn_GotoListPos(fn_GetListPosID_Equip(sTypeID), true); //加入后移动至相关位置 20150624
+								Soldier_SetParament.self.fn_GotoListPos(fn_GetListPosID_Soldier(sTypeID), true); //加入后移动至相关位置 20150624
 							}
 
 							break;
