@@ -204,7 +204,9 @@ public class HeroesTests
 		Play.Run("call " + B + " HeroConfig.fn_ClickCurrentLabel [3]");
 		Assert.Equal("Book of Life", Play.Text(row + "/Text_Name"));
 		Assert.Equal("1", Play.Text(row + "/Img_Strength/Text_Num"));
+		Assert.False(Engine.Find("/Canvas/Frame_Buy/Frame_UseItem").activeSelf);
 		Play.Run("click " + row + "/UseButton");
+		Assert.True(Engine.Find("/Canvas/Frame_Buy/Frame_UseItem").activeSelf);
 		Assert.Equal("Heal Lian Po?", Play.Text("/Canvas/Frame_Buy/Frame_UseItem/Frame/Bottom/ContentBoard/Text_Content"));
 		Play.Run("call /Canvas/Frame_Buy BuyManager.Click_UseItem []", "server respUseItem [32,0]",
 			"server onUpdateEquipInfo [{\"equipID\":32,\"canUse\":0,\"lastDate\":0,\"useRec1\":0,\"useRec2\":0,\"useCurr\":0,\"num\":0}]", "wait 1");

@@ -65,7 +65,7 @@ static class Scenes
 				O("Panel_PoetrysScroll").Add(O("List", typeof(Poetrys_SetParament)), O("Combine", typeof(PoetryCombine)).Add(O("Text_Introduce", typeof(LocalizationText))), O("Trans", typeof(PoetryTrans))),
 				O("TransCopper", typeof(TransCopper)),
 				O("SoldierHierarchy", typeof(UI_TouchSoldierAnim)),
-				O("Frame_Buy", typeof(BuyManager))),
+				O("Frame_Buy", typeof(BuyManager)).Add(O("Frame_UseItem").Inactive())),
 			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips), typeof(SmallMenu)),
 			O("Tutorial", typeof(Tut)));
 
