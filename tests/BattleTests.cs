@@ -23,10 +23,10 @@ public class BattleTests
 			"fire addSpaceGeometryMapping [\"battle\"]", "wait 12", "server battleStart []", "set heroMN 2");
 	}
 
-	// Load with Jing Ke as the player's hero, then the player's first round.
+	// Load with Jing Ke (hero 6) as the player's hero, then the player's first round.
 	static void Round(params string[] during)
 	{
-		Load("set heroID 5");
+		Load("set heroID 6");
 		Play.Run(during);
 		Play.Run("server roundStart [1,1,30.0,0]", "wait 1");
 		Server.calls.Clear();

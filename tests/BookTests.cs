@@ -20,7 +20,7 @@ public class BookTests
 		Play.Run("call /Canvas UI_ShowMode.Click_SwitchUIScene [8]", "wait 2");
 		Assert.Equal("Lian Po", Text(Row(Book + "/ScroollArray0", 0), "Text_Introduce/Text_Name"));
 		Assert.Equal("Unknown", Text(Row(Book + "/ScroollArray0", 1), "Text_Title"));
-		Assert.Equal("Heroes: 1 / 5", Play.Text(Book + "/ScroollArray0/Text_Num"));
+		Assert.Equal("Heroes: 1 / 6", Play.Text(Book + "/ScroollArray0/Text_Num"));
 
 		Play.Run("call " + Book + " ZJ_ShareScript.fn_MoveZhuJian [2]", "wait 2");
 		Assert.True(Engine.Find(Book + "/ScroollArray1").activeSelf);

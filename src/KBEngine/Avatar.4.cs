@@ -583,7 +583,7 @@ namespace KBEngine
 					// recruitDate 100, DismissDayNum 3 and today 101 give 100 + 3 - 101 = 2.
 					item["recruitDate"] = recruitDate + DismissDayNum - LocalTime.GetDateNum();
 					item["recruitPriceType"] = recruitPriceType;
-					item["recruitePrice"] = recruitePrice;
+					item["recruitPrice"] = recruitePrice;
 
 					List_Hero.Add(item);
 					// -1 marks a recruited hero. respVisitHero logs a re-found hero only when the
@@ -745,7 +745,7 @@ namespace KBEngine
 							{
 								Soldier_SetParament.self.fn_AddItem();
 								Soldier_SetParament.self.fn_RefurbishItems();
-								Soldier_SetParament.self.fn_GotoListPos(fn_GetListPosID_Equip(sTypeID), true); //加入后移动至相关位置 20150624
+								Soldier_SetParament.self.fn_GotoListPos(fn_GetListPosID_Soldier(sTypeID), true); //加入后移动至相关位置 20150624
 							}
 
 							break;

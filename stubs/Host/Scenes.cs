@@ -4,6 +4,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 static class Scenes
@@ -13,6 +14,15 @@ static class Scenes
 	static SceneObject O(string name, params Type[] scripts) { return new SceneObject(name, scripts); }
 	// A list (CopyItem.Root_SetParament): its content first, then its inactive row template.
 	static SceneObject L(string name, Type list, params SceneObject[] row) { return O(name, list).Add(O("Scrooll_ItemParent"), O("Ref_ItemCell").Inactive().Add(row)); }
+	// A list (CopyItem.Root_SetParament): its content "Scrooll_Parent" and its row template, whose buy button opens the buy window's content.
+	static SceneObject List(string name, Type script, int content, params SceneObject[] row)
+	{
+		return O(name, script).Set("Scrooll_ItemParent", "Scrooll_Parent").Add(O("Scrooll_Parent"),
+			O("Ref_ItemCell", typeof(Image), typeof(Item_Parament)).Set("contentID", content).Inactive().Add(row));
+	}
+	static SceneObject Drag(string name, params Type[] more) { return O(name, new[] { typeof(Image), typeof(Icon_Drag) }.Concat(more).ToArray()); }
+	static SceneObject Ab(int id) { return O("Ability" + id, typeof(Image), typeof(Ability_Button)).Set("AbilityID", id); }
+	static SceneObject Buy() { return O("BuyButton_Both", typeof(Image), typeof(BuyButton_OpenWin)); }
 
 	public static void Define()
 	{
@@ -25,7 +35,20 @@ static class Scenes
 			O("Resources", typeof(GeneralResources)),
 			O("Canvas", typeof(Camera), typeof(UI_ShowMode), typeof(MainSound)).Add(
 				O("A_MainCity", typeof(Drag_City)),
-				O("B_HeroSetting", typeof(HeroConfig)),
+				O("B_HeroSetting", typeof(HeroConfig)).Set("List_Heros_Main", "List_Heros/List_Heros_Main").Set("Scrooll_Hero", "List_Heros/List_Heros_Main/Scrooll_Parent")
+					.Set("List_Soldiers_Main", "List_Soldiers/List_Soldiers_Main").Set("Scrooll_Soldier", "List_Soldiers/List_Soldiers_Main/Scrooll_Parent")
+					.Set("Scrooll_SoldierWait", "List_Soldiers/List_Waiting/Scrooll_Parent").Set("List_Equips_Main", "List_Equips/List_Equips_Main")
+					.Set("Scrooll_Equip", "List_Equips/List_Equips_Main/Scrooll_Parent").Set("Scrooll_EquipWait", "List_Equips/List_Waiting/Scrooll_Parent").Add(
+					O("Lists"),
+					O("List_Heros").Add(List("List_Heros_Main", typeof(Hero_SetParament), 0, O("Sprite_BG").Add(Drag("Sprite_Icon", typeof(Button))), O("Abilitys", typeof(Button)),
+							O("Soldiers_Bottom", typeof(Button)).Add(Drag("Slot1"), Drag("Slot2"), Drag("Slot3"), Drag("Slot4"), Drag("Slot5"), O("SlotArrow")), O("Equip").Add(Drag("Equip_Icon", typeof(Button)))),
+						List("List_Waiting", typeof(StayHero_SetParament), 1, Buy())),
+					O("List_Soldiers").Add(List("List_Soldiers_Main", typeof(Soldier_SetParament), 2, O("Equip").Add(Drag("Sprite_Icon")), Buy()),
+						List("List_Waiting", typeof(StaySoldier_SetParament), 2, Buy())),
+					O("List_Equips").Add(List("List_Equips_Main", typeof(Equip_SetParament), 3, O("Equip").Add(Drag("Sprite_Icon")), Buy(), O("UseButton", typeof(Button))),
+						List("List_Waiting", typeof(StayEquip_SetParament), 3, Buy())),
+					O("DismissHero", typeof(DismissHero)).Add(O("DismissAskWindow").Inactive(), O("DismissList").Inactive().Add(List("List", typeof(Dismiss_SetParament), 0,
+						O("Text_Name", typeof(Text)), O("Text_Introduce", typeof(Text)), O("Sprite_BG", typeof(Image)).Add(O("Sprite_Frame", typeof(Image)), O("Sprite_Icon", typeof(Image))))))),
 				O("C_Court", typeof(C_CourtMain)).Add(L("Records", typeof(Court_SetParament)), O("ZhengWu_Black", typeof(ZhengWu_Main)).Inactive().Add(
 					O("Frame_LingShang").Add(O("List_Salary", typeof(ZhengWu1_SetParament))), O("Frame_ZhengWu").Add(O("List_Quest", typeof(ZhengWu2_SetParament))))),
 				O("D_Home", typeof(Finding)).Add(O("Plane_Finding").Add(O("Frame_Finding").Add(O("ContentBottom").Add(O("Text_Content", typeof(UnityEngine.UI.Text)), O("PoetryIcon"))),
@@ -40,7 +63,7 @@ static class Scenes
 				O("F_Friends", typeof(ChallengeFriend), typeof(SendTalks_Friend)).Add(
 					O("FriendList", typeof(Friends_SetParament)).Add(O("Ref_ItemCell").Inactive().Add(O("F_Friend", typeof(UnityEngine.UI.Button)))),
 					O("AddList", typeof(AddFriends_SetParament))),
-				O("G_Shop", typeof(G_MainShop)).Add(O("List_Shop", typeof(Eq_SetParament)).Add(O("Ref_ItemCell", typeof(Item_Parament)).Set("Item_Parament.contentID", 3)), O("List_Charge", typeof(Charge_SetParament))),
+				O("G_Shop", typeof(G_MainShop)).Add(O("List_Shop", typeof(Eq_SetParament)).Add(O("Ref_ItemCell", typeof(Item_Parament)).Set("contentID", 3)), O("List_Charge", typeof(Charge_SetParament))),
 				O("J_Match", typeof(MatchScript), typeof(MatchOpponent), typeof(AwardShow), typeof(AwardTable)).Add(O("Text_HeroSoldier", typeof(LocalizationText)), O("Text_Equip", typeof(LocalizationText)), O("Text_NoRuler", typeof(LocalizationText)),
 					O("Text_TitleStr_QY", typeof(LocalizationText)), O("Text_TitleStr_DF", typeof(LocalizationText)), O("Panel_DF").Inactive(), O("RankRows_DF").Inactive(),
 					O("WeekIconsParent").Add(O("1"), O("2"), O("3"), O("4"), O("5"), O("6"), O("7")), O("MonthIconsParent").Add(O("1"), O("2"), O("3"), O("4")),
@@ -53,12 +76,14 @@ static class Scenes
 					O("Panel_Battle").Inactive(), O("Panel_BattleAward", typeof(LevelAffect)).Inactive(), O("Panel_Box").Inactive(), O("Panel_Mystery", typeof(Fan)).Inactive(),
 					O("Panel_Inn").Inactive(), O("Panel_HotSpring").Inactive(), O("Panel_ItemFrame").Inactive(), O("Panel_Frame_Tips").Inactive(), O("Panel_Frame_Award").Inactive()),
 				O("Panel_Pve", typeof(UI_PVE)),
-				O("Black_Ability", typeof(HeroAbility)),
+				O("Black_Ability", typeof(HeroAbility)).Inactive().Add(O("Panel_Equip").Add(Ab(1), Ab(11), Ab(12)), O("Panel_Soldier").Add(Ab(2), Ab(13)),
+					O("Panel_BackSoldier").Add(Ab(3)), O("Panel_CallHelp").Add(Ab(4), Ab(14)), O("Panel_CallHelpPos").Add(Ab(5), Ab(15)), O("Panel_MoraleAttack").Add(Ab(6)),
+					O("Panel_SuperStamina").Add(Ab(7)), O("Panel_FarMove").Add(Ab(9)), O("Black_AddAbility").Inactive()),
 				O("Panel_SelectCountry", typeof(Z_SelectCountry)).Inactive(),
 				O("Panel_PoetrysScroll").Add(O("List", typeof(Poetrys_SetParament)), O("Combine", typeof(PoetryCombine)).Add(O("Text_Introduce", typeof(LocalizationText))).Inactive(), O("Trans", typeof(PoetryTrans)).Add(O("TransItem_Scroll").Add(O("SelectingItem"))).Inactive()),
 				O("TransCopper", typeof(TransCopper)).Inactive(),
 				O("SoldierHierarchy", typeof(UI_TouchSoldierAnim)),
-				O("Frame_Buy", typeof(BuyManager))),
+				O("Frame_Buy", typeof(BuyManager)).Add(O("Frame_UseItem").Inactive())),
 			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips), typeof(SmallMenu)).Add(O("MenuRect").Inactive(), O("Panel_QuestUpdate").Inactive()),
 			O("Tutorial", typeof(Tut)));
 
