@@ -59,6 +59,7 @@ public class IllusoryBattle : MonoBehaviour
 
         ButtonExit = GameEndIllusory_Black.FindChild("ButtonExit").GetComponent<Button>();
         ButtonExit.gameObject.SetActive(false);
+        ButtonExit.onClick.AddListener(UI.inst.fn_ResetToMainUI);
 
         RectTransform IllusoryPanel = GameEndIllusory_Black.FindChild("IllusoryPanel").GetComponent<RectTransform>();
         Text_IllHp = IllusoryPanel.FindChild("Text_IllHp").GetComponent<Text>();
@@ -288,7 +289,7 @@ public class IllusoryBattle : MonoBehaviour
     public void fn_SetHeroInfo(int sta)
     {
         ST = sta;
-        HP = UI.inst.AVATAR.HeroHp;
+        HP = UI.inst.AVATAR.fn_GetListInfo_Hero(UI.inst.AVATAR.CurHeroID_Base)["HeroHp"];
         // Kept so fn_ShowRemarks can tell whether the hero took no damage.
         initHP = HP;
 

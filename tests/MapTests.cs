@@ -188,4 +188,87 @@ public class MapTests
 		Assert.False(Active("/Canvas/Panel_Pve/IllStates0"));
 		Assert.Equal("Fire god", Play.Text("/Canvas/Panel_Pve/Text_IllGod"));
 	}
+
+	const string End = "/MainManager/GameEndIllusory_Black";
+
+	// Battle icon 1's attack, then the server's side: the boss, both boards, the space and the first round.
+	static void Fight(string attack = "[false]")
+	{
+		Icon(1).Click_Icon();
+		Play.Run("call " + Root + " RandomMap.Click_TestEntryBattle " + attack, "wait 6", "server respEnterIllusoryBattle [0]",
+			"enter 2 {\"name\":\"Boss\",\"nameB\":\"Boss\",\"UID\":2002,\"spaceType\":5,\"heroID\":2,\"heroLevel\":3,\"equipID\":0,\"winCountC\":0,\"AIStatus\":1,\"isRobot\":1,\"heroMN\":0,\"heroSkillUseRemain\":0,\"skillCoolDown\":0,\"callForHelpUsed\":0,\"reserveSpare\":0,\"reserveSpareUsed\":0}",
+			"set spaceType 5",
+			"server battleDataInit [1,{\"values\":[{\"id\":1,\"typeID\":1,\"hp\":3,\"area\":0,\"blockID\":0}]},[1,2,3],1,2,1]",
+			"server@2 battleDataInit [0,{\"values\":[{\"id\":2,\"typeID\":7,\"hp\":4,\"area\":0,\"blockID\":2}]},[1,7,3],1,2,1]",
+			"fire addSpaceGeometryMapping [\"battle\"]", "wait 2", "server battleStart []", "server onUpdateHp [-10,100,20]", "server roundStart [1,1,30.0,0]", "wait 1");
+	}
+
+	[Fact]
+	public void ABattleIconsBattleEndsOnTheResultAndExitReturnsToTheMapWithTheIconOpen()
+	{
+		Play.Login();
+		Play.Run(Saved(0, "1+", "2", "3"), Enter, "wait 2");
+		Fight();
+		Assert.Contains("-> base reqEnterIllusoryBattle [1,100]", Server.calls);
+		Assert.Contains("-> cell reqBeReady []", Server.calls);
+		Assert.Equal("4", Play.Text("/Player2/Block_2_0/Soldier2/Text_HP"));
+		Assert.False(Active(End));
+
+		Play.Run("set illusoryHP 8", "set illusoryPower 7", "server onIllusoryBattleResult [1,1,9,30,1]", "wait 10");
+		Assert.True(Active(End + "/ButtonExit"));
+		Assert.Equal("9", Play.Text(End + "/TopPanel/HeroBG/Text_St"));
+		Assert.Equal("100", Play.Text(End + "/TopPanel/HeroBG/Text_Hp"));
+		Assert.Equal("8", Play.Text(End + "/IllusoryPanel/Text_IllHp"));
+		Assert.Equal("+ 2", Play.Text(End + "/IllusoryPanel/Panel_IllPow/Text_AddPower"));
+		Assert.Equal(30f, Engine.Find(End + "/StatPanel/Panel_Exp/Slider_Exp").GetComponent<UnityEngine.UI.Slider>().value);
+		Assert.True(Active(End + "/StatPanel/Remarks/FullHp"));
+
+		Play.Run("click " + End + "/ButtonExit", "wait 3");
+		Assert.True(Icon(1).isOpen);
+		Assert.All(Icon(1).Roads, r => Assert.True(r.GetComponent<RoadParam>().isOpen));
+		Assert.Equal("8", Play.Text(Root + "/Text_Hp"));
+		Assert.Equal("7", Play.Text(Root + "/Text_Power"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ALostBattleLeavesTheIconClosedAndItsBattleLoadsAgain()
+	{
+		Play.Login();
+		Play.Run(Saved(0, "1+", "2"), Enter, "wait 2");
+		Fight();
+		Play.Run("server onIllusoryBattleResult [1,0,9,10,1]", "wait 10");
+		Assert.Same(BattleStatistics.self.Win_Lose_Sprites[1], Engine.Find(End + "/TopPanel/Image_WinLost").GetComponent<UnityEngine.UI.Image>().sprite);
+		Assert.False(Active(End + "/StatPanel/Remarks/FullHp"));
+
+		Play.Run("click " + End + "/ButtonExit", "wait 3", "leave 2");
+		Assert.False(Icon(1).isOpen);
+		Server.calls.Clear();
+		Fight();
+		Assert.Contains("-> cell reqBeReady []", Server.calls);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ASurrenderShowsTheResultOnceThoughTheServersResultFollows()
+	{
+		Play.Login();
+		Play.Run(Saved(0, "1+", "2"), Enter, "wait 2");
+		Fight();
+		Play.Run("call /Parts/TalkScript HeroTalk.Click_ExitButton []", "server onIllusoryBattleResult [1,0,9,0,1]", "wait 10");
+		Assert.Contains("-> cell reqExitBattle []", Server.calls);
+		Assert.Equal("9", Play.Text(End + "/TopPanel/HeroBG/Text_St"));
+	}
+
+	[Fact]
+	public void ACopperAttacksEffectShowsInTheBattleAndTheWealthGodPaysCopperOnAWin()
+	{
+		Play.Login();
+		Play.Run(Saved(0, "1+", "2").Replace("]},1]", "]},7]"), Enter, "wait 2");
+		Fight("[true]");
+		int spID = Server.calls.Single(c => c.StartsWith("-> base reqEnterIllusoryBattle"))[^2] - '0';
+		Assert.Equal("First strike " + spID, Play.Text("/MainManager/SkimButton/Smear/Text"));
+		Play.Run("server onIllusoryBattleResult [1,1,9,30,1]", "wait 10");
+		Assert.Equal("Copper: " + new[] { 0, 6, 7, 8, 10, 12, 15 }[spID], Play.Text(End + "/IllusoryPanel/Text_Content"));
+	}
 }

@@ -325,6 +325,11 @@ namespace KBEngine
             // old ones when the UI is set up.
             tmpDict["Exp"] = newExp;
             tmpDict["Level"] = newLv;
+            inBattle = false;
+            isLoadedBattle = false;
+            // A surrender has already shown the result (HeroTalk.Click_ExitButton); an opened icon is a win.
+            if (!isSurrender)
+                IllusoryBattle.self.shell_ShowResult_Illusory(open == 1 ? playerScript : playerScript.oppScript);
         }
         public void reqIllusoryOpenBox(int boxID,int itemID)
         {
