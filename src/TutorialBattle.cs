@@ -71,6 +71,12 @@ public class TutorialBattle : MonoBehaviour
 			NoviceResults[i].SetActive(i + 1 == state);
 		}
 	}
+	//操作错误的结果框：重来本关
+	public void Click_ResetNovice()
+	{
+		fn_SetNoviceResult(0);
+		UI.inst.AVATAR.reqResetNovice();
+	}
 	public void Shell_LeaveNovice()
 	{
 		Talks.Clear();

@@ -543,6 +543,7 @@ namespace KBEngine
 		{
 			Debug.Log("请求离开教学关  HeroHp：" + HeroHp);
 			this.baseCall("reqLeaveNovice", new object[]{});
+			isLoadedBattle = false;
 			UI.inst.fn_ResetToMainUI();
 		}
 		public void reqResetNovice()

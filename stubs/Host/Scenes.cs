@@ -51,14 +51,16 @@ static class Scenes
 					O("IconRef", typeof(IconParam), typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Image)).Add(O("Num").Inactive().Add(O("Text", typeof(UnityEngine.UI.Text))), O("NumBottom"), O("Swords", typeof(SwordRot)).Inactive()),
 					O("RoadRef", typeof(RoadParam), typeof(UnityEngine.UI.Image)),
 					O("Panel_Battle").Inactive(), O("Panel_BattleAward", typeof(LevelAffect)).Inactive(), O("Panel_Box").Inactive(), O("Panel_Mystery", typeof(Fan)).Inactive(),
-					O("Panel_Inn").Inactive(), O("Panel_HotSpring").Inactive(), O("Panel_ItemFrame").Inactive(), O("Panel_Frame_Tips").Inactive(), O("Panel_Frame_Award").Inactive()),
+					O("Panel_Inn").Inactive(), O("Panel_HotSpring").Inactive(), O("Panel_ItemFrame").Inactive(), O("Panel_Frame_Tips").Inactive(), O("Panel_Frame_Award").Inactive(),
+					O("Fragment_Bottom").Add(O("Fragment", typeof(UnityEngine.UI.Image))), O("Black_TutBattleFrame").Inactive()),
 				O("Panel_Pve", typeof(UI_PVE)),
 				O("Black_Ability", typeof(HeroAbility)),
 				O("Panel_SelectCountry", typeof(Z_SelectCountry)).Inactive(),
 				O("Panel_PoetrysScroll").Add(O("List", typeof(Poetrys_SetParament)), O("Combine", typeof(PoetryCombine)).Add(O("Text_Introduce", typeof(LocalizationText))).Inactive(), O("Trans", typeof(PoetryTrans)).Add(O("TransItem_Scroll").Add(O("SelectingItem"))).Inactive()),
 				O("TransCopper", typeof(TransCopper)).Inactive(),
 				O("SoldierHierarchy", typeof(UI_TouchSoldierAnim)),
-				O("Frame_Buy", typeof(BuyManager))),
+				O("Frame_Buy", typeof(BuyManager)),
+				O("GuideFrame").Inactive().Add(O("Guide_Center").Inactive(), O("Guide_Center2").Inactive())),
 			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips), typeof(SmallMenu)).Add(O("MenuRect").Inactive(), O("Panel_QuestUpdate").Inactive()),
 			O("Tutorial", typeof(Tut)));
 
@@ -78,7 +80,8 @@ static class Scenes
 					"TalkArray0 TalkArray1 TalkArray2 TalkArray3 TalkArray4 TalkFrameSelf TalkFrameOpp TalkThinkOpp".Split(' ').Select(n => O(n).Inactive().Add(O("Text", typeof(UnityEngine.UI.Text)))).ToArray())
 					.Add(O("TalkExit").Inactive(), O("SurrenderWindow").Inactive()),
 				O("TextNumScript", typeof(Text2DMove))),
-			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips)));
+			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips)),
+			O("TutorialBattle", typeof(TutorialBattle)).Add(O("Panel_Talk").Inactive().Add(O("Text_Talk", typeof(UnityEngine.UI.Text))), O("Text_Title", typeof(UnityEngine.UI.Text)).Inactive(), O("Text_Tip", typeof(UnityEngine.UI.Text)).Inactive()));
 
 		// Art arrays: one blank image per row of the table that indexes them (hero ids reach 71 with
 		// the tutorial opponent, equip ids 36), or per value of the index the code uses.
