@@ -95,8 +95,8 @@ static class Scenes
 			O("MainManager", typeof(MainManager), typeof(BattleStatistics), typeof(IllusoryBattle), typeof(AudioSource)).Add(
 				O("StatPanel").Add(O("Remarks").Add(new[] { "FullHp", "OneHp", "Quick", "Killer", "Skilled", "Stronger" }.Select(n => O(n, typeof(CanvasGroup))).ToArray())),
 				O("GameEndIllusory_Black").Inactive().Add(O("StatPanel").Add(O("Remarks").Add(new[] { "FullHp", "OneHp", "Quick", "Killer", "Skilled" }.Select(n => O(n, typeof(CanvasGroup))).ToArray())))),
-			O("Player1", typeof(PlayerScript)).At("/Parts/Player1").Link("oppScript", "/Player2"),
-			O("Player2", typeof(PlayerScript)).At("/Parts/Player2").Link("oppScript", "/Player1"),
+			O("Player1", typeof(PlayerScript)).At("/Parts/Player1").Set("oppScript", "/Player2"),
+			O("Player2", typeof(PlayerScript)).At("/Parts/Player2").Set("oppScript", "/Player1"),
 			O("BG_BGM", typeof(BG_BGM), typeof(AudioSource)),
 			O("Parts", typeof(Camera)).Add(
 				O("Player1").Add(O("SkillButtonScript", typeof(UnityEngine.UI.Button), typeof(Button_Skill))),

@@ -170,8 +170,7 @@ namespace UnityEngine
         /// placeholder (the child named after the field, made if missing, with that component; or a blank
         /// asset named after the field). Arrays/lists of those get SceneRegistry.ArraySizes["Class.field"]
         /// elements (else their null elements are filled); null strings become "", null arrays/lists
-        /// empty, as Unity's serialiser does. A scene object's Link(field, path) links that field to the
-        /// object at path; At(path) puts the named objects of its fields under the object at path, as
+        /// empty, as Unity's serialiser does. A scene object's At(path) puts the named objects of its fields under the object at path, as
         /// the editor's links to other parts of the scene would. [HideInInspector] fields cannot be linked in the editor:
         /// their Unity object references stay null (arrays/lists become empty).
         /// </summary>
@@ -237,11 +236,6 @@ namespace UnityEngine
         static object Placeholder(Component owner, Type ft, string name, IList<GameObject> loading)
         {
             var def = owner.gameObjectField.sceneDef;
-            if (def != null && def.Links.TryGetValue(name, out var path))
-            {
-                var linked = Find(path);
-                return ft == typeof(GameObject) ? linked : linked.GetComponent(ft);
-            }
             var holder = def?.FieldsAt != null ? Find(def.FieldsAt) : null;
             if (IsProjectScript(ft))
             {

@@ -24,16 +24,13 @@ namespace UnityEngine.SceneManagement
         public Dictionary<string, object> Values = new Dictionary<string, object>();
         public bool Active = true;
         public string FieldsAt;
-        public Dictionary<string, string> Links = new Dictionary<string, string>();
         public SceneObject(string name, params Type[] scripts) { Name = name; Scripts.AddRange(scripts); }
         /// <summary>The scripts' fields link to objects under the object at path (named after the fields), not under this one.</summary>
         public SceneObject At(string path) { FieldsAt = path; return this; }
-        /// <summary>The scripts' field links to the object at path.</summary>
-        public SceneObject Link(string field, string path) { Links[field] = path; return this; }
         /// <summary>Adds children; returns this (for chaining).</summary>
         public SceneObject Add(params SceneObject[] children) { Children.AddRange(children); return this; }
         public SceneObject Inactive() { Active = false; return this; }
-        /// <summary>A field the scene holds for this object's scripts: a value, or the path (from this object) of the object it links to.</summary>
+        /// <summary>A field the scene holds for this object's scripts: a value, or the path (from this object, or from a root when it starts with "/") of the object it links to.</summary>
         public SceneObject Set(string field, object value) { Values[field] = value; return this; }
     }
 
@@ -115,10 +112,10 @@ namespace UnityEngine.SceneManagement
             var roots = new List<GameObject>();
             var values = new List<KeyValuePair<GameObject, SceneObject>>();
             foreach (var d in def) roots.Add(Build(d, null, values));
-            foreach (var v in values) SetValues(v.Key, v.Value.Values);
             // attach to the scene (not yet live: wasActiveInHierarchy stays false until Refresh)
             Engine.AddScene(scene);
             foreach (var r in roots) { r.sceneData = scene; scene.roots.Add(r); }
+            foreach (var v in values) SetValues(v.Key, v.Value.Values);
             if (mode == LoadSceneMode.Single || Engine.activeScene == null || !Engine.LoadedScenes.Contains(Engine.activeScene)
                 || Engine.activeScene.name == "Untitled" && Engine.activeScene.roots.Count == 0)
                 Engine.activeScene = scene;
@@ -136,7 +133,8 @@ namespace UnityEngine.SceneManagement
                     var f = c.GetType().GetField(v.Key, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
                     if (f == null) continue;
                     if (!typeof(Object).IsAssignableFrom(f.FieldType)) { f.SetValue(c, Convert.ChangeType(v.Value, f.FieldType)); continue; }
-                    var t = Engine.FindChildNoMake(go.transform, (string)v.Value);
+                    string path = (string)v.Value;
+                    var t = path.StartsWith("/") ? Engine.Find(path).transform : Engine.FindChildNoMake(go.transform, path);
                     f.SetValue(c, f.FieldType == typeof(GameObject) ? t.gameObjectField : typeof(Transform).IsAssignableFrom(f.FieldType) ? t : (object)t.gameObjectField.FindComponent(f.FieldType));
                 }
         }
