@@ -21,11 +21,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Out.WriteLine(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        /// <summary>Prints "Exception: type: message at frame" and records it in Engine.Exceptions.</summary>
-        public static void LogException(Exception e) { Engine.Report(e); }
     }
 
     /// <summary>Kept in memory; Engine.Reset clears it.</summary>
@@ -33,15 +29,10 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value ?? ""; }
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 
     public class Gyroscope
@@ -240,54 +231,45 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        public string name;
         public float speed = 1f, time, length = 1f;
     }
     /// <summary>A played clip is finished at once: isPlaying is always false.</summary>
     public class Animation : Behaviour
     {
         [NonSerialized] Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        /// <summary>The clip last played (stub-only, for tests).</summary>
-        public string lastPlayed;
         public AnimationState this[string name]
         {
             get
             {
-                if (!states.TryGetValue(name, out var s)) { s = new AnimationState { name = name }; states[name] = s; }
+                if (!states.TryGetValue(name, out var s)) { s = new AnimationState(); states[name] = s; }
                 return s;
             }
         }
         public bool isPlaying { get { return false; } }
         public bool Play() { return true; }
-        public bool Play(string animation) { lastPlayed = animation; return true; }
+        public bool Play(string animation) { return true; }
     }
 
     public struct AnimatorStateInfo
     {
-        public float normalizedTime, length;
         internal string stateName;
         public bool IsName(string name) { return stateName != null && (stateName == name || name.EndsWith("." + stateName)); }
     }
-    /// <summary>Plain state: the state played and the parameters set. A state is finished at once (normalizedTime 1).</summary>
+    /// <summary>Plain state: the state played, which is finished at once.</summary>
     public class Animator : Behaviour
     {
-        public float speed = 1f;
-        /// <summary>The state last played (stub-only, for tests).</summary>
-        public string currentState;
-        [NonSerialized] public Dictionary<string, object> parameters = new Dictionary<string, object>();
+        string currentState;
         public void Play(string stateName) { currentState = stateName; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
-        public void SetInteger(string name, int v) { parameters[name] = v; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { normalizedTime = 1f, length = 1f, stateName = currentState }; }
+        public void SetTrigger(string name) { }
+        public void ResetTrigger(string name) { }
+        public void SetInteger(string name, int v) { }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { stateName = currentState }; }
     }
 
-    /// <summary>Plain state: Play/Stop set isPlaying.</summary>
     public class ParticleSystem : Component
     {
-        public bool isPlaying;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class Renderer : Component
