@@ -7,7 +7,7 @@
 //                                                   Resources cache and the exception list
 //   UnityEngine.Engine.Find(string path)            "/Root/Child/..." ("Child[n]": the n-th of that name) from the loaded roots; never creates; null if missing
 //   UnityEngine.Engine.Show(GameObject go)          the tree under go as text
-//   UnityEngine.Engine.PointerDown/PointerUp/Click/Drag/PointerEnter/PointerExit(GameObject ...)
+//   UnityEngine.Engine.PointerDown/PointerUp/Click/Drag(GameObject ...)
 //                                                   pointer events (in EventSystems.cs)
 //   UnityEngine.Engine.Exceptions / ExceptionCount  exceptions caught in Awake/Start/Update/coroutines/
 //                                                   Invoke/event handlers (printed as Debug.LogException does)

@@ -8,8 +8,6 @@
 //                                        interactable / Toggle flips isOn); selects as a press does
 //   Engine.Drag(go, dx, dy[, position][, over])  IBeginDragHandler, IDragHandler (delta = (dx,dy)), then released
 //                                        over the object named (the raycast hit): its IDropHandler, IEndDragHandler
-//   Engine.Drop(go[, dragged])           IDropHandler
-//   Engine.PointerEnter(go) / PointerExit(go)
 //
 // As in Unity, an event goes to the first object from go up through its parents that has an
 // active, enabled handler for it, and to every such handler on that object. The position defaults
@@ -51,14 +49,9 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position, delta, pressPosition;
-        public GameObject pointerEnter, pointerPress, pointerDrag;
         public RaycastResult pointerCurrentRaycast;
-        public bool dragging;
-        public int clickCount;
-        public InputButton button;
     }
 
     /// <summary>
@@ -82,8 +75,6 @@ namespace UnityEngine.EventSystems
         }
         public GameObject currentSelectedGameObject { get { return selected != null ? selected : null; } }
         public void SetSelectedGameObject(GameObject go) { selected = go; }
-        /// <summary>Always false: no pointer is over anything unless the host dispatches to it.</summary>
-        public bool IsPointerOverGameObject() { return false; }
     }
 }
 
@@ -102,19 +93,15 @@ namespace UnityEngine
             {
                 position = p,
                 pressPosition = p,
-                button = PointerEventData.InputButton.Left,
-                clickCount = 1,
             };
             e.pointerCurrentRaycast = new RaycastResult { gameObject = go };
-            e.pointerEnter = go;
             Input.mousePosition = p;
             return e;
         }
 
-        /// <summary>The first object from go upwards with an active, enabled T handler, and those handlers.</summary>
-        static List<T> Handlers<T>(GameObject go, out GameObject target) where T : class
+        /// <summary>The handlers of the first object from go upwards with an active, enabled T handler.</summary>
+        static List<T> Handlers<T>(GameObject go) where T : class
         {
-            target = null;
             for (var t = go.transform; !ReferenceEquals(t, null); t = t.parentField)
             {
                 var g = t.gameObjectField;
@@ -122,8 +109,7 @@ namespace UnityEngine
                 var hs = g.comps.Where(c => !c.destroyed && c is T && (!(c is Behaviour b) || b.enabledField)).ToList();
                 if (hs.Count > 0)
                 {
-                    target = g;
-                    // project handlers first, then the engine's own (Button, Toggle, ScrollRect)
+                    // project handlers first, then the engine's own (Button, Toggle)
                     return hs.OrderBy(c => c.GetType().Assembly == stubAssembly ? 1 : 0).Cast<T>().ToList();
                 }
             }
@@ -132,7 +118,7 @@ namespace UnityEngine
         static bool Dispatch<T>(GameObject go, PointerEventData e, Action<T, PointerEventData> call) where T : class
         {
             if (ReferenceEquals(go, null) || go.destroyed || !go.activeInHierarchy) return false;
-            var hs = Handlers<T>(go, out _);
+            var hs = Handlers<T>(go);
             foreach (var h in hs)
             {
                 try { call(h, e); }
@@ -155,10 +141,6 @@ namespace UnityEngine
         {
             if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
             var e = MakeEvent(go, position);
-            Handlers<IPointerClickHandler>(go, out var press);
-            e.pointerPress = press ?? go;
-            Handlers<IDragHandler>(go, out var drag);
-            e.pointerDrag = drag;
             SelectFor(go);
             Input.SetMouseButtonForFrame(0);
             pressed = go; pressedAt = e.position;
@@ -171,16 +153,12 @@ namespace UnityEngine
             pressed = null;
             var e = MakeEvent(go, position ?? (held ? (Vector2)Input.mousePosition : (Vector2?)null));
             if (held) e.pressPosition = pressedAt;
-            Handlers<IPointerClickHandler>(go, out var press);
-            e.pointerPress = press ?? go;
             return Dispatch<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
         }
         public static bool Click(GameObject go, Vector2? position = null)
         {
             if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
             var e = MakeEvent(go, position);
-            Handlers<IPointerClickHandler>(go, out var press);
-            e.pointerPress = press ?? go;
             SelectFor(go);
             Input.SetMouseButtonForFrame(0);
             return Dispatch<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d));
@@ -190,42 +168,19 @@ namespace UnityEngine
             if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
             var e = MakeEvent(go, position);
             var start = e.position;
-            Handlers<IDragHandler>(go, out var dragTarget);
-            e.pointerDrag = dragTarget ?? go;
-            e.pointerPress = go;
-            e.dragging = true;
             e.delta = Vector2.zero;
             bool any = Dispatch<IBeginDragHandler>(go, e, (h, d) => h.OnBeginDrag(d));
             e.delta = new Vector2(dx, dy);
             e.position = start + e.delta;
                         Input.mousePosition = e.position;
             any |= Dispatch<IDragHandler>(go, e, (h, d) => h.OnDrag(d));
-            e.dragging = false;
             if (over != null)
             {
                 e.pointerCurrentRaycast = new RaycastResult { gameObject = over };
-                e.pointerEnter = over;
                 any |= Dispatch<IDropHandler>(over, e, (h, d) => h.OnDrop(d));
             }
             any |= Dispatch<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d));
             return any;
-        }
-        public static bool Drop(GameObject go, GameObject dragged = null)
-        {
-            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
-            var e = MakeEvent(go, null);
-            e.pointerDrag = dragged;
-            return Dispatch<IDropHandler>(go, e, (h, d) => h.OnDrop(d));
-        }
-        public static bool PointerEnter(GameObject go, Vector2? position = null)
-        {
-            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
-            return Dispatch<IPointerEnterHandler>(go, MakeEvent(go, position), (h, d) => h.OnPointerEnter(d));
-        }
-        public static bool PointerExit(GameObject go, Vector2? position = null)
-        {
-            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
-            return Dispatch<IPointerExitHandler>(go, MakeEvent(go, position), (h, d) => h.OnPointerExit(d));
         }
     }
 }

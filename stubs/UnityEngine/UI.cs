@@ -106,23 +106,16 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable()) return;
+            if (!IsActive() || !IsInteractable()) return;
             onClick.Invoke();
         }
     }
 
-    /// <summary>A click (Engine.Click) flips isOn when active and interactable; isOn fires onValueChanged when it changes.</summary>
+    /// <summary>A click (Engine.Click) flips isOn when active and interactable.</summary>
     public class Toggle : Selectable, IPointerClickHandler
     {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        internal bool isOnField;
+        public bool isOn;
         internal Graphic graphicField;
-        public bool isOn
-        {
-            get { return isOnField; }
-            set { if (isOnField == value) return; isOnField = value; onValueChanged.Invoke(value); }
-        }
         /// <summary>The check mark: a child "Checkmark" with an Image when the scene gave none.</summary>
         public Graphic graphic
         {
@@ -131,43 +124,32 @@ namespace UnityEngine.UI
                 if (graphicField == null) graphicField = Engine.FindChildOrMake(transform, "Checkmark", true).gameObject.GetComponent<Image>();
                 return graphicField;
             }
-            set { graphicField = value; }
         }
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable()) return;
+            if (!IsActive() || !IsInteractable()) return;
             isOn = !isOn;
         }
     }
 
-    /// <summary>value is clamped to [minValue, maxValue] (rounded when wholeNumbers); onValueChanged fires on a change.</summary>
+    /// <summary>value is clamped to [minValue, maxValue].</summary>
     public class Slider : Selectable
     {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-        public SliderEvent onValueChanged = new SliderEvent();
         internal float minValueField = 0f, maxValueField = 1f, valueField;
-        internal bool wholeNumbersField;
         public float minValue { get { return minValueField; } set { minValueField = value; Set(valueField); } }
         public float maxValue { get { return maxValueField; } set { maxValueField = value; Set(valueField); } }
-        public bool wholeNumbers { get { return wholeNumbersField; } set { wholeNumbersField = value; Set(valueField); } }
         public float value { get { return valueField; } set { Set(value); } }
         void Set(float v)
         {
-            float n = Mathf.Clamp(v, Math.Min(minValueField, maxValueField), Math.Max(minValueField, maxValueField));
-            if (wholeNumbersField) n = Mathf.Round(n);
-            if (valueField == n) return;
-            valueField = n;
-            onValueChanged.Invoke(n);
+            valueField = Mathf.Clamp(v, Math.Min(minValueField, maxValueField), Math.Max(minValueField, maxValueField));
         }
     }
 
-    /// <summary>text is cut to characterLimit (when &gt; 0) and fires onValueChanged when it changes.</summary>
+    /// <summary>text is cut to characterLimit (when &gt; 0).</summary>
     public class InputField : Selectable
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
         internal int characterLimitField;
         internal string textField = "";
         internal Text textComponentField;
@@ -179,10 +161,8 @@ namespace UnityEngine.UI
             {
                 var v = value ?? "";
                 if (characterLimitField > 0 && v.Length > characterLimitField) v = v.Substring(0, characterLimitField);
-                if (v == textField) return;
                 textField = v;
                 if (textComponentField != null) textComponentField.text = v;
-                onValueChanged.Invoke(v);
             }
         }
         /// <summary>The text shown: a child "Text" with a Text when the scene gave none.</summary>
@@ -193,9 +173,7 @@ namespace UnityEngine.UI
                 if (textComponentField == null) { textComponentField = Engine.FindChildOrMake(transform, "Text", true).gameObject.GetComponent<Text>(); textComponentField.text = textField; }
                 return textComponentField;
             }
-            set { textComponentField = value; }
         }
-        public void ActivateInputField() { }
     }
 
     public class ScrollRect : UIBehaviour { }
