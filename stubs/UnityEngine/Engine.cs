@@ -46,12 +46,12 @@ namespace UnityEngine
         public static int ExceptionCount { get { return Exceptions.Count; } }
         public static int FrameCount { get { return frameCount; } }
 
-        class InvokeEntry { public MonoBehaviour owner; public string method; public double time; public float repeat; }
+        class InvokeEntry { public MonoBehaviour owner; public string method; public double time; }
 
         // ---------------- frames ----------------
         /// <summary>
         /// One frame: pending async scene loads complete, pending Starts, Update, Starts of what Update made,
-        /// coroutines (null / WaitForSeconds / nested Coroutine / AsyncOperation), Invoke/InvokeRepeating
+        /// coroutines (null / WaitForSeconds / nested Coroutine / AsyncOperation), Invokes
         /// that are due, WaitForEndOfFrame coroutines, then Destroy()ed objects go, Time.time += Time.deltaTime,
         /// and Input held for this frame is cleared.
         /// </summary>
@@ -77,7 +77,7 @@ namespace UnityEngine
                     if (!invokes.Contains(inv)) continue;
                     if (inv.owner.destroyed) { invokes.Remove(inv); continue; }
                     if (time + 1e-5 < inv.time) continue;
-                    if (inv.repeat > 0) inv.time += Math.Max(inv.repeat, 1e-4f); else invokes.Remove(inv);
+                    invokes.Remove(inv);
                     CallByName(inv.owner, inv.method);
                 }
                 foreach (var co in coroutines.ToList())
@@ -484,13 +484,13 @@ namespace UnityEngine
         }
 
         // ---------------- invokes ----------------
-        internal static void AddInvoke(MonoBehaviour b, string method, float t, float repeat)
+        internal static void AddInvoke(MonoBehaviour b, string method, float t)
         {
-            invokes.Add(new InvokeEntry { owner = b, method = method, time = time + Math.Max(0f, t), repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = b, method = method, time = time + Math.Max(0f, t) });
         }
         internal static void CancelInvoke(MonoBehaviour b, string method)
         {
-            invokes.RemoveAll(i => ReferenceEquals(i.owner, b) && (method == null || i.method == method));
+            invokes.RemoveAll(i => ReferenceEquals(i.owner, b) && i.method == method);
         }
 
         // ---------------- coroutines ----------------

@@ -32,8 +32,6 @@ namespace UnityEngine
         public override int GetHashCode() { return instanceId; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent); }
 
@@ -57,10 +55,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool addToScene, bool asset = false)
         {
             this.name = name;
@@ -150,13 +144,9 @@ namespace UnityEngine
         public override string name { get { return gameObjectField != null ? gameObjectField.name : base.name; } set { if (gameObjectField != null) gameObjectField.name = value; else base.name = value; } }
 
         public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObjectField.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObjectField.GetComponentsInChildren<T>(false); }
         public T GetComponentInParent<T>() { return gameObjectField.GetComponentInParent<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentsInChildren<T>(includeInactive); }
     }
 
     public class Behaviour : Component
@@ -181,13 +171,10 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value) { return Engine.StartCoroutineByName(this, methodName, value); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.root == routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
         public static void print(object message) { Debug.Log(message); }
     }
@@ -223,7 +210,6 @@ namespace UnityEngine
             l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
         }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { if (parentField != null) SetSiblingIndex(parentField.childList.Count); }
 
         /// <summary>Child by path "a/b"; a missing one is made (an empty child), as the scene is not written.</summary>
         public Transform Find(string path) { return Engine.FindChildOrMake(this, path, true); }
@@ -236,7 +222,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get { return Wrap(localEulerField); } set { localEulerField = value; } }
         public Vector3 eulerAngles { get { return Wrap(localEulerField); } set { localEulerField = value; } }
         static Vector3 Wrap(Vector3 e) { return new Vector3((e.x % 360 + 360) % 360, (e.y % 360 + 360) % 360, (e.z % 360 + 360) % 360); }
-        public void Rotate(Vector3 e) { localEulerField += e; }
         public void Rotate(float x, float y, float z) { localEulerField += new Vector3(x, y, z); }
         public bool IsChildOf(Transform p) { for (var t = this; !ReferenceEquals(t, null); t = t.parentField) if (ReferenceEquals(t, p)) return true; return false; }
     }
@@ -246,15 +231,12 @@ namespace UnityEngine
     {
         internal Vector2 sizeDeltaField = new Vector2(100, 100);
         internal Vector2 pivotField = new Vector2(0.5f, 0.5f);
-        internal Vector2 anchorMinField = new Vector2(0.5f, 0.5f), anchorMaxField = new Vector2(0.5f, 0.5f);
         internal Vector2 offsetMinField, offsetMaxField;
 
         public Vector2 anchoredPosition { get { return new Vector2(localPositionField.x, localPositionField.y); } set { localPositionField = new Vector3(value.x, value.y, localPositionField.z); } }
         public Vector3 anchoredPosition3D { get { return localPositionField; } set { localPositionField = value; } }
         public Vector2 sizeDelta { get { return sizeDeltaField; } set { sizeDeltaField = value; } }
         public Vector2 pivot { get { return pivotField; } set { pivotField = value; } }
-        public Vector2 anchorMin { get { return anchorMinField; } set { anchorMinField = value; } }
-        public Vector2 anchorMax { get { return anchorMaxField; } set { anchorMaxField = value; } }
         public Vector2 offsetMin { get { return offsetMinField; } set { offsetMinField = value; } }
         public Vector2 offsetMax { get { return offsetMaxField; } set { offsetMaxField = value; } }
         public Rect rect { get { return new Rect(-pivotField.x * sizeDeltaField.x, -pivotField.y * sizeDeltaField.y, sizeDeltaField.x, sizeDeltaField.y); } }
@@ -270,5 +252,5 @@ namespace UnityEngine
     // ---- attributes ----
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 }
