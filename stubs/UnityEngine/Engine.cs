@@ -9,9 +9,8 @@
 //   UnityEngine.Engine.Show(GameObject go)          the tree under go as text
 //   UnityEngine.Engine.PointerDown/PointerUp/Click/Drag(GameObject ...)
 //                                                   pointer events (in EventSystems.cs)
-//   UnityEngine.Engine.Exceptions / ExceptionCount  exceptions caught in Awake/Start/Update/coroutines/
+//   UnityEngine.Engine.Exceptions                   exceptions caught in Awake/Start/Update/coroutines/
 //                                                   Invoke/event handlers (printed as Debug.LogException does)
-//   UnityEngine.Engine.FrameCount                   frames run so far
 //
 // Scenes are defined through UnityEngine.SceneManagement.SceneRegistry (Scenes.cs) and loaded with
 // SceneManager.LoadScene. LoadSceneAsync completes at the start of the next Frame().
@@ -30,7 +29,6 @@ namespace UnityEngine
     {
         // ---------------- state ----------------
         internal static int frameCount;
-        internal static bool inFrame;
         internal static double time;
         static readonly List<SceneData> scenes = new List<SceneData>();
         internal static SceneData dontDestroyScene;
@@ -43,8 +41,6 @@ namespace UnityEngine
 
         /// <summary>Every exception caught by the player loop or the event dispatch, in order.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
-        public static int ExceptionCount { get { return Exceptions.Count; } }
-        public static int FrameCount { get { return frameCount; } }
 
         class InvokeEntry { public MonoBehaviour owner; public string method; public double time; }
 
@@ -52,17 +48,15 @@ namespace UnityEngine
         /// <summary>
         /// One frame: pending async scene loads complete, pending Starts, Update, Starts of what Update made,
         /// coroutines (null / WaitForSeconds / nested Coroutine / AsyncOperation), Invokes
-        /// that are due, WaitForEndOfFrame coroutines, then Destroy()ed objects go, Time.time += Time.deltaTime,
+        /// that are due, then Destroy()ed objects go, Time.time += Time.deltaTime,
         /// and Input held for this frame is cleared.
         /// </summary>
         public static void Frame()
         {
             frameCount++;
-            inFrame = true;
             try
             {
-                foreach (var op in pendingLoads.ToList())
-                    if (op.allowSceneActivation) { pendingLoads.Remove(op); op.Complete(); }
+                foreach (var op in pendingLoads.ToList()) { pendingLoads.Remove(op); op.Complete(); }
                 RunStarts();
                 foreach (var c in LiveBehaviours()) if (c.started && CanRun(c)) Call(c, "Update");
                 RunStarts();
@@ -80,18 +74,11 @@ namespace UnityEngine
                     invokes.Remove(inv);
                     CallByName(inv.owner, inv.method);
                 }
-                foreach (var co in coroutines.ToList())
-                {
-                    if (co.done || co.wait != Wait.EndOfFrame || co.resumeFrame > frameCount) continue;
-                    if (!OwnerAlive(co)) { Kill(co); continue; }
-                    Step(co);
-                }
                 foreach (var d in destroyQueue.ToList())
                     if (time + 1e-5 >= d.Value) { destroyQueue.Remove(d); DestroyNow(d.Key); }
             }
             finally
             {
-                inFrame = false;
                 time += Time.deltaTime;
                 Input.EndFrame();
             }
@@ -113,7 +100,7 @@ namespace UnityEngine
             dontDestroyScene = null; activeScene = null;
             coroutines.Clear(); invokes.Clear(); startQueue.Clear(); destroyQueue.Clear(); pendingLoads.Clear();
             Exceptions.Clear();
-            frameCount = 0; time = 0; inFrame = false;
+            frameCount = 0; time = 0;
             Random.Reset();
             PlayerPrefs.DeleteAll();
             Input.Reset();
@@ -494,7 +481,7 @@ namespace UnityEngine
         }
 
         // ---------------- coroutines ----------------
-        internal enum Wait { NextFrame, Seconds, EndOfFrame, Coroutine, Operation }
+        internal enum Wait { NextFrame, Seconds, Coroutine, Operation }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
         {
@@ -595,7 +582,6 @@ namespace UnityEngine
             switch (y)
             {
                 case WaitForSeconds w: co.wait = Wait.Seconds; co.resumeTime = time + w.seconds; break;
-                case WaitForEndOfFrame _: co.wait = Wait.EndOfFrame; co.resumeFrame = inFrame ? frameCount : frameCount + 1; break;
                 case Coroutine c:
                     if (c.done) co.wait = Wait.NextFrame;
                     else { co.wait = Wait.Coroutine; co.waitOn = c; }
@@ -610,7 +596,6 @@ namespace UnityEngine
             {
                 case Wait.NextFrame: return frameCount >= co.resumeFrame;
                 case Wait.Seconds: return frameCount >= co.resumeFrame && time + 1e-5 >= co.resumeTime;
-                case Wait.EndOfFrame: return false;
                 case Wait.Coroutine: return ((Coroutine)co.waitOn).done;
                 case Wait.Operation: return ((AsyncOperation)co.waitOn).isDone;
             }
@@ -638,6 +623,4 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 }

@@ -8,7 +8,7 @@
 //
 // Loading a scene makes its objects, sets the values it holds, fills their scripts' other null serialised fields (Engine.FillFields),
 // then runs Awake/OnEnable; Start runs at the next Frame(). LoadScene and UnloadScene act at once;
-// LoadSceneAsync completes at the start of the next Engine.Frame() (while allowSceneActivation is true).
+// LoadSceneAsync completes at the start of the next Engine.Frame().
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -57,15 +57,12 @@ namespace UnityEngine.SceneManagement
     {
         internal readonly SceneData data;
         internal Scene(SceneData d) { data = d; }
-        public string name { get { return data?.name; } }
-        public bool isLoaded { get { return data != null && data.loaded; } }
         public bool IsValid() { return data != null && data.loaded; }
         public GameObject[] GetRootGameObjects() { return data == null ? new GameObject[0] : data.roots.Where(r => !r.destroyed).ToArray(); }
     }
 
     public static class SceneManager
     {
-        public static Scene GetActiveScene() { return new Scene(Engine.EnsureActiveScene()); }
         public static Scene GetSceneByName(string name)
         {
             return new Scene(Engine.LoadedScenes.FirstOrDefault(s => s.name == name && s != Engine.dontDestroyScene));
@@ -73,25 +70,14 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Load(sceneName, mode); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation();
-            op.onComplete = () => Load(sceneName, mode);
-            op.progressField = 0.9f;
+            op.onComplete = () => Load(sceneName, LoadSceneMode.Single);
             Engine.pendingLoads.Add(op);
             return op;
         }
-        public static bool UnloadScene(string sceneName) { return Unload(sceneName); }
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            var op = new AsyncOperation();
-            if (!Unload(sceneName)) return null;
-            op.Complete();
-            return op;
-        }
-
-        static bool Unload(string sceneName)
+        public static bool UnloadScene(string sceneName)
         {
             var s = Engine.LoadedScenes.FirstOrDefault(x => x.name == sceneName && x != Engine.dontDestroyScene);
             if (s == null) return false;
@@ -159,11 +145,8 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal Action onComplete;
-        internal float progressField;
         bool done;
         public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : progressField; } }
-        public bool allowSceneActivation { get; set; } = true;
         internal void Complete()
         {
             if (done) return;
