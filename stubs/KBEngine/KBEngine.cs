@@ -12,7 +12,6 @@ namespace KBEngine
 	public class Entity
 	{
 		public int id;
-		public string className;
 		public bool inWorld;
 		public object renderObj;
 		internal bool player;
@@ -34,36 +33,29 @@ namespace KBEngine
 		public void cellCall(string name, params object[] args) { Server.Receive("cell", name, args); }
 	}
 
-	// The events the plug-in fires to the game (Out) and the game fires to the plug-in (In).
+	// The events the plug-in fires to the game (Out). The game registers for none of the In events
+	// it fires to the plug-in, so deregistering from them does nothing.
 	public static class Event
 	{
 		class Pair { public object obj; public string method; }
 		static Dictionary<string, List<Pair>> outs = new Dictionary<string, List<Pair>>();
-		static Dictionary<string, List<Pair>> ins = new Dictionary<string, List<Pair>>();
 
-		public static void registerOut(string evt, object obj, string method) { Register(outs, evt, obj, method); }
-		public static void registerIn(string evt, object obj, string method) { Register(ins, evt, obj, method); }
-		public static void deregisterOut(object obj) { Deregister(outs, obj); }
-		public static void deregisterIn(object obj) { Deregister(ins, obj); }
-		public static void fireOut(string evt, params object[] args) { Fire(outs, evt, args); }
-		public static void fireIn(string evt, params object[] args) { Fire(ins, evt, args); }
-		public static void clear() { outs.Clear(); ins.Clear(); }
-
-		static void Register(Dictionary<string, List<Pair>> list, string evt, object obj, string method)
+		public static void registerOut(string evt, object obj, string method)
 		{
-			if (!list.ContainsKey(evt)) list[evt] = new List<Pair>();
-			list[evt].Add(new Pair { obj = obj, method = method });
+			if (!outs.ContainsKey(evt)) outs[evt] = new List<Pair>();
+			outs[evt].Add(new Pair { obj = obj, method = method });
 		}
-
-		static void Deregister(Dictionary<string, List<Pair>> list, object obj)
+		public static void deregisterOut(object obj)
 		{
-			foreach (List<Pair> pairs in list.Values) pairs.RemoveAll(p => p.obj == obj);
+			foreach (List<Pair> pairs in outs.Values) pairs.RemoveAll(p => p.obj == obj);
 		}
+		public static void deregisterIn(object obj) { }
+		public static void clear() { outs.Clear(); }
 
-		static void Fire(Dictionary<string, List<Pair>> list, string evt, object[] args)
+		public static void fireOut(string evt, params object[] args)
 		{
 			List<Pair> pairs;
-			if (!list.TryGetValue(evt, out pairs)) return;
+			if (!outs.TryGetValue(evt, out pairs)) return;
 			foreach (Pair p in pairs.ToArray())
 				p.obj.GetType().GetMethod(p.method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(p.obj, args);
 		}
@@ -94,7 +86,6 @@ namespace KBEngine
 			Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("KBEngine." + className)).First(t => t != null);
 			Entity e = (Entity)Activator.CreateInstance(type);
 			e.id = eid;
-			e.className = className;
 			e.player = isPlayer;
 			if (isPlayer) entity_id = eid;
 			foreach (string key in props.Keys) e.properties[key] = PropertyValue(key, props[key]);
@@ -135,7 +126,7 @@ namespace KBEngine
 		public void callMethod(Entity e, string name, JsonData args)
 		{
 			MethodInfo m = e.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (m == null) throw new MissingMethodException(e.className, name);
+			if (m == null) throw new MissingMethodException(e.GetType().Name, name);
 			ParameterInfo[] ps = m.GetParameters();
 			object[] values = new object[ps.Length];
 			bool ids64 = uint64Ids.Contains(name);

@@ -132,7 +132,7 @@ namespace UnityEngine
             for (var t = go.transform; !ReferenceEquals(t, null); t = t.parentField)
             {
                 var s = t.gameObjectField.comps.OfType<Selectable>().FirstOrDefault(x => !x.destroyed && x.enabledField);
-                if (s != null) { if (s.IsInteractable()) sel = t.gameObjectField; break; }
+                if (s != null) { if (s.interactable) sel = t.gameObjectField; break; }
             }
             EventSystem.current.SetSelectedGameObject(sel);
         }

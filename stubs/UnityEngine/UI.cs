@@ -28,7 +28,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke(T0 arg0) { foreach (var c in calls.ToList()) c(arg0); }
     }
 }
@@ -87,16 +86,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        /// <summary>interactable, and no CanvasGroup above it (or on it) says otherwise.</summary>
-        public bool IsInteractable()
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var g = t.gameObject.FindComponent(typeof(CanvasGroup)) as CanvasGroup;
-                if (g != null && !g.interactable) return false;
-            }
-            return interactable;
-        }
     }
 
     /// <summary>A click (Engine.Click) fires onClick when active and interactable.</summary>
@@ -106,7 +95,7 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (!IsActive() || !IsInteractable()) return;
+            if (!IsActive() || !interactable) return;
             onClick.Invoke();
         }
     }
@@ -127,7 +116,7 @@ namespace UnityEngine.UI
         }
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (!IsActive() || !IsInteractable()) return;
+            if (!IsActive() || !interactable) return;
             isOn = !isOn;
         }
     }
@@ -186,12 +175,12 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
-    /// <summary>alpha clamped to 0..1; interactable gates the Selectables under it; blocksRaycasts is plain state.</summary>
+    /// <summary>alpha clamped to 0..1; blocksRaycasts is plain state.</summary>
     public class CanvasGroup : Component
     {
         internal float alphaField = 1f;
         public float alpha { get { return alphaField; } set { alphaField = Mathf.Clamp01(value); } }
-        public bool interactable = true, blocksRaycasts = true;
+        public bool blocksRaycasts = true;
     }
 }
 
