@@ -17,11 +17,12 @@ static class Play
 		return dir;
 	}
 
-	// A new game and the README's login, up to the main screen (the example's shows and money change left out).
-	public static void Login()
+	// A new game and the README's login, up to the main screen (the example's shows and money change left out);
+	// edit changes its lines.
+	public static void Login(Func<string, string> edit = null)
 	{
 		Host.Start();
-		Run(File.ReadLines(Path.Combine(Root(), "stubs/Host/examples/login.txt")).TakeWhile(l => !l.StartsWith("wait")).ToArray());
+		Run(File.ReadLines(Path.Combine(Root(), "stubs/Host/examples/login.txt")).TakeWhile(l => !l.StartsWith("wait")).Select(edit ?? (l => l)).ToArray());
 		Run("wait 1");
 	}
 

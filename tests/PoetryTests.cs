@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,12 +10,7 @@ public class PoetryTests
 	// The README's login with this poetry list instead of its own.
 	static void Login(string poetry)
 	{
-		Host.Start();
-		string dir = System.AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
-		Play.Run(File.ReadLines(Path.Combine(dir, "stubs/Host/examples/login.txt")).TakeWhile(l => !l.StartsWith("wait"))
-			.Select(l => l.StartsWith("server onPoetryInfoList") ? "server onPoetryInfoList [[" + poetry + "]]" : l).ToArray());
-		Play.Run("wait 1");
+		Play.Login(l => l.StartsWith("server onPoetryInfoList") ? "server onPoetryInfoList [[" + poetry + "]]" : l);
 	}
 
 	static string[] Rows()

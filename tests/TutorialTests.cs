@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using KBEngine;
 using UnityEngine;
@@ -17,12 +16,7 @@ public class TutorialTests
 	// The README's login as a new player: this guide step and these tutorial levels done.
 	static void Login(int tutorialID, string levels)
 	{
-		Host.Start();
-		string dir = System.AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
-		Play.Run(File.ReadLines(Path.Combine(dir, "stubs/Host/examples/login.txt")).TakeWhile(l => !l.StartsWith("wait"))
-			.Select(l => l.Replace("\"tutorialID\":100", "\"tutorialID\":" + tutorialID).Replace("[[101,102,103,104,200]]", "[[" + levels + "]]")).ToArray());
-		Play.Run("wait 1");
+		Play.Login(l => l.Replace("\"tutorialID\":100", "\"tutorialID\":" + tutorialID).Replace("[[101,102,103,104,200]]", "[[" + levels + "]]"));
 	}
 
 	static string Icon(int num) { return Map + "/IconParent/Icons1_" + num; }
