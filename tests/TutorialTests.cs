@@ -13,10 +13,10 @@ public class TutorialTests
 		"\"player2\":{\"avatarID\":2,\"remainTime\":0,\"actionPoint\":0,\"heroInfo\":{\"heroID\":2,\"heroHp\":8,\"heroPos\":2,\"heroPower\":0,\"heroForce\":0,\"heroSkill\":{\"buffList\":[],\"idList\":[]}}," +
 		"\"soldiersInfoList\":{\"values\":[{\"id\":2,\"typeID\":1,\"hp\":3,\"area\":0,\"blockID\":5}]},\"barrackInfoList\":{\"values\":[]},\"enrageList\":[],\"teamsInfoList\":{\"values\":[]},\"reserveList\":[1,2,3],\"equipInfo\":{\"equipID\":0,\"baozhuValue\":0}}},0]";
 
-	// The README's login as a new player: this guide step and these tutorial levels done.
-	static void Login(int tutorialID, string levels)
+	// The README's login as a new player (guide step 0) with these tutorial levels done.
+	static void Login(string levels)
 	{
-		Play.Login(l => l.Replace("\"tutorialID\":100", "\"tutorialID\":" + tutorialID).Replace("[[101,102,103,104,200]]", "[[" + levels + "]]"));
+		Play.Login(l => l.Replace("\"tutorialID\":100", "\"tutorialID\":0").Replace("[[101,102,103,104,200]]", "[[" + levels + "]]"));
 	}
 
 	static string Icon(int num) { return Map + "/IconParent/Icons1_" + num; }
@@ -32,7 +32,7 @@ public class TutorialTests
 	[Fact]
 	public void ALevelFromTheTutorialMapLoadsItsBattleWithTalksShowsItsResultAndLeavesBackToTheMap()
 	{
-		Login(0, "101");
+		Login("101");
 		Assert.True(Active(Map));
 		Assert.False(Active(Icon(1) + "/Swords"));
 		Assert.True(Active(Icon(2) + "/Swords"));
@@ -67,7 +67,7 @@ public class TutorialTests
 	[Fact]
 	public void OnlyALevelWhoseRoadIsOpenedByTheDoneLevelsBeforeItOpens()
 	{
-		Login(0, "101");
+		Login("101");
 		Play.Run("call " + Icon(3) + " IconParam.Click_Icon []");
 		Assert.False(Active(Map + "/Black_TutBattleFrame"));
 		Play.Run("call " + Icon(1) + " IconParam.Click_Icon []");
@@ -77,7 +77,7 @@ public class TutorialTests
 	[Fact]
 	public void EachRoundResultShowsItsOwnMarkOnlyAPassDoesTheLevelAndAResetStartsItOver()
 	{
-		Login(0, "101");
+		Login("101");
 		Enter(2, 102);
 		for (int state = 1; state <= 3; state++)
 		{
@@ -97,7 +97,7 @@ public class TutorialTests
 	[Fact]
 	public void AfterLeavingALevelTheNextOneLoadsItsOwnBattle()
 	{
-		Login(0, "101");
+		Login("101");
 		Enter(2, 102);
 		Play.Run("call /Parts/TalkScript HeroTalk.Click_LeaveNovice []", "leave 2", "wait 3");
 		Enter(2, 102);
@@ -108,7 +108,7 @@ public class TutorialTests
 	[Fact]
 	public void TheGuideStepChosenByTheCountryShowsItsHandAndTipInItsPlaceOnEachScreen()
 	{
-		Login(0, "101,102,103,104,200");
+		Login("101,102,103,104,200");
 		Assert.Contains(Server.calls, c => c.StartsWith("-> base reqChooseState ["));
 		Play.Run("server respChooseState [3,0]", "wait 1.2");
 		Assert.Contains("-> base reqSetTutorialID [1]", Server.calls);
