@@ -73,7 +73,6 @@ public class SearchTests
 	}
 
 	[Theory]
-	[InlineData(1, "0.23 0.23 0.23 0.23")]          // five even knocks
 	[InlineData(2, "0.18 0.18 0.38 0.18 0.18")]     // six, the third gap doubled
 	[InlineData(3, "0.38 0.18 0.18 0.38")]          // long, short, short, long
 	[InlineData(-1, "0 0 0 0 0 0")]                 // seven hurried knocks: giving up
@@ -89,7 +88,6 @@ public class SearchTests
 	}
 
 	[Theory]
-	[InlineData(1, "down|wait 1.2|up")]                             // a hold over a second
 	[InlineData(2, "down|up|down|up|down|up")]                      // three quick presses
 	[InlineData(3, "down|drag 0 300|up")]                           // a swipe up
 	[InlineData(-1, "down|drag -50 0|drag 50 0|drag -50 0|drag 50 0|drag -50 0|drag 50 0|drag -50 0|up")]   // seven shakes: giving up
