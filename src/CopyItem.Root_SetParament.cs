@@ -7,8 +7,7 @@ namespace CopyItem
 {
 	/// <summary>
 	/// 列表基类: one copy of Ref_ItemCell per entry of DictList (or per column of Array2D_Base), row k at
-	/// y = -k*height under Scrooll_ItemParent, filled by fn_SetParament. Sits on the scroll view, whose
-	/// child "Scrooll_Parent" is the content.
+	/// y = -k*height under Scrooll_ItemParent (the content), filled by fn_SetParament. Sits on the scroll view.
 	/// </summary>
 	public class Root_SetParament : MonoBehaviour
 	{
