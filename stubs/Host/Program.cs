@@ -78,7 +78,7 @@ public static class Host
 			case "up": Engine.PointerUp(go); break;
 			case "drag":
 				string[] d = rest.Split(' ');
-				Engine.Drag(go, float.Parse(d[0]), float.Parse(d[1]), null, d.Length > 2 ? Engine.Find(d[2]) : null);
+				Engine.Drag(go, float.Parse(d[0]), float.Parse(d[1]), d.Length > 2 ? Engine.Find(d[2]) : null);
 				break;
 			case "type":
 				UnityEngine.UI.InputField field = go.GetComponent<UnityEngine.UI.InputField>();

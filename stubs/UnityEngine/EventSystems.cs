@@ -1,18 +1,17 @@
 // Stand-in for the Unity engine: UnityEngine.EventSystems (EventSystem, PointerEventData, the
 // handler interfaces) and the stub-only pointer dispatch the host calls:
 //
-//   Engine.PointerDown(go[, position])   IPointerDownHandler; selects the Selectable under it; mouse button 0 down next frame
-//   Engine.PointerUp(go[, position])     IPointerUpHandler (after a PointerDown on go: at the last dragged-to
+//   Engine.PointerDown(go)               IPointerDownHandler; selects the Selectable under it; mouse button 0 down next frame
+//   Engine.PointerUp(go)                 IPointerUpHandler (after a PointerDown on go: at the last dragged-to
 //                                        position, with the press position); mouse button 0 up next frame
-//   Engine.Click(go[, position])         IPointerClickHandler (project handlers first, then Button.onClick if
+//   Engine.Click(go)                     IPointerClickHandler (project handlers first, then Button.onClick if
 //                                        interactable / Toggle flips isOn); selects as a press does
-//   Engine.Drag(go, dx, dy[, position][, over])  IBeginDragHandler, IDragHandler (delta = (dx,dy)), then released
+//   Engine.Drag(go, dx, dy[, over])      IBeginDragHandler, IDragHandler (delta = (dx,dy)), then released
 //                                        over the object named (the raycast hit): its IDropHandler, IEndDragHandler
 //
 // As in Unity, an event goes to the first object from go up through its parents that has an
-// active, enabled handler for it, and to every such handler on that object. The position defaults
-// to the object's position. Each returns true when some handler ran. Exceptions are reported like
-// Debug.LogException (Engine.Exceptions).
+// active, enabled handler for it, and to every such handler on that object. The position is the
+// object's position. Exceptions are reported like Debug.LogException (Engine.Exceptions).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -115,16 +114,14 @@ namespace UnityEngine
             }
             return new List<T>();
         }
-        static bool Dispatch<T>(GameObject go, PointerEventData e, Action<T, PointerEventData> call) where T : class
+        static void Dispatch<T>(GameObject go, PointerEventData e, Action<T, PointerEventData> call) where T : class
         {
-            if (ReferenceEquals(go, null) || go.destroyed || !go.activeInHierarchy) return false;
-            var hs = Handlers<T>(go);
-            foreach (var h in hs)
+            if (ReferenceEquals(go, null) || go.destroyed || !go.activeInHierarchy) return;
+            foreach (var h in Handlers<T>(go))
             {
                 try { call(h, e); }
                 catch (Exception ex) { Report(ex); }
             }
-            return hs.Count > 0;
         }
         static void SelectFor(GameObject go)
         {
@@ -137,50 +134,49 @@ namespace UnityEngine
             EventSystem.current.SetSelectedGameObject(sel);
         }
 
-        public static bool PointerDown(GameObject go, Vector2? position = null)
+        public static void PointerDown(GameObject go)
         {
-            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
-            var e = MakeEvent(go, position);
+            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return;
+            var e = MakeEvent(go, null);
             SelectFor(go);
             Input.SetMouseButtonForFrame(0);
             pressed = go; pressedAt = e.position;
-            return Dispatch<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
+            Dispatch<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
         }
-        public static bool PointerUp(GameObject go, Vector2? position = null)
+        public static void PointerUp(GameObject go)
         {
-            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
+            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return;
             bool held = ReferenceEquals(pressed, go);
             pressed = null;
-            var e = MakeEvent(go, position ?? (held ? (Vector2)Input.mousePosition : (Vector2?)null));
+            var e = MakeEvent(go, held ? (Vector2)Input.mousePosition : (Vector2?)null);
             if (held) e.pressPosition = pressedAt;
-            return Dispatch<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
+            Dispatch<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
         }
-        public static bool Click(GameObject go, Vector2? position = null)
+        public static void Click(GameObject go)
         {
-            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
-            var e = MakeEvent(go, position);
+            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return;
+            var e = MakeEvent(go, null);
             SelectFor(go);
             Input.SetMouseButtonForFrame(0);
-            return Dispatch<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d));
+            Dispatch<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d));
         }
-        public static bool Drag(GameObject go, float dx, float dy, Vector2? position = null, GameObject over = null)
+        public static void Drag(GameObject go, float dx, float dy, GameObject over = null)
         {
-            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return false;
-            var e = MakeEvent(go, position);
+            if (ReferenceEquals(go, null) || !go.activeInHierarchy) return;
+            var e = MakeEvent(go, null);
             var start = e.position;
             e.delta = Vector2.zero;
-            bool any = Dispatch<IBeginDragHandler>(go, e, (h, d) => h.OnBeginDrag(d));
+            Dispatch<IBeginDragHandler>(go, e, (h, d) => h.OnBeginDrag(d));
             e.delta = new Vector2(dx, dy);
             e.position = start + e.delta;
                         Input.mousePosition = e.position;
-            any |= Dispatch<IDragHandler>(go, e, (h, d) => h.OnDrag(d));
+            Dispatch<IDragHandler>(go, e, (h, d) => h.OnDrag(d));
             if (over != null)
             {
                 e.pointerCurrentRaycast = new RaycastResult { gameObject = over };
-                any |= Dispatch<IDropHandler>(over, e, (h, d) => h.OnDrop(d));
+                Dispatch<IDropHandler>(over, e, (h, d) => h.OnDrop(d));
             }
-            any |= Dispatch<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d));
-            return any;
+            Dispatch<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d));
         }
     }
 }
