@@ -1462,6 +1462,9 @@ public partial class PlayerScript : MonoBehaviour
             soldier.fn_CheckDestroy(false, SoldierScript.PowerAddTo.Both);
         }
         fn_SetAnimState(AnimState.Idel);
+        // 宝珠被攻破(结算原因1只记下胜者)：出击演完才结束战斗
+        if (MainScript.WinPlayer)
+            MainScript.fn_GameEnd(MainScript.WinPlayer, MainScript.WinPlayer.AVATAR.isPlayer() ? 1.5f : 1);
     }
     //主将左右移动offsetPos列
     IEnumerator IE_MoveHero(int offsetPos)

@@ -260,6 +260,16 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AnOrbBrokenByAnAttackEndsTheBattleOnceTheAttackHasPlayed()
+	{
+		Load();
+		Play.Run("server roundStart [1,1,30.0,0]", "server onLadderBattleResult [1,35,2,1,9,95]", "wait 8");
+		Assert.False(Engine.Find("/MainManager/EndPanel").activeSelf);
+		Play.Run("server onStartAttack [1,1,1,0,{\"values\":[{\"mySoldierID\":1,\"oppSoldierID\":2,\"myHpDec\":0,\"oppHpDec\":1,\"extend\":30,\"posY\":0}]}]", "wait 8");
+		Assert.True(Engine.Find("/MainManager/EndPanel").activeSelf);
+	}
+
+	[Fact]
 	public void AnOpponentWithTheFirstHeroLoadsAndALossShowsNoBadges()
 	{
 		LoadAgainst(Opp.Replace("\"heroID\":2", "\"heroID\":1"));

@@ -438,8 +438,8 @@ namespace KBEngine
 					LevelUpInfo = new int[]{CurHeroID_Base,oldLevel,newLv};
 					BattleStatistics.self.fn_SetExpParament(olderExp, 100, oldLevel, newExp, newLv );
 				}
-				// For reason 1 only WinPlayer is set here. fn_GameEnd is not called in this
-				// branch.
+				// For reason 1 only WinPlayer is set here: the attack that broke the orb calls
+				// fn_GameEnd once it has played.
 				if(reason == 1){
 					playerScript.MainScript.WinPlayer = lose_win == 0 ? playerScript.oppScript : playerScript;
 				} else if (reason == 2) {		//城门破了，分出胜负

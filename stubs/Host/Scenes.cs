@@ -93,7 +93,7 @@ static class Scenes
 		// are their only children; what their fields reach is under /Parts/PlayerN.
 		SceneRegistry.Define("BattleLand",
 			O("MainManager", typeof(MainManager), typeof(BattleStatistics), typeof(IllusoryBattle), typeof(AudioSource)).Add(
-				O("StatPanel").Add(O("Remarks").Add(new[] { "FullHp", "OneHp", "Quick", "Killer", "Skilled", "Stronger" }.Select(n => O(n, typeof(CanvasGroup))).ToArray())),
+				O("EndPanel").Inactive(), O("StatPanel").Add(O("Remarks").Add(new[] { "FullHp", "OneHp", "Quick", "Killer", "Skilled", "Stronger" }.Select(n => O(n, typeof(CanvasGroup))).ToArray())),
 				O("GameEndIllusory_Black").Inactive().Add(O("StatPanel").Add(O("Remarks").Add(new[] { "FullHp", "OneHp", "Quick", "Killer", "Skilled" }.Select(n => O(n, typeof(CanvasGroup))).ToArray())))),
 			O("Player1", typeof(PlayerScript)).At("/Parts/Player1").Set("oppScript", "/Player2"),
 			O("Player2", typeof(PlayerScript)).At("/Parts/Player2").Set("oppScript", "/Player1"),
