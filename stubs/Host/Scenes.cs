@@ -65,7 +65,7 @@ static class Scenes
 					O("AddList", typeof(AddFriends_SetParament))),
 				O("G_Shop", typeof(G_MainShop)).Add(O("List_Shop", typeof(Eq_SetParament)).Add(O("Ref_ItemCell", typeof(Item_Parament)).Set("contentID", 3)), O("List_Charge", typeof(Charge_SetParament))),
 				O("J_Match", typeof(MatchScript), typeof(MatchOpponent), typeof(AwardShow), typeof(AwardTable)).Add(O("Text_HeroSoldier", typeof(LocalizationText)), O("Text_Equip", typeof(LocalizationText)), O("Text_NoRuler", typeof(LocalizationText)),
-					O("Text_TitleStr_QY", typeof(LocalizationText)), O("Text_TitleStr_DF", typeof(LocalizationText)), O("Panel_DF").Inactive(), O("RankRows_DF").Inactive(),
+					O("Text_TitleStr_QY", typeof(LocalizationText)), O("Text_TitleStr_DF", typeof(LocalizationText)), O("Panel_DF").Inactive(), O("RankRows_QY").Add(O("Slider", typeof(UnityEngine.UI.Slider)).Set("maxValueField", 10)), O("RankRows_DF").Inactive().Add(O("Slider", typeof(UnityEngine.UI.Slider)).Set("maxValueField", 10)),
 					O("WeekIconsParent").Add(O("1"), O("2"), O("3"), O("4"), O("5"), O("6"), O("7")), O("MonthIconsParent").Add(O("1"), O("2"), O("3"), O("4")),
 					O("Panel_AddScore").Inactive(), O("Black_MatchOpp").Inactive(), O("Black_MatchAward_Copper").Inactive(), O("Black_MatchAward_Item").Inactive(), O("Black_AwardTable").Inactive()),
 				O("N_PlayerData", typeof(PlayerInfo)).Add(O("Black_ModifName").Inactive()).Inactive(),
