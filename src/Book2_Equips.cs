@@ -89,9 +89,7 @@ public class Book2_Equips : CopyItem.Root_SetParament
             Image Temp_Icon = Introduce.transform.FindChild("Sprite_Icon").GetComponent<Image>();
             Text Temp_Strength = Introduce.transform.FindChild("Text_StrengthNum").GetComponent<Text>();
 
-            // The icon is indexed by row position i, so EquipIcon must be ordered like the
-            // filtered list, not like the full table.
-            Temp_Icon.sprite = ResScript.EquipIcon[i];
+            Temp_Icon.sprite = ResScript.EquipIcon[id - 1];
             Temp_Strength.text = Strength.ToString(); //1-9
             
 

@@ -7,8 +7,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// Singleton for the purchase dialog and the item-use confirmation. self is set in Start, so calls
-/// made before then find it null.
+/// Singleton for the purchase dialog and the item-use confirmation. self is set in Awake, before any
+/// row is drawn.
 /// </summary>
 public class BuyManager : MonoBehaviour
 {
@@ -21,11 +21,10 @@ public class BuyManager : MonoBehaviour
 	public Toggle Toggle_UsePoetry;
 	public int UseItemID;
 	/// <summary>
-	/// Sent as the hero recruit argument whatever the toggle shows; the toggle only changes the
-	/// displayed gold.
+	/// Sent as the hero recruit argument when gold is paid with the poetry toggle on.
 	/// </summary>
 	public int UsePoetry = 2;
-	private void Start()
+	private void Awake()
 	{
 		BuyManager.self = this;
 	}
@@ -201,8 +200,8 @@ public class BuyManager : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// 0 pays in copper and 1 in gold; the value also selects the sound. Heroes ignore it and send
-	/// UsePoetry instead.
+	/// 0 pays in copper and 1 in gold; the value also selects the sound. Heroes paid in gold with the
+	/// poetry toggle on send UsePoetry instead.
 	/// </summary>
 	public void click_BuyOK(int Copper_Gold_0_1)
 	{
@@ -210,7 +209,7 @@ public class BuyManager : MonoBehaviour
 		switch (this.BuyContentID)
 		{
 		case 1:
-			UI.inst.AVATAR.reqRecruitHero(this.BuyItemID, this.UsePoetry);
+			UI.inst.AVATAR.reqRecruitHero(this.BuyItemID, (Copper_Gold_0_1 == 1 && this.Toggle_UsePoetry.isOn) ? this.UsePoetry : Copper_Gold_0_1);
 			break;
 		case 2:
 			UI.inst.AVATAR.reqRecruitBarrack(this.BuyItemID, Copper_Gold_0_1);

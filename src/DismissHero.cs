@@ -52,12 +52,11 @@ public class DismissHero : MonoBehaviour
         HeroID = heroId;
         Dictionary<string, int> Dic = UI.inst.AVATAR.fn_GetListInfo_Hero(heroId);
 
-        // Used only as the displayed refund percentage; the amount shown next to it is the full
-        // recruit price, not that amount scaled by this rate.
+        // The refund percentage; the amount shown is the recruit price scaled by it.
         int tax = JSonLoader.self.GetLocalConfigure("RecruitRata");
         string heroName = JSonLoader.self.GetTableInfo(JSonLoader.self.HeroSkillList, heroId, "heroName").ToString();
 
-        int moneyNum = Dic["recruitPrice"];
+        int moneyNum = Dic["recruitPrice"] * tax / 100;
         // Price type 0 is shown as copper; any other value is shown as the second currency.
         string MoneyType = Dic["recruitPriceType"] == 0 ? "铜币" : "金版";
 

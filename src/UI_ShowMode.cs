@@ -1354,6 +1354,8 @@ public class UI_ShowMode : MonoBehaviour
 						CurFrame_FS = L_SoldierData;
 						break;
 					case SwitchedScene.N_PlayerInfo:
+						if(CurFrame_FS == F_Friends)
+							BackFrame_FS = F_Friends;
 						CurFrame_FS = N_PlayerData;
 						break;
 					case SwitchedScene.Q_EquipInfo:

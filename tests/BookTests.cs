@@ -16,7 +16,7 @@ public class BookTests
 	[Fact]
 	public void TheBookTabsSwitchPagesAndShowTheirRows()
 	{
-		Play.Login();
+		Play.Login(l => l.Replace("{\"equipID\":1,\"status\":2}", "{\"equipID\":1,\"status\":2},{\"equipID\":3,\"status\":2}"));
 		Play.Run("call /Canvas UI_ShowMode.Click_SwitchUIScene [8]", "wait 2");
 		Assert.Equal("Lian Po", Text(Row(Book + "/ScroollArray0", 0), "Text_Introduce/Text_Name"));
 		Assert.Equal("Unknown", Text(Row(Book + "/ScroollArray0", 1), "Text_Title"));
@@ -27,6 +27,7 @@ public class BookTests
 		Assert.False(Engine.Find(Book + "/ScroollArray0").activeSelf);
 		Assert.Equal("1 / 3", Play.Text(Book + "/LableArray1/1"));
 		Assert.Equal("Bronze Sword", Text(Row(Book + "/ScroollArray1", 0), "Text_Introduce/Text_Name"));
+		Assert.Equal("EquipIcon2", Row(Book + "/ScroollArray1", 1).Find("Text_Introduce/Sprite_Icon").GetComponent<Image>().sprite.name);
 		Assert.Equal("031", Text(Row(Book + "/ScroollArray1", 2), "Text_Num"));
 
 		Play.Run("call " + Book + " ZJ_ShareScript.fn_MoveZhuJian [3]", "wait 2");
@@ -96,6 +97,7 @@ public class BookTests
 			for (int i = 0; i < rows.Length; i++)
 				Assert.Contains(Text(Row(path, i), child), rows[i].Split(','));
 		}
+		Assert.Equal("EquipIcon2", Row("/Canvas/I_Contend/Treasures", 1).GetChild(2).GetComponent<Image>().sprite.name);
 		Assert.Empty(Engine.Exceptions);
 	}
 

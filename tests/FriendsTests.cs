@@ -38,6 +38,15 @@ public class FriendsTests
 		Assert.Contains("-> base reqRemoveFriend [2002]", Server.calls);
 		Assert.DoesNotContain("Cao Cao", Play.Run("show " + Rows));
 		Assert.Equal("1/50", Play.Text(F + "/Text_FrientNum"));
+
+		// a friend's profile: Go Back returns to the friends list, a second Go Back closes it
+		Play.Run("click " + Row + "/F_Friend", "call /Tips SmallMenu.Click_OpenMenu [2]", "wait 0.5", "call /Tips SmallMenu.Click_ViewPlayerInfo []",
+			"server respPlayerDetailsInfo [{\"id\":2003,\"name\":\"Sun Quan\",\"state\":3,\"official\":0,\"herosNum\":4,\"loginAccDateNum\":9,\"illusoryFinishTimes\":0,\"winCount\":3," +
+			"\"ladderWinningStreak\":1,\"ladderJuniorChampionTimes\":0,\"ladderSeniorTopThreeTimes\":0,\"ladderSeniorChampionTimes\":0}]", "call /Canvas UI_ShowMode.fn_GoBack []", "wait 1");
+		Assert.Contains("-> base reqPlayerDetailsInfo [2003]", Server.calls);
+		Assert.True(Active(F) && !Active("/Canvas/N_PlayerData"));
+		Play.Run("call /Canvas UI_ShowMode.fn_GoBack []", "wait 1");
+		Assert.False(Active(F));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -111,9 +120,15 @@ public class FriendsTests
 	}
 
 	[Fact]
-	public void AFriendChallengeIsSentCancelledAnsweredAndRefused()
+	public void AFriendChallengeIsAnsweredSentCancelledAndRefused()
 	{
 		OpenFriendMenu();
+		Play.Run("server onReqFreeChallenge [2003,\"Sun Quan\"]");
+		Assert.Equal("Sun Quan challenges you!", Play.Text(F + "/EnterPanel/Frame/BottomFrame/ContentBoard/Text_Content"));
+		Play.Run("click " + Buttons + "Button_Not");
+		Assert.Contains("-> base reqReplyFreeChallenge [2003,\"Sun Quan\",0]", Server.calls);
+		Assert.False(Active(F + "/EnterPanel"));
+
 		Play.Run("call /Tips SmallMenu.Click_ChallengeFriend []");
 		Assert.Contains("-> base reqFreeChallenge [2002,\"Cao Cao\"]", Server.calls);
 		Assert.True(Active(F + "/EnterPanel") && Active(Buttons + "Button_Cancel"));
@@ -122,12 +137,6 @@ public class FriendsTests
 
 		Play.Run("call /Tips SmallMenu.Click_ChallengeFriend []", "click " + Buttons + "Button_Cancel");
 		Assert.Contains("-> base reqCancelFreeChallenge [2002]", Server.calls);
-		Assert.False(Active(F + "/EnterPanel"));
-
-		Play.Run("server onReqFreeChallenge [2003,\"Sun Quan\"]");
-		Assert.Equal("Sun Quan challenges you!", Play.Text(F + "/EnterPanel/Frame/BottomFrame/ContentBoard/Text_Content"));
-		Play.Run("click " + Buttons + "Button_Not");
-		Assert.Contains("-> base reqReplyFreeChallenge [2003,\"Sun Quan\",0]", Server.calls);
 		Assert.False(Active(F + "/EnterPanel"));
 		Assert.Empty(Engine.Exceptions);
 	}

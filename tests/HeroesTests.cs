@@ -25,7 +25,7 @@ public class HeroesTests
 	static void FindHero(int id, int level = 1, int points = 0) { Search(1, "respVisitHero [1," + Hero(id, Today + 5, level, points, "[1,2]") + ",0,0]"); }
 	static void Recruit(int id, int price)
 	{
-		Play.Run("click " + B + "/List_Heros/List_Waiting" + Row + "/BuyButton_Both", "call /Canvas/Frame_Buy BuyManager.click_BuyOK [1]",
+		Play.Run("click " + B + "/List_Heros/List_Waiting" + Row + "/BuyButton_Both", "call /Canvas/BuyManager BuyManager.click_BuyOK [1]",
 			"server respRecruitHero [" + id + ",0," + Today + ",1," + price + "]", "wait 2");
 	}
 	static void OpenAbilities(string hero, int points)
@@ -71,7 +71,7 @@ public class HeroesTests
 		Assert.Equal("270", Play.Text(waiting + "/BuyButton_Both/Text_Num"));
 		Play.Run("click " + waiting + "/BuyButton_Both");
 		Assert.Equal("270", Play.Text("/Canvas/Frame_Buy/Frame_Buy/Bottom_Red/Button_Gold/Text_Num"));
-		Play.Run("call /Canvas/Frame_Buy BuyManager.click_BuyOK [1]", "server respRecruitHero [5,3,0,0,0]", "wait 1");
+		Play.Run("call /Canvas/BuyManager BuyManager.click_BuyOK [1]", "server respRecruitHero [5,3,0,0,0]", "wait 1");
 		Assert.True(Sent("reqRecruitHero [5,2]"));
 		Assert.Contains("\"Not enough money.\"", Notices());
 		Assert.NotNull(Engine.Find(waiting));
@@ -90,7 +90,7 @@ public class HeroesTests
 		string soldier = B + "/List_Soldiers/List_Waiting" + Row;
 		Assert.Equal("Spearmen", Play.Text(soldier + "/Text_Name"));
 		Assert.Equal("2", Play.Text(soldier + "/Text_DayStr/0"));
-		Play.Run("click " + soldier + "/BuyButton_Both", "call /Canvas/Frame_Buy BuyManager.click_BuyOK [0]", "server respRecruitBarrack [3,-1,0]", "wait 1");
+		Play.Run("click " + soldier + "/BuyButton_Both", "call /Canvas/BuyManager BuyManager.click_BuyOK [0]", "server respRecruitBarrack [3,-1,0]", "wait 1");
 		Assert.True(Sent("reqRecruitBarrack [3,0]"));
 		Assert.Null(Engine.Find(soldier));
 		Assert.Equal("Spearmen", Play.Text(B + "/List_Soldiers/List_Soldiers_Main" + Row + "[2]/Text_Name"));
@@ -102,7 +102,7 @@ public class HeroesTests
 		Assert.Equal("4", Play.Text(item + "/Text_DayStr/0"));
 		Play.Run("click " + item + "/BuyButton_Both");
 		Assert.Equal("800", Play.Text("/Canvas/Frame_Buy/Frame_Buy/Bottom_Red/Button_Copper/Text_Num"));
-		Play.Run("call /Canvas/Frame_Buy BuyManager.click_BuyOK [0]", "server respRecruitEquip [31," + (Today + 30) + ",1,0]", "wait 1");
+		Play.Run("call /Canvas/BuyManager BuyManager.click_BuyOK [0]", "server respRecruitEquip [31," + (Today + 30) + ",1,0]", "wait 1");
 		Assert.True(Sent("reqRecruitEquip [31,0]"));
 		Assert.Null(Engine.Find(item));
 		Assert.Equal("War Drum", Play.Text(B + "/List_Equips/List_Equips_Main" + Row + "[1]/Text_Name"));
@@ -120,7 +120,7 @@ public class HeroesTests
 		Play.Run("click " + row);
 		Assert.Contains("<Bai Qi>", Play.Text(Dismiss + "/Text_Content"));
 		Assert.Contains("50%", Play.Text(Dismiss + "/Text_Content"));
-		Assert.Equal("200金版。", Play.Text(Dismiss + "/Text_MoneyNum"));
+		Assert.Equal("100金版。", Play.Text(Dismiss + "/Text_MoneyNum"));
 		Play.Run("call " + Dismiss + " DismissHero.Click_DismissHero []", "server respDismissHero [2,0]", "wait 1");
 		Assert.True(Sent("reqDismissHero [2]"));
 		Assert.Null(Engine.Find(row));
@@ -185,15 +185,19 @@ public class HeroesTests
 	}
 
 	[Fact]
-	public void ThePoetryDiscountFollowsTheToggleAndNeedsPoems()
+	public void ThePoetryDiscountAndTheRequestFollowTheToggleAndTheButtonAndNeedPoems()
 	{
 		FindHero(5);
-		Play.Run("click " + B + "/List_Heros/List_Waiting" + Row + "/BuyButton_Both", "click /Canvas/Frame_Buy/Toggle_UsePoetry", "call /Canvas/Frame_Buy BuyManager.Click_ToggleChange_UsePoetry []");
+		Play.Run("click " + B + "/List_Heros/List_Waiting" + Row + "/BuyButton_Both", "click /Canvas/Frame_Buy/Frame_Buy/Toggle_UsePoetry", "call /Canvas/BuyManager BuyManager.Click_ToggleChange_UsePoetry []");
 		Assert.Equal("300", Play.Text("/Canvas/Frame_Buy/Frame_Buy/Bottom_Red/Button_Gold/Text_Num"));
+		Play.Run("call /Canvas/BuyManager BuyManager.click_BuyOK [1]");
+		Assert.True(Sent("reqRecruitHero [5,1]"));
 		FindHero(2);
 		Play.Run("click " + B + "/List_Heros/List_Waiting" + Row + "/BuyButton_Both");
-		Assert.False(Engine.Find("/Canvas/Frame_Buy/Toggle_UsePoetry").GetComponent<Toggle>().interactable);
+		Assert.False(Engine.Find("/Canvas/Frame_Buy/Frame_Buy/Toggle_UsePoetry").GetComponent<Toggle>().interactable);
 		Assert.Equal("200", Play.Text("/Canvas/Frame_Buy/Frame_Buy/Bottom_Red/Button_Gold/Text_Num"));
+		Play.Run("call /Canvas/BuyManager BuyManager.click_BuyOK [0]");
+		Assert.True(Sent("reqRecruitHero [2,0]"));
 	}
 
 	[Fact]
@@ -204,11 +208,11 @@ public class HeroesTests
 		Play.Run("call " + B + " HeroConfig.fn_ClickCurrentLabel [3]");
 		Assert.Equal("Book of Life", Play.Text(row + "/Text_Name"));
 		Assert.Equal("1", Play.Text(row + "/Img_Strength/Text_Num"));
-		Assert.False(Engine.Find("/Canvas/Frame_Buy/Frame_UseItem").activeSelf);
+		Assert.False(Engine.Find("/Canvas/BuyManager/Frame_UseItem").activeSelf);
 		Play.Run("click " + row + "/UseButton");
-		Assert.True(Engine.Find("/Canvas/Frame_Buy/Frame_UseItem").activeSelf);
-		Assert.Equal("Heal Lian Po?", Play.Text("/Canvas/Frame_Buy/Frame_UseItem/Frame/Bottom/ContentBoard/Text_Content"));
-		Play.Run("call /Canvas/Frame_Buy BuyManager.Click_UseItem []", "server respUseItem [32,0]",
+		Assert.True(Engine.Find("/Canvas/BuyManager/Frame_UseItem").activeSelf);
+		Assert.Equal("Heal Lian Po?", Play.Text("/Canvas/BuyManager/Frame_UseItem/Frame/Bottom/ContentBoard/Text_Content"));
+		Play.Run("call /Canvas/BuyManager BuyManager.Click_UseItem []", "server respUseItem [32,0]",
 			"server onUpdateEquipInfo [{\"equipID\":32,\"canUse\":0,\"lastDate\":0,\"useRec1\":0,\"useRec2\":0,\"useCurr\":0,\"num\":0}]", "wait 1");
 		Assert.True(Sent("reqUseItem [32]"));
 		Assert.Contains("\"Lian Po was healed.\"", Play.Run("show /Canvas/Panel_RandomMap/Panel_Frame_Tips"));

@@ -19,7 +19,7 @@ public class ShopTests
 		Play.Run("call /Canvas UI_ShowMode.Click_SwitchUIScene [2]", "wait 1");
 		Assert.Equal("Book of Life", Row(Shop, 2).GetChild(0).GetComponent<Text>().text);
 		Engine.Click(Button(Shop, 2).gameObject);
-		Play.Run("call /Canvas/Frame_Buy BuyManager.click_BuyOK [0]");
+		Play.Run("call /Canvas/BuyManager BuyManager.click_BuyOK [0]");
 		Assert.Contains("-> base reqRecruitEquip [32,0]", Server.calls);
 		Play.Run("server respRecruitEquip [32,-1,1,0]");
 		Assert.Equal("1", Row(Shop, 2).Find("Img_Strength/Text_Num").GetComponent<Text>().text);

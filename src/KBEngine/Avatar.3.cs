@@ -683,8 +683,7 @@ namespace KBEngine
             {
                 return HERO_INFO_temp;
             }
-            // Logging Abilities[1] throws if the list holds exactly one id.
-            UnityEngine.Debug.Log("------Abilities------  " + Abilities.Count + "  " + Abilities[0] + "  " + Abilities[1]);
+            UnityEngine.Debug.Log("------Abilities------  " + Abilities.Count + "  " + string.Join("  ", Abilities));
             // Ability types 1..8 each become one key, named from the ability table, whose value is
             // the highest level the hero owns of that type. It is 0 if none is owned.
             HERO_INFO_temp.Add(GetAbilityName_ByType(1), GetAbilityMaxLevel(Abilities, 1));

@@ -62,7 +62,7 @@ static class Scenes
 				O("P_KeXiangJu").Add(L("Bets", typeof(KXJ_SetParament)).Add(O("BetWindow", typeof(P_BetWindow)).Inactive()), O("ShanCai", typeof(C3_ShanCai))),
 				O("F_Friends", typeof(ChallengeFriend), typeof(SendTalks_Friend)).Add(
 					O("FriendList", typeof(Friends_SetParament)).Add(O("Ref_ItemCell").Inactive().Add(O("F_Friend", typeof(UnityEngine.UI.Button)))),
-					O("AddList", typeof(AddFriends_SetParament))),
+					O("AddList", typeof(AddFriends_SetParament)), O("EnterPanel").Inactive()),
 				O("G_Shop", typeof(G_MainShop)).Add(O("List_Shop", typeof(Eq_SetParament)).Add(O("Ref_ItemCell", typeof(Item_Parament)).Set("contentID", 3)), O("List_Charge", typeof(Charge_SetParament))),
 				O("J_Match", typeof(MatchScript), typeof(MatchOpponent), typeof(AwardShow), typeof(AwardTable)).Add(O("Text_HeroSoldier", typeof(LocalizationText)), O("Text_Equip", typeof(LocalizationText)), O("Text_NoRuler", typeof(LocalizationText)),
 					O("Text_TitleStr_QY", typeof(LocalizationText)), O("Text_TitleStr_DF", typeof(LocalizationText)), O("Panel_DF").Inactive(), O("RankRows_QY").Add(O("Slider", typeof(UnityEngine.UI.Slider)).Set("maxValueField", 10)), O("RankRows_DF").Inactive().Add(O("Slider", typeof(UnityEngine.UI.Slider)).Set("maxValueField", 10)),
@@ -84,7 +84,8 @@ static class Scenes
 				O("Panel_PoetrysScroll").Add(O("List", typeof(Poetrys_SetParament)), O("Combine", typeof(PoetryCombine)).Add(O("Text_Introduce", typeof(LocalizationText))).Inactive(), O("Trans", typeof(PoetryTrans)).Add(O("TransItem_Scroll").Add(O("SelectingItem"))).Inactive()),
 				O("TransCopper", typeof(TransCopper)).Inactive(),
 				O("SoldierHierarchy", typeof(UI_TouchSoldierAnim)),
-				O("Frame_Buy", typeof(BuyManager)).Add(O("Frame_UseItem").Inactive()),
+				O("BuyManager", typeof(BuyManager)).Set("Frame_Buy", "../Frame_Buy/Frame_Buy").Set("Toggle_UsePoetry", "../Frame_Buy/Frame_Buy/Toggle_UsePoetry").Add(O("Frame_UseItem").Inactive()),
+				O("Frame_Buy").Inactive().Add(O("Frame_Buy").Add(O("Toggle_UsePoetry", typeof(Toggle)))),
 				O("GuideFrame").Inactive().Add(O("Guide_Center").Inactive(), O("Guide_Center2").Inactive())),
 			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips), typeof(SmallMenu)).Add(O("MenuRect").Inactive(), O("Panel_QuestUpdate").Inactive()),
 			O("Tutorial", typeof(Tut)));
