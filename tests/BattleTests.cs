@@ -8,7 +8,7 @@ public class BattleTests
 	const string Opp = "enter 2 {\"name\":\"Cao Cao\",\"nameB\":\"Cao Cao\",\"UID\":2002,\"spaceType\":1,\"heroID\":2,\"heroLevel\":3,\"equipID\":0,\"winCountC\":4,\"AIStatus\":0,\"isRobot\":0,\"heroMN\":0,\"heroSkillUseRemain\":0,\"skillCoolDown\":0,\"callForHelpUsed\":0,\"reserveSpare\":0,\"reserveSpareUsed\":0}";
 
 	// Login, an opponent, both boards from battleDataInit, the space mapping and the title.
-	static void Load(params string[] before)
+	internal static void Load(params string[] before)
 	{
 		LoadAgainst(Opp, before);
 	}
@@ -262,11 +262,14 @@ public class BattleTests
 	[Fact]
 	public void AnOrbBrokenByAnAttackEndsTheBattleOnceTheAttackHasPlayed()
 	{
-		Load();
-		Play.Run("server roundStart [1,1,30.0,0]", "server onLadderBattleResult [1,35,2,1,9,95]", "wait 8");
-		Assert.False(Engine.Find("/MainManager/EndPanel").activeSelf);
-		Play.Run("server onStartAttack [1,1,1,0,{\"values\":[{\"mySoldierID\":1,\"oppSoldierID\":2,\"myHpDec\":0,\"oppHpDec\":1,\"extend\":30,\"posY\":0}]}]", "wait 8");
-		Assert.True(Engine.Find("/MainManager/EndPanel").activeSelf);
+		foreach (string result in new[] { "onLadderBattleResult [1,35,2,1,9,95]", "onFreeChallengeBattleResult [1,1]" })
+		{
+			Load();
+			Play.Run("server roundStart [1,1,30.0,0]", "server " + result, "wait 8");
+			Assert.False(Engine.Find("/MainManager/EndPanel").activeSelf);
+			Play.Run("server onStartAttack [1,1,1,0,{\"values\":[{\"mySoldierID\":1,\"oppSoldierID\":2,\"myHpDec\":0,\"oppHpDec\":1,\"extend\":30,\"posY\":0}]}]", "wait 8");
+			Assert.True(Engine.Find("/MainManager/EndPanel").activeSelf);
+		}
 	}
 
 	[Fact]
@@ -279,6 +282,7 @@ public class BattleTests
 		Assert.Equal("Lv. 1", Play.Text("/MainManager/StatPanel/Panel_Exp/Text_LV"));
 		Assert.DoesNotContain(Engine.Find("/MainManager/StatPanel/Remarks").GetComponentsInChildren<CanvasGroup>(true), r => r.gameObject.activeSelf);
 		Assert.True(Engine.Find("/MainManager/ButtonExit").activeSelf);
+		Assert.False(Engine.Find("/Tips/Panel_LevelUp").activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

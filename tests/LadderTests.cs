@@ -83,15 +83,8 @@ public class LadderTests
 	[Fact]
 	public void RankResultPlaysOnceAfterABattleAndADropCountsDown()
 	{
-		Play.Login();
-		Play.Run("server onLadderBattle [0,2,10,0,600,3]");
-		new UnityEngine.GameObject("MainManager").AddComponent<BattleStatistics>().fn_InitSelf();
-		Play.Run("server onLadderBattle [0,3,90,0,600,0]");
-		SceneManager.LoadScene("MainUI");
-		Play.Run("wait 1");
-		Assert.Equal("110/300", Play.Text(M + "Text_CurAndMax_QY"));
-
-		EnterLadder();
+		BattleTests.Load("server onLadderBattle [0,2,10,0,600,3]", "call /Canvas UI_ShowMode.Click_QuickEnterScene [3]", "wait 3");
+		Play.Run("server onLadderBattleResult [0,10,1,2,9,90]", "server onLadderBattle [0,3,90,0,600,0]", "wait 8", "click /MainManager/ButtonExit", "wait 2.5");
 		Assert.Equal("Lose -20", Play.Text(M + "Panel_AddScore/0"));
 		var shown = new System.Collections.Generic.List<string>();
 		for (int i = 0; i < 30; i++) { Play.Run("wait 0.1"); shown.Add(Play.Text(M + "Text_CurAndMax_QY")); }

@@ -487,9 +487,11 @@ namespace KBEngine
 
 			if ( BattleStatistics.self )
 			{
-				// A friendly battle gives no experience or stamina result. Only reason 2, and
-				// reason 3 with a win, end the game here.
-				if (reason == 2){		//城门破了，分出胜负
+				// A friendly battle gives no experience or stamina result. The ends are the
+				// ladder's: for reason 1 the attack that broke the orb calls fn_GameEnd.
+				if(reason == 1){
+					playerScript.MainScript.WinPlayer = lose_win == 0 ? playerScript.oppScript : playerScript;
+				} else if (reason == 2){		//城门破了，分出胜负
 					if(lose_win == 0){
 						Debug.Log(avatarName + "  战败");
 						playerScript.MainScript.fn_GameEnd( playerScript.oppScript, 1);
@@ -502,6 +504,8 @@ namespace KBEngine
 					DnyamicInfoManager.self.fn_AddShowDnyInfo( Localization.Get("IDS_DNYINFO_OppLeave") );
 					playerScript.TalkScript.fn_ShowTalk_Opp(-1);
 					playerScript.MainScript.fn_GameEnd(playerScript,1.5f);
+				} else if ( reason == 3 ){
+					playerScript.MainScript.fn_GameEnd( playerScript.oppScript, 1.5f);
 				}
 			}
 			else

@@ -86,15 +86,16 @@ static class Scenes
 				O("SoldierHierarchy", typeof(UI_TouchSoldierAnim)),
 				O("BuyManager", typeof(BuyManager)).Set("Frame_Buy", "../Frame_Buy/Frame_Buy").Set("Toggle_UsePoetry", "../Frame_Buy/Frame_Buy/Toggle_UsePoetry").Add(O("Frame_UseItem").Inactive()),
 				O("Frame_Buy").Inactive().Add(O("Frame_Buy").Add(O("Toggle_UsePoetry", typeof(Toggle)))),
-				O("GuideFrame").Inactive().Add(O("Guide_Center").Inactive(), O("Guide_Center2").Inactive())),
-			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips), typeof(SmallMenu)).Add(O("MenuRect").Inactive(), O("Panel_QuestUpdate").Inactive()),
+				O("GuideFrame").Inactive().Add(O("Guide_Center").Inactive(), O("Guide_Center2").Inactive()),
+				O("UI_BlackFade", typeof(CanvasGroup)).Set("alphaField", 0f).Inactive()),
+			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips), typeof(SmallMenu)).Add(O("MenuRect").Inactive(), O("Panel_QuestUpdate").Inactive(), O("Panel_LevelUp").Inactive()),
 			O("Tutorial", typeof(Tut)));
 
 		// The battle: World binds the roots MainManager, Player1, Player2 and BG_BGM. The players' blocks
 		// are their only children; what their fields reach is under /Parts/PlayerN.
 		SceneRegistry.Define("BattleLand",
 			O("MainManager", typeof(MainManager), typeof(BattleStatistics), typeof(IllusoryBattle), typeof(AudioSource)).Add(
-				O("EndPanel").Inactive(), O("StatPanel").Add(O("Remarks").Add(new[] { "FullHp", "OneHp", "Quick", "Killer", "Skilled", "Stronger" }.Select(n => O(n, typeof(CanvasGroup))).ToArray())),
+				O("EndPanel").Inactive(), O("ButtonExit", typeof(UnityEngine.UI.Button)).Inactive(), O("StatPanel").Add(O("Remarks").Add(new[] { "FullHp", "OneHp", "Quick", "Killer", "Skilled", "Stronger" }.Select(n => O(n, typeof(CanvasGroup))).ToArray())),
 				O("GameEndIllusory_Black").Inactive().Add(O("StatPanel").Add(O("Remarks").Add(new[] { "FullHp", "OneHp", "Quick", "Killer", "Skilled" }.Select(n => O(n, typeof(CanvasGroup))).ToArray())))),
 			O("Player1", typeof(PlayerScript)).At("/Parts/Player1").Set("oppScript", "/Player2"),
 			O("Player2", typeof(PlayerScript)).At("/Parts/Player2").Set("oppScript", "/Player1"),
@@ -107,7 +108,7 @@ static class Scenes
 					"TalkArray0 TalkArray1 TalkArray2 TalkArray3 TalkArray4 TalkFrameSelf TalkFrameOpp TalkThinkOpp".Split(' ').Select(n => O(n).Inactive().Add(O("Text", typeof(UnityEngine.UI.Text)))).ToArray())
 					.Add(O("TalkExit").Inactive(), O("SurrenderWindow").Inactive()),
 				O("TextNumScript", typeof(Text2DMove))),
-			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips)),
+			O("Tips", typeof(DnyamicInfoManager), typeof(LevelUpQuestTips)).Add(O("Panel_LevelUp").Inactive()),
 			O("TutorialBattle", typeof(TutorialBattle)).Add(O("Panel_Talk").Inactive().Add(O("Text_Talk", typeof(UnityEngine.UI.Text))), O("Text_Title", typeof(UnityEngine.UI.Text)).Inactive(), O("Text_Tip", typeof(UnityEngine.UI.Text)).Inactive()));
 
 		// Art arrays: one blank image per row of the table that indexes them (hero ids reach 71 with
