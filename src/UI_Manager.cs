@@ -100,10 +100,13 @@ public class UI_Manager : MonoBehaviour {
 
 	/// <summary>
 	/// The unload and load run only after the screen is fully black, so the scene swap is hidden
-	/// behind the fade.
+	/// behind the fade. The fade image goes back to its own parent first, so it is not unloaded
+	/// with the battle scene.
 	/// </summary>
 	IEnumerator IE_EnterUIScene(){
+		Transform fadeParent = BlackFade.transform.parent;
 		yield return StartCoroutine (IE_FadeOut ("BattleLand"));
+		BlackFade.transform.SetParent (fadeParent);
 		SceneManager.UnloadScene ("BattleLand");
 		SceneManager.LoadScene ("MainUI", LoadSceneMode.Additive);
 		yield return StartCoroutine (IE_FadeIn ());

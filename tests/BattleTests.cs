@@ -256,6 +256,7 @@ public class BattleTests
 		Assert.Equal("Liu Bei", Play.Text("/Canvas/IF_PlayerInfo/Text_PlayerName"));
 		Assert.True(Engine.Find("/Canvas/G_Shop").activeSelf);
 		Assert.False(Engine.Find("/Canvas/A_MainCity").activeSelf);
+		Assert.True(UI_Manager.self.BlackFade && !UI_Manager.self.BlackFade.gameObject.activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -92,8 +92,10 @@ static class Scenes
 			O("Tutorial", typeof(Tut)));
 
 		// The battle: World binds the roots MainManager, Player1, Player2 and BG_BGM. The players' blocks
-		// are their only children; what their fields reach is under /Parts/PlayerN.
+		// are their only children; what their fields reach is under /Parts/PlayerN. The fade to the main
+		// screen draws under its root Canvas.
 		SceneRegistry.Define("BattleLand",
+			O("Canvas"),
 			O("MainManager", typeof(MainManager), typeof(BattleStatistics), typeof(IllusoryBattle), typeof(AudioSource)).Add(
 				O("EndPanel").Inactive(), O("ButtonExit", typeof(UnityEngine.UI.Button)).Inactive(), O("StatPanel").Add(O("Remarks").Add(new[] { "FullHp", "OneHp", "Quick", "Killer", "Skilled", "Stronger" }.Select(n => O(n, typeof(CanvasGroup))).ToArray())),
 				O("GameEndIllusory_Black").Inactive().Add(O("StatPanel").Add(O("Remarks").Add(new[] { "FullHp", "OneHp", "Quick", "Killer", "Skilled" }.Select(n => O(n, typeof(CanvasGroup))).ToArray())))),
