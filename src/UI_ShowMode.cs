@@ -1364,6 +1364,11 @@ public class UI_ShowMode : MonoBehaviour
 					case SwitchedScene.O_Setting:
 						CurFrame_FS = O_Setting;
 						break;
+					case SwitchedScene.E_GuideMode:
+						if(CurFrame_FS && CurFrame_FS.activeSelf)
+							CurFrame_FS.SetActive(false);
+						CurFrame_FS = E_Guide;
+						break;
 				}
 				// Overlay enum values not listed above leave CurFrame_FS unchanged. This line then
 				// uses whatever was set before.

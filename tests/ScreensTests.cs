@@ -33,6 +33,18 @@ public class ScreensTests
 	}
 
 	[Fact]
+	public void GuideModeOpensTheBookOverAScreenAndGoBackClosesIt()
+	{
+		Play.Login();
+		Play.Run(Landmark + "[2]", "wait 2", "call /Canvas UI_ShowMode.fn_SwitchGuide []");
+		Assert.True(Active("/Canvas/E_Guide"));
+		Play.Run("call /Canvas UI_ShowMode.fn_GoBack []", "wait 1");
+		Assert.False(Active("/Canvas/E_Guide"));
+		Assert.True(Active("/Canvas/G_Shop"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void SettingsOpenSaveTheTogglesSwitchLanguageAndSendFeedback()
 	{
 		Play.Login();
