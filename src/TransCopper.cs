@@ -73,8 +73,9 @@ public class TransCopper : MonoBehaviour {
 	}
 	
 	public void Click_SendTranslateCopper() {
-		// Only positive amounts are requested; the window closes either way.
-		if (InputGold > 0) {
+		// Only positive amounts are requested, and only with a UI instance (on its own the window has
+		// no avatar to send through); the window closes either way.
+		if (InputGold > 0 && UI.inst != null) {
 			UI.inst.AVATAR.reqExchangeCoin(InputGold);
 		}
 		TransWindow.SetActive (false);
