@@ -75,7 +75,8 @@ public class ZJ_SetParament : CopyItem.Root_SetParament
                 }
 
                 // Locked rows only switch the click component off and don't reset HeroId, so a
-                // reused item keeps its last id.
+                // reused item keeps its last id; shown rows switch it back on.
+                CurItem.GetComponent<ClickHeroIcon>().enabled = true;
                 CurItem.GetComponent<ClickHeroIcon>().HeroId = i;   //关联游戏对象模板的脚本属性 
             }
         }
