@@ -795,9 +795,11 @@ public class UI_ShowMode : MonoBehaviour
 		}
 
 		KeyValuePair<string, object> ListObj = avatar.fn_GetNextTimeEndTips();
-		// This stops when no tip is queued, because an empty pair has a null key.
+		// This stops when no tip is queued, because an empty pair has a null key; the flag is cleared
+		// so a later tip can still open.
 		if(base.transform == null || ListObj.Key == null)
 		{
+			isOpenTips = false;
 			yield break;
 		}
 
