@@ -818,7 +818,7 @@ public class UI_ShowMode : MonoBehaviour
 		string tipsStr = string.Empty;
 		if(key == "MESSAGE")
 		{
-			tipsStr = "公告信息暂时用Tips代替！ \n" + listValue.ToString();
+			tipsStr = "公告信息暂时用Tips代替！ \n" + string.Join(",", listValue);
 		}
 		else if(key == "MATCH_QY")
 		{
