@@ -157,6 +157,7 @@ public class Equip_SetParament : CopyItem.Root_SetParament {
 				img_h1.GetComponent<Image> ().enabled = true;
 				img_h1.GetComponent<Image> ().sprite = currHeroId == Hero1 ? NameSpace1 : NameSpace2;
 			} else {
+				hn1.text = string.Empty;
 				img_h1.GetComponent<Image> ().enabled = false;
 			}
 		}
