@@ -256,8 +256,8 @@ public class Hero_SetParament : CopyItem.Root_SetParament
 	public void fn_SetSoldier_Show (int HeroID, int SlotID, int TypeID)
 	{
 		Transform ObjCur = CurRectItem.FindChild("Soldiers_Bottom").GetChild(SlotID - 1);
-		// A negative TypeID leaves the sprite unchanged and only re-enables dragging when the slot
-		// is not empty.
+		// A negative TypeID leaves the sprite (and the slot-5 arrow) unchanged and only re-enables
+		// dragging when the slot is not empty.
 		if(TypeID >= 0)
 		{
 			SoundScript.fn_PlayEffectSound(SoundScript.Sound_Down,false);
@@ -271,7 +271,7 @@ public class Hero_SetParament : CopyItem.Root_SetParament
 		}
 		
 		//处理 Slot5 箭头的指向问题		
-		if(SlotID==5)
+		if(SlotID==5 && TypeID >= 0)
 		{
 			Transform SoldierBottom = CurRectItem.FindChild("Soldiers_Bottom");
 			fn_SetSlotArrow(SoldierBottom, TypeID);
