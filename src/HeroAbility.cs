@@ -427,6 +427,7 @@ public class HeroAbility : MonoBehaviour {
 
 	//点击  点亮技能 按钮
 	public void Click_ActivateAbility( int AbilityID ){
+        AddingAbilityRect = null;
         UI.inst.AVATAR.reqActivateHeroAbility( OpenHeroID, AbilityID );
 	}
 
