@@ -138,9 +138,9 @@ public class PlayerInfo : MonoBehaviour
 			// reaches the server.
 			if(inputField_Rename.text.Trim() != string.Empty){
 				if(inputField_Rename.text.Trim() != UI.inst.AVATAR.avatarName){
-					// Sends the untrimmed text even though the checks used the trimmed form. The
-					// dialog closes at once, without waiting for the reply.
-					UI.inst.AVATAR.reqChangeName(inputField_Rename.text);					
+					// Sends the trimmed text the checks used. The dialog closes at once, without
+					// waiting for the reply.
+					UI.inst.AVATAR.reqChangeName(inputField_Rename.text.Trim());					
 					Black_ModifName.SetActive(false);
 				}else{
 					DnyamicInfoManager.self.fn_AddShowDnyInfo(Localization.Get("IDS_PLAYERINFO_SameName"));
