@@ -145,6 +145,8 @@ public class SendTalks_Root : MonoBehaviour {
 	}
 	
 	public void fn_ClearAllTalk() {
+		// A history still being added one bubble per frame stops with the clear.
+		StopAllCoroutines();
 		CurRectHeight = 0;
 		TalksScrooll_Parent.sizeDelta = new Vector2 (TalksScrooll_Parent.sizeDelta.x,
 		                                             ParentHeight);
