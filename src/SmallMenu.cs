@@ -282,8 +282,8 @@ public class SmallMenu : MonoBehaviour
 
         //排列垂直位置
         float MenuVRangeSize = MenuRect.sizeDelta.y;
-        // Height_MaxUp below is computed from the same expression, so the two are always equal and
-        // the else branch always takes its second case.
+        // Room below the entry down to the limit rect's bottom; Height_MaxUp below is the room above
+        // it up to the rect's top.
         float Height_MaxDown = OrgPos.y - NewRect.yMin;
         //如果按鈕處於螢幕中間段 ,搜尋按鈕中心點與菜單(上 / 下)位置
         int ButtonRange = TopBottomHeitht + ButtonHeight / 2;
@@ -298,7 +298,7 @@ public class SmallMenu : MonoBehaviour
         else
         {
             //如果按鈕在螢幕下半側則在菜單按鈕激活範圍,搜尋菜單上下緣螢幕位置
-            float Height_MaxUp = OrgPos.y - NewRect.yMin;
+            float Height_MaxUp = NewRect.yMax - OrgPos.y;
             if (Height_MaxDown > Height_MaxUp)
             {
                 //按鈕底面貼合菜單下緣
