@@ -112,7 +112,7 @@ public class SendTalks_Friend : SendTalks_Root {
 			DnyamicInfoManager.self.fn_AddShowDnyInfo(Localization.Get("IDS_DNYINFO_MustInputName"));
 		}
 		else {
-			avatar.reqAddFriend (0, inputAddName.text);
+			avatar.reqAddFriend (0, inputAddName.text.Trim());
 			inputAddName.text = string.Empty;
 		}
 	}
