@@ -783,9 +783,9 @@ public class RandomMap : MonoBehaviour
                 iconType = IconParam.IconType.Mystery;
                 break;
             case 3:
-                // Hot springs are only taken once two or fewer feeders are left. Otherwise the
-                // pick is drawn again.
-                if (FeederData.Count > 2)
+                // Hot springs are only taken once two or fewer feeders are left, or when only hot
+                // springs are left. Otherwise the pick is drawn again.
+                if (FeederData.Count > 2 && FeederData.Exists(d => d[0] != 3))
                 {
                     fn_SetRandomFeeder(CurRect);
                     return;

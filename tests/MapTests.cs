@@ -89,6 +89,16 @@ public class MapTests
 	}
 
 	[Fact]
+	public void HotSpringsLeftAloneAfterTheBoxAreStillPlaced()
+	{
+		Play.Login(l => l.Replace("onSendIllusoryTemplate [1,3,2,1,1,1,1]", "onSendIllusoryTemplate [1,4,1,0,0,3,5]"));
+		Play.Run(Enter, "wait 2");
+		Assert.Contains(Icons(), i => i.iconType == IconParam.IconType.Box);
+		Assert.Contains(Icons(), i => i.iconType == IconParam.IconType.HotSpring);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void ASavedMapIsRebuiltAsTheSameMap()
 	{
 		Play.Login();
