@@ -61,9 +61,9 @@ public class World : MonoBehaviour {
 		} 
 		//幻虚
 		else if(spaceType == 5) {
-			// For the boss battle the relogin flag, not isLoadedBattle, decides between a full
-			// load and a reset of the running battle.
-			if (!UI.inst.isReloginSetting) {
+			// For the boss battle the relogin flag decides between a full load and a reset of the
+			// running battle; a relogin before the arena was ever loaded takes the full load.
+			if (!UI.inst.isReloginSetting || !me.isLoadedBattle) {
 				StartCoroutine (IE_LoadBattle_Boss ());
 			} else {
 				StartCoroutine (IE_ResetBattle ());
