@@ -272,8 +272,10 @@ public class RandomMap : MonoBehaviour
         }
         if (avatar != null)
             Debug.Log("fn_Init  illusoryHP:" + (int)avatar.getDefinedProperty("illusoryHP"));
-        // Children are destroyed immediately and from the back. That way childCount is already
-        // zero when fn_CopyIcon numbers the new icons.
+        // The award box's particles are taken out first, so they outlive its icon for the next
+        // award box. Children are destroyed immediately and from the back. That way childCount is
+        // already zero when fn_CopyIcon numbers the new icons.
+        PS.parent = transform;
         for (int i = IconParent.childCount - 1; i >= 0; i--)
         {
             DestroyImmediate(IconParent.GetChild(i).gameObject);

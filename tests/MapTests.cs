@@ -70,6 +70,7 @@ public class MapTests
 			Assert.Equal(IconParam.IconType.Start, (IconParam.IconType)types[0]);
 			Assert.Equal(IconParam.IconType.EndBattle, (IconParam.IconType)types[types.Count - 2]);
 			Assert.Equal(IconParam.IconType.AwardBox, (IconParam.IconType)types[types.Count - 1]);
+			Assert.NotNull(Engine.Find(Root + "/IconParent/Icons12_0/PS"));
 			Assert.Equal(3 + 1 - 1, Count(IconParam.IconType.Battle) + Count(IconParam.IconType.Inn));
 			Assert.True(Count(IconParam.IconType.Inn) <= 1 && Count(IconParam.IconType.Box) <= 2 && Count(IconParam.IconType.Mystery) <= 1 && Count(IconParam.IconType.HotSpring) <= 1);
 			Assert.Equal(Enumerable.Range(1, Count(IconParam.IconType.Battle)), map.Where(d => (int)d["iconType"] == 2).Select(d => (int)d["num"]));
