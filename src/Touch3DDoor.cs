@@ -137,12 +137,12 @@ public class Touch3DDoor : MonoBehaviour, IPointerDownHandler
         {
             bool IsRule = true;
 
-            // The slot just after CurCount holds the oldest tap, so this spans first to last tap.
-            // For example, taps at 0, 0.1, 0.2, 0.3, 0.4 give Total 0.4.
+            // The slot just before CurCount holds the previous tap, so Total is the last gap alone.
+            // For example, taps at 0, 0.25, 0.5, 0.75, 1.0 give Total 0.25.
             float Total = Knock1Taps[CurCount] - Knock1Taps[(CurCount + SpaceCount - 1) % SpaceCount];//总时间
 
             float LastNum = 0;
-            // Walks the gaps from oldest to newest; each gap after the first must differ from the
+            // Walks the gaps from newest to oldest; each gap after the first must differ from the
             // one before by at most 20% of Total, and Total must lie in 0.2..0.5 s.
             for (int i = SpaceCount - 1; i > 0; i--)
             {
