@@ -39,7 +39,8 @@ public class MatchOpponent : MonoBehaviour
 	{
 		Black_MatchOpp.SetActive(true);
 		isPlayer = true;
-		StartCoroutine(StartPlaySprite());
+		StopCoroutine("StartPlaySprite");
+		StartCoroutine("StartPlaySprite");
 	}
 
 
@@ -64,7 +65,7 @@ public class MatchOpponent : MonoBehaviour
 			{
 				CurPos = 0;
 			}
-			sprite.uvRect = new Rect(0,(float)CurPos/Count,1,gap);
+			sprite.uvRect = new Rect(0,CurPos*gap,1,gap);
 			
 			yield return new WaitForSeconds(1f / fps);
 		}
