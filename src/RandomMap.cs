@@ -272,8 +272,10 @@ public class RandomMap : MonoBehaviour
         }
         if (avatar != null)
             Debug.Log("fn_Init  illusoryHP:" + (int)avatar.getDefinedProperty("illusoryHP"));
-        // Children are destroyed immediately and from the back. That way childCount is already
-        // zero when fn_CopyIcon numbers the new icons.
+        // The award box's particles are taken out first, so they outlive its icon for the next
+        // award box. Children are destroyed immediately and from the back. That way childCount is
+        // already zero when fn_CopyIcon numbers the new icons.
+        PS.parent = transform;
         for (int i = IconParent.childCount - 1; i >= 0; i--)
         {
             DestroyImmediate(IconParent.GetChild(i).gameObject);
@@ -783,9 +785,9 @@ public class RandomMap : MonoBehaviour
                 iconType = IconParam.IconType.Mystery;
                 break;
             case 3:
-                // Hot springs are only taken once two or fewer feeders are left. Otherwise the
-                // pick is drawn again.
-                if (FeederData.Count > 2)
+                // Hot springs are only taken once two or fewer feeders are left, or when only hot
+                // springs are left. Otherwise the pick is drawn again.
+                if (FeederData.Count > 2 && FeederData.Exists(d => d[0] != 3))
                 {
                     fn_SetRandomFeeder(CurRect);
                     return;

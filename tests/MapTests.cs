@@ -70,6 +70,7 @@ public class MapTests
 			Assert.Equal(IconParam.IconType.Start, (IconParam.IconType)types[0]);
 			Assert.Equal(IconParam.IconType.EndBattle, (IconParam.IconType)types[types.Count - 2]);
 			Assert.Equal(IconParam.IconType.AwardBox, (IconParam.IconType)types[types.Count - 1]);
+			Assert.NotNull(Engine.Find(Root + "/IconParent/Icons12_0/PS"));
 			Assert.Equal(3 + 1 - 1, Count(IconParam.IconType.Battle) + Count(IconParam.IconType.Inn));
 			Assert.True(Count(IconParam.IconType.Inn) <= 1 && Count(IconParam.IconType.Box) <= 2 && Count(IconParam.IconType.Mystery) <= 1 && Count(IconParam.IconType.HotSpring) <= 1);
 			Assert.Equal(Enumerable.Range(1, Count(IconParam.IconType.Battle)), map.Where(d => (int)d["iconType"] == 2).Select(d => (int)d["num"]));
@@ -85,6 +86,16 @@ public class MapTests
 				else { Assert.True(Math.Abs(dx) == 1 && dy == 0 && ups >= 2, "seed " + seed); ups = 0; }
 			}
 		}
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void HotSpringsLeftAloneAfterTheBoxAreStillPlaced()
+	{
+		Play.Login(l => l.Replace("onSendIllusoryTemplate [1,3,2,1,1,1,1]", "onSendIllusoryTemplate [1,4,1,0,0,3,5]"));
+		Play.Run(Enter, "wait 2");
+		Assert.Contains(Icons(), i => i.iconType == IconParam.IconType.Box);
+		Assert.Contains(Icons(), i => i.iconType == IconParam.IconType.HotSpring);
 		Assert.Empty(Engine.Exceptions);
 	}
 
