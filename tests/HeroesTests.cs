@@ -110,6 +110,20 @@ public class HeroesTests
 	}
 
 	[Fact]
+	public void AHeroUpdateMovesTheHeroBetweenTheHeroesAndTheWaitingListAndOneForAnUnknownHeroIsSkipped()
+	{
+		FindHero(2);
+		string waiting = B + "/List_Heros/List_Waiting" + Row;
+		Assert.DoesNotContain("Exception", Play.Run("server onUpdateHeroInfo [" + Hero(4, Today + 3, 1, 0, "[]") + "]"));
+		Play.Run("server onUpdateHeroInfo [" + Hero(2, -1, 1, 0, "[1,2]") + "]");
+		Assert.Null(Engine.Find(waiting));
+		Assert.Equal("Bai Qi", Play.Text(Heroes + "[1]/Sprite_BG/Sprite_StaHp/Text_Name"));
+		Play.Run("server onUpdateHeroInfo [" + Hero(2, Today + 3, 1, 0, "[1,2]") + "]");
+		Assert.Null(Engine.Find(Heroes + "[1]"));
+		Assert.Equal("3", Play.Text(waiting + "/Text_DayStr/0"));
+	}
+
+	[Fact]
 	public void DismissingARecruitedHeroShowsItsPriceAndRemovesItEverywhere()
 	{
 		FindHero(2);

@@ -811,15 +811,43 @@ namespace KBEngine
         public void onUpdateHeroInfo(Dictionary<string, object> HERO_INFO)
         {
             int type = (int)HERO_INFO["HeroID"];
-            // Indexing HeroID_LastDate throws before the ContainsKey check below when the hero is
-            // unknown.
-            UnityEngine.Debug.Log("onUpdateHeroInfo:" + type + "  LastDate:"+ HeroID_LastDate[type]);
+            UnityEngine.Debug.Log("onUpdateHeroInfo:" + type + "  LastDate:"+ (HeroID_LastDate.ContainsKey(type) ? HeroID_LastDate[type] : 0));
             Dictionary<string, int> HERO_INFO_temp = fn_Translate_Hero(HERO_INFO);//刷新信息
-            // Which list is updated depends on the hero's state at login, not on its new lastDate.
-            // This method never moves a hero between List_Hero and List_Hero_Still.
+            // The stored state says which list holds the hero. A new lastDate of the other kind
+            // (above 0: sealed, -1: unsealed) moves it to the other list and is stored.
             if (HeroID_LastDate.ContainsKey(type))
             {
-                if (HeroID_LastDate[type] == -1)
+                if (HeroID_LastDate[type] == -1 && HERO_INFO_temp["lastDate"] > 0)//封印
+                {
+                    List_Hero.RemoveAt(fn_GetListPosID_Hero(type));
+                    if (Hero_SetParament.self)
+                    {
+                        Hero_SetParament.self.fn_CheckRemoveOneItem();
+                    }
+                    List_Hero_Still.Add(HERO_INFO_temp);
+                    if (StayHero_SetParament.self)
+                    {
+                        StayHero_SetParament.self.fn_AddItem();
+                        StayHero_SetParament.self.fn_RefurbishItems();
+                    }
+                    HeroID_LastDate[type] = HERO_INFO_temp["lastDate"];
+                }
+                else if (HeroID_LastDate[type] > 0 && HERO_INFO_temp["lastDate"] == -1)//解封
+                {
+                    List_Hero_Still.RemoveAt(fn_GetListPosID_HeroStill(type));
+                    if (StayHero_SetParament.self)
+                    {
+                        StayHero_SetParament.self.fn_CheckRemoveOneItem();
+                    }
+                    List_Hero.Add(HERO_INFO_temp);
+                    if (Hero_SetParament.self)
+                    {
+                        Hero_SetParament.self.fn_AddItem();
+                        Hero_SetParament.self.fn_RefurbishItems();
+                    }
+                    HeroID_LastDate[type] = -1;
+                }
+                else if (HeroID_LastDate[type] == -1)
                 {
                     List_Hero[fn_GetListPosID_Hero(type)]= HERO_INFO_temp; //HERO_INFO_temp的ID位置可能和表格中的位置不一样
                     UnityEngine.Debug.Log("更新主将信息：" + type +"  "+ Hero_SetParament.self);
