@@ -123,6 +123,26 @@ public class HeroesTests
 		Assert.Equal("3", Play.Text(waiting + "/Text_DayStr/0"));
 	}
 
+	static string Item(int id, int canUse, int lastDate, int num)
+	{
+		return "{\"equipID\":" + id + ",\"canUse\":" + canUse + ",\"lastDate\":" + lastDate + ",\"useRec1\":0,\"useRec2\":0,\"useCurr\":0,\"num\":" + num + "}";
+	}
+
+	[Fact]
+	public void AnItemUpdateChangesTheItemInTheListThatHoldsItAndANewItemIsAdded()
+	{
+		Play.Login(l => l.StartsWith("server onEquipInfoList") ? "server onEquipInfoList [{\"values\":[" + Item(1, 1, -1, 1) + "," + Item(3, 0, Today + 2, 0) + ","
+			+ Item(31, 0, Today + 5, 0) + "," + Item(33, 0, -2, 0) + "]}]" : l);
+		Play.Run("server onUpdateEquipInfo [" + Item(31, 0, Today + 9, 0) + "]", "server onUpdateEquipInfo [" + Item(33, 0, -2, 0) + "]", "server onUpdateEquipInfo [" + Item(34, 1, -1, 2) + "]",
+			"call /Canvas UI_ShowMode.Click_SwitchUIScene [7]", "wait 1", "call " + B + " HeroConfig.fn_ClickCurrentLabel [3]");
+		string waiting = B + "/List_Equips/List_Waiting" + Row, owned = B + "/List_Equips/List_Equips_Main" + Row;
+		Assert.Equal("Zhao Banner", Play.Text(waiting + "/Text_Name"));
+		Assert.Equal("9", Play.Text(waiting + "[1]/Text_DayStr/0"));
+		Assert.Equal("Book of Rank", Play.Text(owned + "/Text_Name"));
+		Assert.Equal("2", Play.Text(owned + "/Img_Strength/Text_Num"));
+		Assert.Equal("Bronze Sword", Play.Text(owned + "[1]/Text_Name"));
+	}
+
 	[Fact]
 	public void DismissingARecruitedHeroShowsItsPriceAndRemovesItEverywhere()
 	{

@@ -456,8 +456,8 @@ namespace KBEngine
                 int CanUse = (byte)item["canUse"];//拿出来的是byte类型，强制转换为int类型
                 int lastDate = EQUIP_INFO["lastDate"];
         
-                // Only cooling items are recorded in EquipID_CanUse. Later updates for any other
-                // item take the branch in onUpdateEquipInfo that writes into List_Equip.
+                // Only cooling items are recorded in EquipID_CanUse. onUpdateEquipInfo finds any
+                // other item in the list that holds it.
                 if (lastDate > 0)//lastDate= -1 解锁中；lastDate= -2 未解锁 ；lastDate>0 冷却中 
                 {
                     EquipID_CanUse.Add(EquipID, CanUse);
@@ -970,12 +970,29 @@ namespace KBEngine
                 }
                 else
                 {
-                    // Writes into List_Equip_Still with an index from fn_GetListPosID_Equip.
-                    List_Equip_Still[fn_GetListPosID_Equip(type)] = EQUIP_INFO_temp;
+                    List_Equip_Still[fn_GetListPosID_EquipStill(type)] = EQUIP_INFO_temp;
                     if (StayEquip_SetParament.self)
                     {
                         StayEquip_SetParament.self.fn_UpdateItem(type);
                     }
+                }
+            }
+            else if (fn_GetListInfo_EquipStill(type) != null)//未解锁且没有库存，在静候列表中
+            {
+                List_Equip_Still[fn_GetListPosID_EquipStill(type)] = EQUIP_INFO_temp;
+                if (StayEquip_SetParament.self)
+                {
+                    StayEquip_SetParament.self.fn_UpdateItem(type);
+                }
+            }
+            else if (fn_GetListInfo_Equip(type) == null)//新获得的装备
+            {
+                List_Equip.Add(EQUIP_INFO_temp);
+                fn_SortEquipList();
+                if (Equip_SetParament.self)
+                {
+                    Equip_SetParament.self.fn_AddItem();
+                    Equip_SetParament.self.fn_RefurbishItems();
                 }
             }
             else
