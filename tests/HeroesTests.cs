@@ -123,6 +123,19 @@ public class HeroesTests
 		Assert.Equal("3", Play.Text(waiting + "/Text_DayStr/0"));
 	}
 
+	[Fact]
+	public void AWaitingSoldierThatBecomesUsableMovesToTheSoldiers()
+	{
+		Play.Login(l => l.StartsWith("server onBarrackInfoList") ? "server onBarrackInfoList [{\"values\":[{\"typeID\":1,\"canUse\":1,\"lastDate\":-1},{\"typeID\":2,\"canUse\":0,\"lastDate\":" + (Today + 3) + "}]}]" : l);
+		Play.Run("call /Canvas UI_ShowMode.Click_SwitchUIScene [7]", "wait 1", "call " + B + " HeroConfig.fn_ClickCurrentLabel [2]",
+			"server onUpdateBarrackInfo [{\"typeID\":2,\"canUse\":1,\"lastDate\":-1}]", "server onUpdateBarrackInfo [{\"typeID\":2,\"canUse\":1,\"lastDate\":" + (Today + 20) + "}]");
+		string soldiers = B + "/List_Soldiers/List_Soldiers_Main" + Row;
+		Assert.Null(Engine.Find(B + "/List_Soldiers/List_Waiting" + Row));
+		Assert.Equal("Infantry", Play.Text(soldiers + "/Text_Name"));
+		Assert.Equal("Archers", Play.Text(soldiers + "[1]/Text_Name"));
+		Assert.Equal("20", Play.Text(soldiers + "[1]/Text_DayStr/0"));
+	}
+
 	static string Item(int id, int canUse, int lastDate, int num)
 	{
 		return "{\"equipID\":" + id + ",\"canUse\":" + canUse + ",\"lastDate\":" + lastDate + ",\"useRec1\":0,\"useRec2\":0,\"useCurr\":0,\"num\":" + num + "}";

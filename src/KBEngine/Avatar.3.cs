@@ -922,10 +922,22 @@ namespace KBEngine
                         }
                     }
                 }
+                else if (CanUse == 1)//该兵种本身为冷却状态，冷却结束，转移列表
+                {
+                    List_Soldier_Still.RemoveAt(fn_GetListPosID_SoldierStill(TypeID));
+                    if (StaySoldier_SetParament.self)
+                    {
+                        StaySoldier_SetParament.self.fn_CheckRemoveOneItem();
+                    }
+                    List_Soldier.Add(BARRACK_INFO_temp);
+                    if (Soldier_SetParament.self)
+                    {
+                        Soldier_SetParament.self.fn_AddItem();
+                        Soldier_SetParament.self.fn_RefurbishItems();
+                    }
+                }
                 else//该兵种本身为冷却状态
                 {
-                    // An update for a waiting soldier replaces it in place even if it is now
-                    // usable. It stays in List_Soldier_Still.
                     List_Soldier_Still[fn_GetListPosID_SoldierStill(TypeID)] = BARRACK_INFO_temp;
                     //更新静候列表信息
                     if (StaySoldier_SetParament.self)
