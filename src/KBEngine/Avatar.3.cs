@@ -891,7 +891,10 @@ namespace KBEngine
                     if (CanUse == 1)//更新后没有冷却，设置兵种
                     {
                         List_Soldier[fn_GetListPosID_Soldier(TypeID)]= BARRACK_INFO_temp;
-                        Soldier_SetParament.self.fn_UpdateItem(TypeID);
+                        if (Soldier_SetParament.self)
+                        {
+                            Soldier_SetParament.self.fn_UpdateItem(TypeID);
+                        }
                         
                     }
                     else //更新后处于冷却中，转移列表
@@ -912,13 +915,11 @@ namespace KBEngine
                             //静候面板增加 
                             StaySoldier_SetParament.self.fn_AddItem();
                             StaySoldier_SetParament.self.fn_RefurbishItems();
-                            // The end-of-cooldown tip and its display only run when the waiting
-                            // panel exists.
-                            fn_AddTimeEndTips("USESOLDIERS", TypeID);
-                            if (UI_ShowMode.self)
-                            {
-                                UI_ShowMode.self.fn_WaitOpenTipsSequence(2.0f);
-                            }
+                        }
+                        fn_AddTimeEndTips("USESOLDIERS", TypeID);
+                        if (UI_ShowMode.self)
+                        {
+                            UI_ShowMode.self.fn_WaitOpenTipsSequence(2.0f);
                         }
                     }
                 }
