@@ -90,6 +90,9 @@ public class HeroesTests
 		string soldier = B + "/List_Soldiers/List_Waiting" + Row;
 		Assert.Equal("Spearmen", Play.Text(soldier + "/Text_Name"));
 		Assert.Equal("2", Play.Text(soldier + "/Text_DayStr/0"));
+		// refused (not enough gold): the soldier stays waiting
+		Play.Run("click " + soldier + "/BuyButton_Both", "call /Canvas/BuyManager BuyManager.click_BuyOK [1]", "server respRecruitBarrack [3,-1,3]", "wait 1");
+		Assert.NotNull(Engine.Find(soldier));
 		Play.Run("click " + soldier + "/BuyButton_Both", "call /Canvas/BuyManager BuyManager.click_BuyOK [0]", "server respRecruitBarrack [3,-1,0]", "wait 1");
 		Assert.True(Sent("reqRecruitBarrack [3,0]"));
 		Assert.Null(Engine.Find(soldier));

@@ -710,9 +710,9 @@ namespace KBEngine
 			string tName = "训练士兵成功："+sTypeID+"  lastDate:"+lastDate+"  错误代码："+errorID+"  查找列表："+getJsonSoldierName(sTypeID)+"  ContType:"+SoldierID_CanUse.ContainsKey(sTypeID)+"  CanUse:"+(SoldierID_CanUse.ContainsKey(sTypeID) ? SoldierID_CanUse[sTypeID] : 0);
 			UnityEngine.Debug.Log(tName);
 
-			// errorID is not checked here. A type that is not a key in SoldierID_CanUse changes
-			// nothing.
-			if (SoldierID_CanUse.ContainsKey(sTypeID))
+			// A refused training (nonzero errorID) or a type that is not a key in SoldierID_CanUse
+			// changes nothing.
+			if (errorID == 0 && SoldierID_CanUse.ContainsKey(sTypeID))
 			{
 				if (SoldierID_CanUse[sTypeID] == 1)	//已招募
 				{
