@@ -258,6 +258,10 @@ public class HeroesTests
 		Play.Run("call " + B + " HeroConfig.fn_ClickCurrentLabel [3]");
 		Assert.Equal("Book of Life", Play.Text(row + "/Text_Name"));
 		Assert.Equal("1", Play.Text(row + "/Img_Strength/Text_Num"));
+		// a second one found: the count goes up by one
+		Play.Run("call /Canvas UI_ShowMode.Click_SwitchUIScene [1]", "wait 1", "call /Canvas/D_Home Finding.Click_Finding [3]", "wait 2",
+			"server respVisitEquip [4,{\"equipID\":32},0,0]", "wait 5", "call /Canvas UI_ShowMode.Click_SwitchUIScene [7]", "wait 1");
+		Assert.Equal("2", Play.Text(row + "/Img_Strength/Text_Num"));
 		Assert.False(Engine.Find("/Canvas/BuyManager/Frame_UseItem").activeSelf);
 		Play.Run("click " + row + "/UseButton");
 		Assert.True(Engine.Find("/Canvas/BuyManager/Frame_UseItem").activeSelf);

@@ -425,9 +425,9 @@ namespace KBEngine
 					OtherID_Count = EquipID;
 
 					int addDate = 0; //未知，默认为0， 服务器最终计算时间回传   20150810
-					Dictionary<string, int> d = fn_GetListInfo_Equip(EquipID);
-					// When the item is absent this gives 0 + 1 = 1 for the new entry.
-					int addNum = (d == null ? 0 : d["num"]) + 1; //在客户端先加上对应数量，不能only set 1   20150805
+					// One more: a new entry starts at 1, and fn_UpdateNewEquipOrUseItem adds 1 to an
+					// existing count.
+					int addNum = 1; //在客户端先加上对应数量   20150805
 
 					fn_UpdateNewEquipOrUseItem(EquipID, addDate, addNum);
 
