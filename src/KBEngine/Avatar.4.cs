@@ -771,7 +771,7 @@ namespace KBEngine
 			{
 				sub_respRecruitEquip(equipID, lastDate, num);
 
-				if (Equip_SetParament.self.transform.parent.gameObject.activeSelf)
+				if (Equip_SetParament.self != null && Equip_SetParament.self.transform.parent.gameObject.activeSelf)
 				{
 					Equip_SetParament.self.fn_GotoListPos(fn_GetListPosID_Equip(equipID), true); //加入后移动至相关位置 20150624
 				}
@@ -822,7 +822,10 @@ namespace KBEngine
 							d["num"] = num;
 
 							List_Equip_Still.Remove(item);
-							StayEquip_SetParament.self.fn_CheckRemoveOneItem();
+							if (StayEquip_SetParament.self != null)
+							{
+								StayEquip_SetParament.self.fn_CheckRemoveOneItem();
+							}
 							List_Equip.Add(item);
 							fn_SortEquipList();
 
