@@ -105,6 +105,8 @@ public class FriendsTests
 
 		Play.Run("server onReciveNewChat [[2002]]");
 		Assert.Contains("-> base reqGetPrivateChat [2002,1]", Server.calls);
+		Play.Run("server respGetPrivateChat [{\"values\":[]}]");
+		Assert.False(UI.inst.AVATAR.isWaitingReq);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -288,6 +288,7 @@ namespace KBEngine
             List<object> talks = (List<object>)CHAT_INFO_LIST["values"];
 
             UnityEngine.Debug.Log("请求到的对话量:  " + talks.Count + "  curTalkID:" + curTalkID);
+            isWaitingReq = false;
 
             if (talks.Count == 0) return;
             // Sorting by chatID makes the last element the newest message. It decides the other
@@ -345,7 +346,6 @@ namespace KBEngine
             }
             if(!fn_HasUnclear_ReqFriend() && !fn_HasUnclear_FriendTalk())
                 SendTalks_Friend.self.fn_ShowFrdBtnCornIcon(false);
-            isWaitingReq = false;
         }
         /// <summary>
         ///  检查是否是此聊天记录是否是当前好友，需要打开好友面板
