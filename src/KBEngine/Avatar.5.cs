@@ -769,9 +769,8 @@ namespace KBEngine {
 		/// 段位发生改变，排行也发生改变,引动最终重置
 		/// </summary>
 		private void fn_ResetCurParament() {
-			// LevelScore already contains LevelScore_Min, so passing it back as score_base adds
-			// the floor a second time.
-			fn_SetParament(MatchMode, LevelRank, LevelScore, WorldRank, TotalScore, ComboWin);
+			// LevelScore contains LevelScore_Min, and score_base is taken without it.
+			fn_SetParament(MatchMode, LevelRank, LevelScore - LevelScore_Min, WorldRank, TotalScore, ComboWin);
 		}
 		#endregion
 
