@@ -182,14 +182,12 @@ namespace KBEngine
 				// index is -1 and the lookup throws.
 				RandomMap.self.fn_OpenFrame_Tips(Localization.Get("IDS_OPENFRAME_GetSalary").Replace("xxx", this.List_LingShang[getLingShangItem(1)]["Salary"].ToString()), MainSound.self.Sound_Coin);
 
+				this.List_LingShang.RemoveAt(getLingShangItem(1));
 				if (ZhengWu1_SetParament.self)
 				{
-					// The entry is removed only while the panel is open, so with the panel closed
-					// the claimed salary stays in List_LingShang.
-					this.List_LingShang.RemoveAt(getLingShangItem(1));
 					ZhengWu1_SetParament.self.fn_CheckRemoveOneItem();
-					this.fn_CheckCornShow();
 				}
+				this.fn_CheckCornShow();
 			}
 		}
 
@@ -257,13 +255,12 @@ namespace KBEngine
 				// The novice reward reads entry 2, with the same rule as above that it must still
 				// be present.
 				RandomMap.self.fn_OpenFrame_Tips(Localization.Get("IDS_OPENFRAME_GetNovice").Replace("xxx", this.List_LingShang[getLingShangItem(2)]["Salary"].ToString()), MainSound.self.Sound_Coin);
+				this.List_LingShang.RemoveAt(getLingShangItem(2));
 				if (ZhengWu1_SetParament.self)
 				{
-					// As with the salary, the entry is removed only while the panel is open.
-					this.List_LingShang.RemoveAt(getLingShangItem(2));
 					ZhengWu1_SetParament.self.fn_CheckRemoveOneItem();
-					this.fn_CheckCornShow();
 				}
+				this.fn_CheckCornShow();
 			}
 		}
 
