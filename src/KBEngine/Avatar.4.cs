@@ -78,8 +78,8 @@ namespace KBEngine
 				Hero_SetParament.self.fn_SetSoldier_Show(HeroID, SlotID, TypeID);
 			}
 
-			// Tutorial: removing a soldier moves guide step 6 to 7. Any nonzero TypeID, error
-			// codes included, takes the else branch, which moves step 7 to 8.
+			// Tutorial: removing a soldier moves guide step 6 to 7, placing one moves step 7 to
+			// 8. An error code (below 0) moves neither.
 			if (TypeID == 0)
 			{
 				if (guide == 6)
@@ -88,7 +88,7 @@ namespace KBEngine
 					UI_ShowMode.self.fn_StartNewGuide();
 				}
 			}
-			else
+			else if (TypeID > 0)
 			{
 				if (guide == 7)
 				{
