@@ -479,9 +479,10 @@ namespace KBEngine {
 				if (MatchScript.self) {
 					if (rankPara.matchMode == 0) {
 						UnityEngine.Debug.Log("oldScore:" + rankPara.oldScore + "  newScore:" + rankPara.newScore);
-						// The old title number is passed for both the rank and the title slots.
+						// For the junior mode the stored number is the old level rank; its title is
+						// the rank of that RankLevel row, as fn_SetParament reads it.
 						MatchScript.self.fn_SetQunYingParament(
-							rankPara.oldScore, rankPara.oldMin, rankPara.oldMax, rankPara.oldTitleNum, rankPara.oldTitleNum, rankPara.oldTitleStr,
+							rankPara.oldScore, rankPara.oldMin, rankPara.oldMax, rankPara.oldTitleNum, int.Parse(JSonLoader.self.RankLevel[rankPara.oldTitleNum.ToString()]["rank"].ToString()), rankPara.oldTitleStr,
 							rankPara.comboWin);
 						// After replaying one mode's stored state, only the other mode's panel is
 						// refreshed with current values: setMode 1 is peak, setMode 0 is the
