@@ -113,7 +113,7 @@ public class HeroesTests
 	}
 
 	[Fact]
-	public void AHeroUpdateMovesTheHeroBetweenTheHeroesAndTheWaitingListAndOneForAnUnknownHeroIsSkipped()
+	public void AHeroUpdateMovesTheHeroBetweenItsListsKeepsTheMainHeroShownAndSkipsAnUnknownHero()
 	{
 		FindHero(2);
 		string waiting = B + "/List_Heros/List_Waiting" + Row;
@@ -121,6 +121,10 @@ public class HeroesTests
 		Play.Run("server onUpdateHeroInfo [" + Hero(2, -1, 1, 0, "[1,2]") + "]");
 		Assert.Null(Engine.Find(waiting));
 		Assert.Equal("Bai Qi", Play.Text(Heroes + "[1]/Sprite_BG/Sprite_StaHp/Text_Name"));
+		// an update for an active hero that is not the main one leaves the main hero's portrait
+		Play.Run("server onUpdateHeroInfo [" + Hero(2, -1, 2, 0, "[1,2]") + "]");
+		Assert.Equal("100", Play.Text(B + "/List_Heros/List_Heros_Main/HeroPortrait_Parent/Text_Hero_HP"));
+		Assert.True(Engine.Find(Heroes + "/Sprite_Checkmark").GetComponent<Image>().enabled);
 		Play.Run("server onUpdateHeroInfo [" + Hero(2, Today + 3, 1, 0, "[1,2]") + "]");
 		Assert.Null(Engine.Find(Heroes + "[1]"));
 		Assert.Equal("3", Play.Text(waiting + "/Text_DayStr/0"));

@@ -855,7 +855,7 @@ namespace KBEngine
                     {
                         //在封印页面调出的解封面板，然后更冷却时间
                         Hero_SetParament.self.fn_UpdateItem(type);
-                        Hero_SetParament.self.fn_ChangeHero_Show(type, true);
+                        Hero_SetParament.self.fn_ChangeHero_Show(CurHeroID_Base, true);
                     }
 
                 }
