@@ -182,6 +182,15 @@ public class HeroesTests
 	}
 
 	[Fact]
+	public void AHeroWhoseWaitEndedIsListedAgainWhenFoundAgain()
+	{
+		FindHero(2);
+		Play.Run("server onRemoveHeroInfo [2]", "wait 3", "call /Canvas UI_ShowMode.Click_SwitchUIScene [1]", "wait 1", "call /Canvas/D_Home Finding.Click_Finding [1]", "wait 2",
+			"server respVisitHero [1," + Hero(2, Today + 6, 1, 0, "[1,2]") + ",0,0]", "wait 5", "call /Canvas UI_ShowMode.Click_SwitchUIScene [7]", "wait 1");
+		Assert.Equal("6", Play.Text(B + "/List_Heros/List_Waiting" + Row + "/Text_DayStr/0"));
+	}
+
+	[Fact]
 	public void TheMainHeroIsNotDismissed()
 	{
 		FindHero(2);

@@ -622,13 +622,14 @@ namespace KBEngine
 
 		public void onRemoveHeroInfo(int heroID)
 		{
-			// The expired hero leaves only the still list. Its HeroID_LastDate entry stays, so
-			// finding it again is treated as a known hero.
+			// The expired hero leaves the still list and HeroID_LastDate, so finding it again
+			// lists it as a new hero.
 			foreach(Dictionary<string, int> item in List_Hero_Still)
 			{
 				if (item["HeroID"] == heroID)
 				{
 					List_Hero_Still.Remove(item);
+					HeroID_LastDate.Remove(heroID);
 					if (StayHero_SetParament.self != null)
 					{
 						StayHero_SetParament.self.fn_CheckRemoveOneItem();
@@ -670,6 +671,7 @@ namespace KBEngine
 					if (item["HeroID"] == heroID)
 					{
 						List_Hero.Remove(item);
+						HeroID_LastDate.Remove(heroID);
 						if (Hero_SetParament.self != null)
 						{
 							Hero_SetParament.self.fn_CheckRemoveOneItem();
