@@ -191,6 +191,16 @@ public class HeroesTests
 	}
 
 	[Fact]
+	public void AnItemWhoseWaitEndedIsListedAgainWhenFoundAgain()
+	{
+		string found = "respVisitEquip [1," + Item(31, 0, Today + 4, 0) + ",0,0]";
+		Search(3, found);
+		Play.Run("server onRemoveEquipInfo [31]", "wait 3", "call /Canvas UI_ShowMode.Click_SwitchUIScene [1]", "wait 1", "call /Canvas/D_Home Finding.Click_Finding [3]", "wait 2",
+			"server " + found, "wait 5", "call /Canvas UI_ShowMode.Click_SwitchUIScene [7]", "wait 1", "call " + B + " HeroConfig.fn_ClickCurrentLabel [3]");
+		Assert.Equal("War Drum", Play.Text(B + "/List_Equips/List_Waiting" + Row + "/Text_Name"));
+	}
+
+	[Fact]
 	public void TheMainHeroIsNotDismissed()
 	{
 		FindHero(2);

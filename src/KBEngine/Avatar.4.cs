@@ -889,7 +889,7 @@ namespace KBEngine
 		public void onRemoveEquipInfo(int equipID)
 		{
 			// Only still items queue an expiry tip in this branch. Owned items are removed
-			// silently.
+			// silently. Either leaves EquipID_CanUse, so finding it again lists it as new.
 			if (EquipID_CanUse.ContainsKey(equipID))	//存在宝物（静候）
 			{
 				UnityEngine.Debug.Log("在CanUse列表 onRemoveEquipInfo:"+equipID);
@@ -917,6 +917,7 @@ namespace KBEngine
 						}
 					}
 				}
+				EquipID_CanUse.Remove(equipID);
 			}
 			else
 			{
