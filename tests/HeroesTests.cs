@@ -90,6 +90,9 @@ public class HeroesTests
 		string soldier = B + "/List_Soldiers/List_Waiting" + Row;
 		Assert.Equal("Spearmen", Play.Text(soldier + "/Text_Name"));
 		Assert.Equal("2", Play.Text(soldier + "/Text_DayStr/0"));
+		// refused (not enough gold): the soldier stays waiting
+		Play.Run("click " + soldier + "/BuyButton_Both", "call /Canvas/BuyManager BuyManager.click_BuyOK [1]", "server respRecruitBarrack [3,-1,3]", "wait 1");
+		Assert.NotNull(Engine.Find(soldier));
 		Play.Run("click " + soldier + "/BuyButton_Both", "call /Canvas/BuyManager BuyManager.click_BuyOK [0]", "server respRecruitBarrack [3,-1,0]", "wait 1");
 		Assert.True(Sent("reqRecruitBarrack [3,0]"));
 		Assert.Null(Engine.Find(soldier));
@@ -110,6 +113,57 @@ public class HeroesTests
 	}
 
 	[Fact]
+	public void AHeroUpdateMovesTheHeroBetweenItsListsKeepsTheMainHeroShownAndSkipsAnUnknownHero()
+	{
+		FindHero(2);
+		string waiting = B + "/List_Heros/List_Waiting" + Row;
+		Assert.DoesNotContain("Exception", Play.Run("server onUpdateHeroInfo [" + Hero(4, Today + 3, 1, 0, "[]") + "]"));
+		Play.Run("server onUpdateHeroInfo [" + Hero(2, -1, 1, 0, "[1,2]") + "]");
+		Assert.Null(Engine.Find(waiting));
+		Assert.Equal("Bai Qi", Play.Text(Heroes + "[1]/Sprite_BG/Sprite_StaHp/Text_Name"));
+		// an update for an active hero that is not the main one leaves the main hero's portrait
+		Play.Run("server onUpdateHeroInfo [" + Hero(2, -1, 2, 0, "[1,2]") + "]");
+		Assert.Equal("100", Play.Text(B + "/List_Heros/List_Heros_Main/HeroPortrait_Parent/Text_Hero_HP"));
+		Assert.True(Engine.Find(Heroes + "/Sprite_Checkmark").GetComponent<Image>().enabled);
+		Play.Run("server onUpdateHeroInfo [" + Hero(2, Today + 3, 1, 0, "[1,2]") + "]");
+		Assert.Null(Engine.Find(Heroes + "[1]"));
+		Assert.Equal("3", Play.Text(waiting + "/Text_DayStr/0"));
+	}
+
+	[Fact]
+	public void AWaitingSoldierThatBecomesUsableMovesToTheSoldiers()
+	{
+		Play.Login(l => l.StartsWith("server onBarrackInfoList") ? "server onBarrackInfoList [{\"values\":[{\"typeID\":1,\"canUse\":1,\"lastDate\":-1},{\"typeID\":2,\"canUse\":0,\"lastDate\":" + (Today + 3) + "}]}]" : l);
+		Play.Run("call /Canvas UI_ShowMode.Click_SwitchUIScene [7]", "wait 1", "call " + B + " HeroConfig.fn_ClickCurrentLabel [2]",
+			"server onUpdateBarrackInfo [{\"typeID\":2,\"canUse\":1,\"lastDate\":-1}]", "server onUpdateBarrackInfo [{\"typeID\":2,\"canUse\":1,\"lastDate\":" + (Today + 20) + "}]");
+		string soldiers = B + "/List_Soldiers/List_Soldiers_Main" + Row;
+		Assert.Null(Engine.Find(B + "/List_Soldiers/List_Waiting" + Row));
+		Assert.Equal("Infantry", Play.Text(soldiers + "/Text_Name"));
+		Assert.Equal("Archers", Play.Text(soldiers + "[1]/Text_Name"));
+		Assert.Equal("20", Play.Text(soldiers + "[1]/Text_DayStr/0"));
+	}
+
+	static string Item(int id, int canUse, int lastDate, int num)
+	{
+		return "{\"equipID\":" + id + ",\"canUse\":" + canUse + ",\"lastDate\":" + lastDate + ",\"useRec1\":0,\"useRec2\":0,\"useCurr\":0,\"num\":" + num + "}";
+	}
+
+	[Fact]
+	public void AnItemUpdateChangesTheItemInTheListThatHoldsItAndANewItemIsAdded()
+	{
+		Play.Login(l => l.StartsWith("server onEquipInfoList") ? "server onEquipInfoList [{\"values\":[" + Item(1, 1, -1, 1) + "," + Item(3, 0, Today + 2, 0) + ","
+			+ Item(31, 0, Today + 5, 0) + "," + Item(33, 0, -2, 0) + "]}]" : l);
+		Play.Run("server onUpdateEquipInfo [" + Item(31, 0, Today + 9, 0) + "]", "server onUpdateEquipInfo [" + Item(33, 0, -2, 0) + "]", "server onUpdateEquipInfo [" + Item(34, 1, -1, 2) + "]",
+			"call /Canvas UI_ShowMode.Click_SwitchUIScene [7]", "wait 1", "call " + B + " HeroConfig.fn_ClickCurrentLabel [3]");
+		string waiting = B + "/List_Equips/List_Waiting" + Row, owned = B + "/List_Equips/List_Equips_Main" + Row;
+		Assert.Equal("Zhao Banner", Play.Text(waiting + "/Text_Name"));
+		Assert.Equal("9", Play.Text(waiting + "[1]/Text_DayStr/0"));
+		Assert.Equal("Book of Rank", Play.Text(owned + "/Text_Name"));
+		Assert.Equal("2", Play.Text(owned + "/Img_Strength/Text_Num"));
+		Assert.Equal("Bronze Sword", Play.Text(owned + "[1]/Text_Name"));
+	}
+
+	[Fact]
 	public void DismissingARecruitedHeroShowsItsPriceAndRemovesItEverywhere()
 	{
 		FindHero(2);
@@ -125,6 +179,25 @@ public class HeroesTests
 		Assert.True(Sent("reqDismissHero [2]"));
 		Assert.Null(Engine.Find(row));
 		Assert.Null(Engine.Find(Heroes + "[1]"));
+	}
+
+	[Fact]
+	public void AHeroWhoseWaitEndedIsListedAgainWhenFoundAgain()
+	{
+		FindHero(2);
+		Play.Run("server onRemoveHeroInfo [2]", "wait 3", "call /Canvas UI_ShowMode.Click_SwitchUIScene [1]", "wait 1", "call /Canvas/D_Home Finding.Click_Finding [1]", "wait 2",
+			"server respVisitHero [1," + Hero(2, Today + 6, 1, 0, "[1,2]") + ",0,0]", "wait 5", "call /Canvas UI_ShowMode.Click_SwitchUIScene [7]", "wait 1");
+		Assert.Equal("6", Play.Text(B + "/List_Heros/List_Waiting" + Row + "/Text_DayStr/0"));
+	}
+
+	[Fact]
+	public void AnItemWhoseWaitEndedIsListedAgainWhenFoundAgain()
+	{
+		string found = "respVisitEquip [1," + Item(31, 0, Today + 4, 0) + ",0,0]";
+		Search(3, found);
+		Play.Run("server onRemoveEquipInfo [31]", "wait 3", "call /Canvas UI_ShowMode.Click_SwitchUIScene [1]", "wait 1", "call /Canvas/D_Home Finding.Click_Finding [3]", "wait 2",
+			"server " + found, "wait 5", "call /Canvas UI_ShowMode.Click_SwitchUIScene [7]", "wait 1", "call " + B + " HeroConfig.fn_ClickCurrentLabel [3]");
+		Assert.Equal("War Drum", Play.Text(B + "/List_Equips/List_Waiting" + Row + "/Text_Name"));
 	}
 
 	[Fact]
@@ -208,6 +281,10 @@ public class HeroesTests
 		Play.Run("call " + B + " HeroConfig.fn_ClickCurrentLabel [3]");
 		Assert.Equal("Book of Life", Play.Text(row + "/Text_Name"));
 		Assert.Equal("1", Play.Text(row + "/Img_Strength/Text_Num"));
+		// a second one found: the count goes up by one
+		Play.Run("call /Canvas UI_ShowMode.Click_SwitchUIScene [1]", "wait 1", "call /Canvas/D_Home Finding.Click_Finding [3]", "wait 2",
+			"server respVisitEquip [4,{\"equipID\":32},0,0]", "wait 5", "call /Canvas UI_ShowMode.Click_SwitchUIScene [7]", "wait 1");
+		Assert.Equal("2", Play.Text(row + "/Img_Strength/Text_Num"));
 		Assert.False(Engine.Find("/Canvas/BuyManager/Frame_UseItem").activeSelf);
 		Play.Run("click " + row + "/UseButton");
 		Assert.True(Engine.Find("/Canvas/BuyManager/Frame_UseItem").activeSelf);

@@ -288,6 +288,7 @@ namespace KBEngine
             List<object> talks = (List<object>)CHAT_INFO_LIST["values"];
 
             UnityEngine.Debug.Log("请求到的对话量:  " + talks.Count + "  curTalkID:" + curTalkID);
+            isWaitingReq = false;
 
             if (talks.Count == 0) return;
             // Sorting by chatID makes the last element the newest message. It decides the other
@@ -345,7 +346,6 @@ namespace KBEngine
             }
             if(!fn_HasUnclear_ReqFriend() && !fn_HasUnclear_FriendTalk())
                 SendTalks_Friend.self.fn_ShowFrdBtnCornIcon(false);
-            isWaitingReq = false;
         }
         /// <summary>
         ///  检查是否是此聊天记录是否是当前好友，需要打开好友面板
@@ -456,8 +456,8 @@ namespace KBEngine
                 int CanUse = (byte)item["canUse"];//拿出来的是byte类型，强制转换为int类型
                 int lastDate = EQUIP_INFO["lastDate"];
         
-                // Only cooling items are recorded in EquipID_CanUse. Later updates for any other
-                // item take the branch in onUpdateEquipInfo that writes into List_Equip.
+                // Only cooling items are recorded in EquipID_CanUse. onUpdateEquipInfo finds any
+                // other item in the list that holds it.
                 if (lastDate > 0)//lastDate= -1 解锁中；lastDate= -2 未解锁 ；lastDate>0 冷却中 
                 {
                     EquipID_CanUse.Add(EquipID, CanUse);
@@ -811,15 +811,43 @@ namespace KBEngine
         public void onUpdateHeroInfo(Dictionary<string, object> HERO_INFO)
         {
             int type = (int)HERO_INFO["HeroID"];
-            // Indexing HeroID_LastDate throws before the ContainsKey check below when the hero is
-            // unknown.
-            UnityEngine.Debug.Log("onUpdateHeroInfo:" + type + "  LastDate:"+ HeroID_LastDate[type]);
+            UnityEngine.Debug.Log("onUpdateHeroInfo:" + type + "  LastDate:"+ (HeroID_LastDate.ContainsKey(type) ? HeroID_LastDate[type] : 0));
             Dictionary<string, int> HERO_INFO_temp = fn_Translate_Hero(HERO_INFO);//刷新信息
-            // Which list is updated depends on the hero's state at login, not on its new lastDate.
-            // This method never moves a hero between List_Hero and List_Hero_Still.
+            // The stored state says which list holds the hero. A new lastDate of the other kind
+            // (above 0: sealed, -1: unsealed) moves it to the other list and is stored.
             if (HeroID_LastDate.ContainsKey(type))
             {
-                if (HeroID_LastDate[type] == -1)
+                if (HeroID_LastDate[type] == -1 && HERO_INFO_temp["lastDate"] > 0)//封印
+                {
+                    List_Hero.RemoveAt(fn_GetListPosID_Hero(type));
+                    if (Hero_SetParament.self)
+                    {
+                        Hero_SetParament.self.fn_CheckRemoveOneItem();
+                    }
+                    List_Hero_Still.Add(HERO_INFO_temp);
+                    if (StayHero_SetParament.self)
+                    {
+                        StayHero_SetParament.self.fn_AddItem();
+                        StayHero_SetParament.self.fn_RefurbishItems();
+                    }
+                    HeroID_LastDate[type] = HERO_INFO_temp["lastDate"];
+                }
+                else if (HeroID_LastDate[type] > 0 && HERO_INFO_temp["lastDate"] == -1)//解封
+                {
+                    List_Hero_Still.RemoveAt(fn_GetListPosID_HeroStill(type));
+                    if (StayHero_SetParament.self)
+                    {
+                        StayHero_SetParament.self.fn_CheckRemoveOneItem();
+                    }
+                    List_Hero.Add(HERO_INFO_temp);
+                    if (Hero_SetParament.self)
+                    {
+                        Hero_SetParament.self.fn_AddItem();
+                        Hero_SetParament.self.fn_RefurbishItems();
+                    }
+                    HeroID_LastDate[type] = -1;
+                }
+                else if (HeroID_LastDate[type] == -1)
                 {
                     List_Hero[fn_GetListPosID_Hero(type)]= HERO_INFO_temp; //HERO_INFO_temp的ID位置可能和表格中的位置不一样
                     UnityEngine.Debug.Log("更新主将信息：" + type +"  "+ Hero_SetParament.self);
@@ -827,7 +855,7 @@ namespace KBEngine
                     {
                         //在封印页面调出的解封面板，然后更冷却时间
                         Hero_SetParament.self.fn_UpdateItem(type);
-                        Hero_SetParament.self.fn_ChangeHero_Show(type, true);
+                        Hero_SetParament.self.fn_ChangeHero_Show(CurHeroID_Base, true);
                     }
 
                 }
@@ -863,7 +891,10 @@ namespace KBEngine
                     if (CanUse == 1)//更新后没有冷却，设置兵种
                     {
                         List_Soldier[fn_GetListPosID_Soldier(TypeID)]= BARRACK_INFO_temp;
-                        Soldier_SetParament.self.fn_UpdateItem(TypeID);
+                        if (Soldier_SetParament.self)
+                        {
+                            Soldier_SetParament.self.fn_UpdateItem(TypeID);
+                        }
                         
                     }
                     else //更新后处于冷却中，转移列表
@@ -884,20 +915,30 @@ namespace KBEngine
                             //静候面板增加 
                             StaySoldier_SetParament.self.fn_AddItem();
                             StaySoldier_SetParament.self.fn_RefurbishItems();
-                            // The end-of-cooldown tip and its display only run when the waiting
-                            // panel exists.
-                            fn_AddTimeEndTips("USESOLDIERS", TypeID);
-                            if (UI_ShowMode.self)
-                            {
-                                UI_ShowMode.self.fn_WaitOpenTipsSequence(2.0f);
-                            }
                         }
+                        fn_AddTimeEndTips("USESOLDIERS", TypeID);
+                        if (UI_ShowMode.self)
+                        {
+                            UI_ShowMode.self.fn_WaitOpenTipsSequence(2.0f);
+                        }
+                    }
+                }
+                else if (CanUse == 1)//该兵种本身为冷却状态，冷却结束，转移列表
+                {
+                    List_Soldier_Still.RemoveAt(fn_GetListPosID_SoldierStill(TypeID));
+                    if (StaySoldier_SetParament.self)
+                    {
+                        StaySoldier_SetParament.self.fn_CheckRemoveOneItem();
+                    }
+                    List_Soldier.Add(BARRACK_INFO_temp);
+                    if (Soldier_SetParament.self)
+                    {
+                        Soldier_SetParament.self.fn_AddItem();
+                        Soldier_SetParament.self.fn_RefurbishItems();
                     }
                 }
                 else//该兵种本身为冷却状态
                 {
-                    // An update for a waiting soldier replaces it in place even if it is now
-                    // usable. It stays in List_Soldier_Still.
                     List_Soldier_Still[fn_GetListPosID_SoldierStill(TypeID)] = BARRACK_INFO_temp;
                     //更新静候列表信息
                     if (StaySoldier_SetParament.self)
@@ -942,12 +983,29 @@ namespace KBEngine
                 }
                 else
                 {
-                    // Writes into List_Equip_Still with an index from fn_GetListPosID_Equip.
-                    List_Equip_Still[fn_GetListPosID_Equip(type)] = EQUIP_INFO_temp;
+                    List_Equip_Still[fn_GetListPosID_EquipStill(type)] = EQUIP_INFO_temp;
                     if (StayEquip_SetParament.self)
                     {
                         StayEquip_SetParament.self.fn_UpdateItem(type);
                     }
+                }
+            }
+            else if (fn_GetListInfo_EquipStill(type) != null)//未解锁且没有库存，在静候列表中
+            {
+                List_Equip_Still[fn_GetListPosID_EquipStill(type)] = EQUIP_INFO_temp;
+                if (StayEquip_SetParament.self)
+                {
+                    StayEquip_SetParament.self.fn_UpdateItem(type);
+                }
+            }
+            else if (fn_GetListInfo_Equip(type) == null)//新获得的装备
+            {
+                List_Equip.Add(EQUIP_INFO_temp);
+                fn_SortEquipList();
+                if (Equip_SetParament.self)
+                {
+                    Equip_SetParament.self.fn_AddItem();
+                    Equip_SetParament.self.fn_RefurbishItems();
                 }
             }
             else

@@ -78,8 +78,8 @@ namespace KBEngine
 				Hero_SetParament.self.fn_SetSoldier_Show(HeroID, SlotID, TypeID);
 			}
 
-			// Tutorial: removing a soldier moves guide step 6 to 7. Any nonzero TypeID, error
-			// codes included, takes the else branch, which moves step 7 to 8.
+			// Tutorial: removing a soldier moves guide step 6 to 7, placing one moves step 7 to
+			// 8. An error code (below 0) moves neither.
 			if (TypeID == 0)
 			{
 				if (guide == 6)
@@ -88,7 +88,7 @@ namespace KBEngine
 					UI_ShowMode.self.fn_StartNewGuide();
 				}
 			}
-			else
+			else if (TypeID > 0)
 			{
 				if (guide == 7)
 				{
@@ -425,9 +425,9 @@ namespace KBEngine
 					OtherID_Count = EquipID;
 
 					int addDate = 0; //未知，默认为0， 服务器最终计算时间回传   20150810
-					Dictionary<string, int> d = fn_GetListInfo_Equip(EquipID);
-					// When the item is absent this gives 0 + 1 = 1 for the new entry.
-					int addNum = (d == null ? 0 : d["num"]) + 1; //在客户端先加上对应数量，不能only set 1   20150805
+					// One more: a new entry starts at 1, and fn_UpdateNewEquipOrUseItem adds 1 to an
+					// existing count.
+					int addNum = 1; //在客户端先加上对应数量   20150805
 
 					fn_UpdateNewEquipOrUseItem(EquipID, addDate, addNum);
 
@@ -622,13 +622,14 @@ namespace KBEngine
 
 		public void onRemoveHeroInfo(int heroID)
 		{
-			// The expired hero leaves only the still list. Its HeroID_LastDate entry stays, so
-			// finding it again is treated as a known hero.
+			// The expired hero leaves the still list and HeroID_LastDate, so finding it again
+			// lists it as a new hero.
 			foreach(Dictionary<string, int> item in List_Hero_Still)
 			{
 				if (item["HeroID"] == heroID)
 				{
 					List_Hero_Still.Remove(item);
+					HeroID_LastDate.Remove(heroID);
 					if (StayHero_SetParament.self != null)
 					{
 						StayHero_SetParament.self.fn_CheckRemoveOneItem();
@@ -670,6 +671,7 @@ namespace KBEngine
 					if (item["HeroID"] == heroID)
 					{
 						List_Hero.Remove(item);
+						HeroID_LastDate.Remove(heroID);
 						if (Hero_SetParament.self != null)
 						{
 							Hero_SetParament.self.fn_CheckRemoveOneItem();
@@ -710,9 +712,9 @@ namespace KBEngine
 			string tName = "训练士兵成功："+sTypeID+"  lastDate:"+lastDate+"  错误代码："+errorID+"  查找列表："+getJsonSoldierName(sTypeID)+"  ContType:"+SoldierID_CanUse.ContainsKey(sTypeID)+"  CanUse:"+(SoldierID_CanUse.ContainsKey(sTypeID) ? SoldierID_CanUse[sTypeID] : 0);
 			UnityEngine.Debug.Log(tName);
 
-			// errorID is not checked here. A type that is not a key in SoldierID_CanUse changes
-			// nothing.
-			if (SoldierID_CanUse.ContainsKey(sTypeID))
+			// A refused training (nonzero errorID) or a type that is not a key in SoldierID_CanUse
+			// changes nothing.
+			if (errorID == 0 && SoldierID_CanUse.ContainsKey(sTypeID))
 			{
 				if (SoldierID_CanUse[sTypeID] == 1)	//已招募
 				{
@@ -771,7 +773,7 @@ namespace KBEngine
 			{
 				sub_respRecruitEquip(equipID, lastDate, num);
 
-				if (Equip_SetParament.self.transform.parent.gameObject.activeSelf)
+				if (Equip_SetParament.self != null && Equip_SetParament.self.transform.parent.gameObject.activeSelf)
 				{
 					Equip_SetParament.self.fn_GotoListPos(fn_GetListPosID_Equip(equipID), true); //加入后移动至相关位置 20150624
 				}
@@ -822,7 +824,10 @@ namespace KBEngine
 							d["num"] = num;
 
 							List_Equip_Still.Remove(item);
-							StayEquip_SetParament.self.fn_CheckRemoveOneItem();
+							if (StayEquip_SetParament.self != null)
+							{
+								StayEquip_SetParament.self.fn_CheckRemoveOneItem();
+							}
 							List_Equip.Add(item);
 							fn_SortEquipList();
 
@@ -884,7 +889,7 @@ namespace KBEngine
 		public void onRemoveEquipInfo(int equipID)
 		{
 			// Only still items queue an expiry tip in this branch. Owned items are removed
-			// silently.
+			// silently. Either leaves EquipID_CanUse, so finding it again lists it as new.
 			if (EquipID_CanUse.ContainsKey(equipID))	//存在宝物（静候）
 			{
 				UnityEngine.Debug.Log("在CanUse列表 onRemoveEquipInfo:"+equipID);
@@ -912,6 +917,7 @@ namespace KBEngine
 						}
 					}
 				}
+				EquipID_CanUse.Remove(equipID);
 			}
 			else
 			{
