@@ -84,7 +84,7 @@ public class HeroesTests
 	[Fact]
 	public void TrainingAWaitingSoldierAndRentingAFoundItemMoveThemToTheOwnedLists()
 	{
-		Search(3, "respVisitEquip [1,{\"equipID\":31,\"canUse\":0,\"lastDate\":" + (Today + 4) + ",\"useRec1\":0,\"useRec2\":0,\"useCurr\":0,\"num\":0},0,0]");
+		Search(3, "respVisitEquip [1," + Item(31, 0, Today + 4, 0) + ",0,0]");
 		Play.Run("server onUpdateBarrackInfo [{\"typeID\":2,\"canUse\":1,\"lastDate\":-1}]", "server onUpdateBarrackInfo [{\"typeID\":3,\"canUse\":1,\"lastDate\":-1}]",
 			"server onUpdateBarrackInfo [{\"typeID\":3,\"canUse\":0,\"lastDate\":" + (Today + 2) + "}]", "call " + B + " HeroConfig.fn_ClickCurrentLabel [2]");
 		string soldier = B + "/List_Soldiers/List_Waiting" + Row;
@@ -290,7 +290,7 @@ public class HeroesTests
 		Assert.True(Engine.Find("/Canvas/BuyManager/Frame_UseItem").activeSelf);
 		Assert.Equal("Heal Lian Po?", Play.Text("/Canvas/BuyManager/Frame_UseItem/Frame/Bottom/ContentBoard/Text_Content"));
 		Play.Run("call /Canvas/BuyManager BuyManager.Click_UseItem []", "server respUseItem [32,0]",
-			"server onUpdateEquipInfo [{\"equipID\":32,\"canUse\":0,\"lastDate\":0,\"useRec1\":0,\"useRec2\":0,\"useCurr\":0,\"num\":0}]", "wait 1");
+			"server onUpdateEquipInfo [" + Item(32, 0, 0, 0) + "]", "wait 1");
 		Assert.True(Sent("reqUseItem [32]"));
 		Assert.Contains("\"Lian Po was healed.\"", Play.Run("show /Canvas/Panel_RandomMap/Panel_Frame_Tips"));
 		Assert.Equal("0", Play.Text(row + "/Img_Strength/Text_Num"));
