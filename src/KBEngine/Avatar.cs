@@ -165,14 +165,13 @@ namespace KBEngine
         }
         public void fn_Init()
         {
-            avatarName = ((System.Object)getDefinedProperty("nameB")).ToString();
+            avatarName = getDefinedProperty("nameB").ToString();
             selfID =(UInt64) getDefinedProperty("UID");
 
-            // These limits replace the field defaults with local configuration. The casts assume
-            // the configuration stores them as int.
-            MaxFriendNum = (int)JSonLoader.self.GetLocalConfigure("MaxFriendNum");
-            MaxTalkCount = (int)JSonLoader.self.GetLocalConfigure("MaxTalkCount");
-            DismissDayNum = (int)JSonLoader.self.GetLocalConfigure("DismissDayNum");
+            // These limits replace the field defaults with local configuration.
+            MaxFriendNum = JSonLoader.self.GetLocalConfigure("MaxFriendNum");
+            MaxTalkCount = JSonLoader.self.GetLocalConfigure("MaxTalkCount");
+            DismissDayNum = JSonLoader.self.GetLocalConfigure("DismissDayNum");
             isSurrender = false;
             guide = get_tutorialID();
             Debug.Log("Init Avatar ----------------- " + avatarName);
@@ -496,7 +495,7 @@ namespace KBEngine
 
             // In battle the name comes from the "name" property. Outside battle fn_Init reads
             // "nameB".
-            avatarName = ((System.Object)getDefinedProperty("name")).ToString();
+            avatarName = getDefinedProperty("name").ToString();
 
             //重置房间模式下修改的变量
             isBattleStart = false;
