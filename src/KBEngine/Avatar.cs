@@ -241,16 +241,16 @@ namespace KBEngine
 
         public void set_skillCoolDown(object old)
         {
-            int temp_RSkill = (int)getDefinedProperty("skillCoolDown");
-            if (temp_RSkill < 0)
+            int temp_CoolDown = (int)getDefinedProperty("skillCoolDown");
+            if (temp_CoolDown < 0)
             {
                 return;
             }
             if (playerScript != null)
             {
-                playerScript.fn_SetSkillCoolDown(temp_RSkill);
+                playerScript.fn_SetSkillCoolDown(temp_CoolDown);
             }
-            Debug.Log(avatarName + "  改变skillCoolDown：" + temp_RSkill);
+            Debug.Log(avatarName + "  改变skillCoolDown：" + temp_CoolDown);
         }
 
         public void set_heroIDB(object old)
