@@ -161,35 +161,35 @@ namespace KBEngine
 			// The behavior is queued before the logging loop, so the logging cannot hold back the
 			// attack.
 			playerScript.fn_AddBehavior("StartAttack",behaviorList);
-			foreach (KeyValuePair<int,Dictionary<int,List<Dictionary<string, int>>>> item1 in AttListInfo)
+			foreach (KeyValuePair<int,Dictionary<int,List<Dictionary<string, int>>>> attacker in AttListInfo)
 			{
 				var dictAll = playerScript.SoldiersSets;
 				string crossMark = string.Empty;
 				// An attacker missing from the own set but present in the opponent's set is logged
 				// with the cross marker. The ID must be in one of the two sets, or the lookup
 				// below throws.
-				if(!dictAll.ContainsKey(item1.Key) && playerScript.oppScript.SoldiersSets.ContainsKey(item1.Key))
+				if(!dictAll.ContainsKey(attacker.Key) && playerScript.oppScript.SoldiersSets.ContainsKey(attacker.Key))
 				{
 					dictAll = playerScript.oppScript.SoldiersSets;
 					crossMark = "内应 ";
 				}
-				string iString =  crossMark + "--> "+ dictAll[item1.Key].soldierType  + " " + item1.Key;
-				foreach (KeyValuePair<int,List<Dictionary<string, int>>> item2 in item1.Value)
+				string attackerStr =  crossMark + "--> "+ dictAll[attacker.Key].soldierType  + " " + attacker.Key;
+				foreach (KeyValuePair<int,List<Dictionary<string, int>>> posYFights in attacker.Value)
 				{
-					Debug.Log(iString+"  AttPosY: "+ item2.Key);
-					foreach (Dictionary<string, int> item3 in item2.Value)
+					Debug.Log(attackerStr+"  AttPosY: "+ posYFights.Key);
+					foreach (Dictionary<string, int> fight in posYFights.Value)
 					{
-						string lString = "---- ";
-						foreach (KeyValuePair<string, int> item4 in item3)
+						string fightStr = "---- ";
+						foreach (KeyValuePair<string, int> fightValue in fight)
 						{
-							if(item4.Key.Equals("oppSoldierID") && 
-							   playerScript.oppScript.SoldiersSets.ContainsKey(item4.Value))
+							if(fightValue.Key.Equals("oppSoldierID") && 
+							   playerScript.oppScript.SoldiersSets.ContainsKey(fightValue.Value))
 							{
-								lString += playerScript.oppScript.SoldiersSets[item4.Value].soldierType + "  ";
+								fightStr += playerScript.oppScript.SoldiersSets[fightValue.Value].soldierType + "  ";
 							}
-							lString += item4.Key +"  "+item4.Value+"  ";
+							fightStr += fightValue.Key +"  "+fightValue.Value+"  ";
 						}
-						Debug.Log(lString);
+						Debug.Log(fightStr);
 					}
 				}
 			}
