@@ -478,27 +478,24 @@ namespace KBEngine
             fn_SortEquipList();
             UnityEngine.Debug.Log("装备数：" + List_Equip.Count);
             string tempStr;
-            string tempStr2;
-            string tempStr3;
+            string stillStr;
             foreach (Dictionary<string, int> item in List_Equip)
             {
                 tempStr = string.Empty + Localization.Get(getJsonEquipName(item["equipID"]));
                 foreach (KeyValuePair<string, int> pair in item)
                 {
-                    tempStr2 = tempStr;
-                    tempStr = tempStr2 + "  " + pair.Key + ":" + pair.Value;
+                    tempStr = tempStr + "  " + pair.Key + ":" + pair.Value;
                 }
                 UnityEngine.Debug.Log(tempStr);
             }
             foreach (Dictionary<string, int> item in List_Equip_Still)
             {
-                tempStr3 = string.Empty + Localization.Get(getJsonEquipName(item["equipID"]));
+                stillStr = string.Empty + Localization.Get(getJsonEquipName(item["equipID"]));
                 foreach (KeyValuePair<string, int> pair in item)
                 {
-                    tempStr2 = tempStr3;
-                    tempStr3 = tempStr2 + "  " + pair.Key + ":" + pair.Value;
+                    stillStr = stillStr + "  " + pair.Key + ":" + pair.Value;
                 }
-                UnityEngine.Debug.Log(tempStr3);
+                UnityEngine.Debug.Log(stillStr);
             }
         }
         //商店
