@@ -189,9 +189,9 @@ namespace KBEngine
                         if (!SmallMenu.self.fn_GetMenuShow())
                         { 
                             //如果不是好友面板和聊天，不用刷新排序
-                            Dictionary<string, int> tempDic = FriendList_ID[ fn_GetListPosID_Friend(oppFriend.Key) ];
-                            FriendList_ID.Remove(tempDic);
-                            FriendList_ID.Insert(0, tempDic);
+                            Dictionary<string, int> friendItem = FriendList_ID[ fn_GetListPosID_Friend(oppFriend.Key) ];
+                            FriendList_ID.Remove(friendItem);
+                            FriendList_ID.Insert(0, friendItem);
                         }
                         if (Friends_SetParament.self)
                         {
@@ -508,7 +508,7 @@ namespace KBEngine
             for (int i = 0; i < JSonLoader.self.HeroEquipList.Count; i++)
             {
                 LitJson.JsonData item = JSonLoader.self.HeroEquipList[i];
-                Dictionary<string, int> temp = new Dictionary<string, int>();
+                Dictionary<string, int> shopItem = new Dictionary<string, int>();
                 int equipID = int.Parse(item["id"].ToString());
                 int inShop = int.Parse(item["inShop"].ToString());
                 bool isSoul = false;
@@ -552,13 +552,13 @@ namespace KBEngine
                 // lastDate 0.
                 if (inShop == 1 || isSoul)
                 {
-                    temp.Add("id", equipID);
-                    temp.Add("strength", int.Parse(item["strength"].ToString()));
-                    temp.Add("copper", int.Parse(item["copper"].ToString()));
-                    temp.Add("gold", int.Parse(item["gold"].ToString()));
-                    temp.Add("inShop", inShop);
+                    shopItem.Add("id", equipID);
+                    shopItem.Add("strength", int.Parse(item["strength"].ToString()));
+                    shopItem.Add("copper", int.Parse(item["copper"].ToString()));
+                    shopItem.Add("gold", int.Parse(item["gold"].ToString()));
+                    shopItem.Add("inShop", inShop);
                     int useId = int.Parse(item["useId"].ToString());
-                    temp.Add("useId", useId);
+                    shopItem.Add("useId", useId);
 
                     // fn_GetListInfo_Equip returns null for unowned items, so defaults are used
                     // instead of indexing into null.
@@ -570,9 +570,9 @@ namespace KBEngine
                         num = equipInfo["num"];
                         lastDate = equipInfo["lastDate"];
                     }
-                    temp.Add("num", num);//这个数量是已有数量或者特殊数量
-                    temp.Add("lastDate", lastDate);
-                    List_Shop.Add(temp);
+                    shopItem.Add("num", num);//这个数量是已有数量或者特殊数量
+                    shopItem.Add("lastDate", lastDate);
+                    List_Shop.Add(shopItem);
                     
                 }
 
@@ -627,8 +627,8 @@ namespace KBEngine
         /// <param name="HERO_INFO"></param>
         private Dictionary<string, int> fn_Translate_Hero (Dictionary<string, object> HERO_INFO)
         {
-            int type = (int)HERO_INFO["HeroID"];
-            int SlotID = (int)HERO_INFO["EquipID"];
+            int HeroID = (int)HERO_INFO["HeroID"];
+            int EquipID = (int)HERO_INFO["EquipID"];
             int SoldierID1 = (int)HERO_INFO["SoldierID1"];
             int SoldierID2 = (int)HERO_INFO["SoldierID2"];
             int SoldierID3 = (int)HERO_INFO["SoldierID3"];
@@ -657,8 +657,8 @@ namespace KBEngine
             int AbilityPoint = (int)HERO_INFO["AbilityPoint"];
 
             Dictionary<string, int> HERO_INFO_temp = new Dictionary<string, int>();
-            HERO_INFO_temp.Add("HeroID", type);
-            HERO_INFO_temp.Add("EquipID", SlotID);
+            HERO_INFO_temp.Add("HeroID", HeroID);
+            HERO_INFO_temp.Add("EquipID", EquipID);
             HERO_INFO_temp.Add("SoldierID1", SoldierID1);
             HERO_INFO_temp.Add("SoldierID2", SoldierID2);
             HERO_INFO_temp.Add("SoldierID3", SoldierID3);
@@ -691,7 +691,7 @@ namespace KBEngine
             HERO_INFO_temp.Add(GetAbilityName_ByType(6), GetAbilityMaxLevel(Abilities, 6));
             HERO_INFO_temp.Add(GetAbilityName_ByType(7), GetAbilityMaxLevel(Abilities, 7));
             HERO_INFO_temp.Add(GetAbilityName_ByType(8), GetAbilityMaxLevel(Abilities, 8));
-            UnityEngine.Debug.Log("HeroID" + type + "  Ability_Equip:" + HERO_INFO_temp[GetAbilityName_ByType(1)]
+            UnityEngine.Debug.Log("HeroID" + HeroID + "  Ability_Equip:" + HERO_INFO_temp[GetAbilityName_ByType(1)]
                 + "  Ability_Soldier:" + HERO_INFO_temp[GetAbilityName_ByType(2)]
                 + "  Ability_BackSoldier:" + HERO_INFO_temp[GetAbilityName_ByType(3)]
                 + "  Ability_CallHelp:" + HERO_INFO_temp[GetAbilityName_ByType(4)]
@@ -728,7 +728,7 @@ namespace KBEngine
         public int GetAbilityMaxLevel(List<object> HeroAbilities, int typeID)
         {
             bool hasBeTrue = false;
-            int AbilityPosMax = 0;
+            int AbilityLevelMax = 0;
             for(int i=0; i < JSonLoader.self.HeroAbilityList.Count; i++)
             {
                 LitJson.JsonData item = JSonLoader.self.HeroAbilityList[i];
@@ -741,14 +741,14 @@ namespace KBEngine
                 {
                     hasBeTrue = true;
                     int level = int.Parse(item["level"].ToString());
-                    if (level > AbilityPosMax)
-                        AbilityPosMax = level;
+                    if (level > AbilityLevelMax)
+                        AbilityLevelMax = level;
                 }else if(hasBeTrue)
                 {
                     break;
                 }
             }
-            return AbilityPosMax;
+            return AbilityLevelMax;
         }
         /// <summary>
         /// 登录--兵种数据解析
@@ -775,7 +775,7 @@ namespace KBEngine
         /// <returns></returns>
         private Dictionary<string, int> fn_Translate_Equip(Dictionary<string, object> EQUIP_INFO)
         {
-            int type = (int)EQUIP_INFO["equipID"];
+            int equipID = (int)EQUIP_INFO["equipID"];
             int CanUse = (byte)EQUIP_INFO["canUse"];//拿出来的是byte类型，强制转换为int类型
             int lastDate = (int)EQUIP_INFO["lastDate"];
             if (lastDate > 0)
@@ -790,7 +790,7 @@ namespace KBEngine
             int num = (int)EQUIP_INFO["num"];
 
             Dictionary<string, int> EQUIP_INFO_temp = new Dictionary<string, int>();
-            EQUIP_INFO_temp.Add("equipID", type);
+            EQUIP_INFO_temp.Add("equipID", equipID);
             EQUIP_INFO_temp.Add("canUse", CanUse);
             EQUIP_INFO_temp.Add("lastDate", lastDate);
 
@@ -807,16 +807,16 @@ namespace KBEngine
         /// <param name="HERO_INFO"></param>
         public void onUpdateHeroInfo(Dictionary<string, object> HERO_INFO)
         {
-            int type = (int)HERO_INFO["HeroID"];
-            UnityEngine.Debug.Log("onUpdateHeroInfo:" + type + "  LastDate:"+ (HeroID_LastDate.ContainsKey(type) ? HeroID_LastDate[type] : 0));
+            int HeroID = (int)HERO_INFO["HeroID"];
+            UnityEngine.Debug.Log("onUpdateHeroInfo:" + HeroID + "  LastDate:"+ (HeroID_LastDate.ContainsKey(HeroID) ? HeroID_LastDate[HeroID] : 0));
             Dictionary<string, int> HERO_INFO_temp = fn_Translate_Hero(HERO_INFO);//刷新信息
             // The stored state says which list holds the hero. A new lastDate of the other kind
             // (above 0: sealed, -1: unsealed) moves it to the other list and is stored.
-            if (HeroID_LastDate.ContainsKey(type))
+            if (HeroID_LastDate.ContainsKey(HeroID))
             {
-                if (HeroID_LastDate[type] == -1 && HERO_INFO_temp["lastDate"] > 0)//封印
+                if (HeroID_LastDate[HeroID] == -1 && HERO_INFO_temp["lastDate"] > 0)//封印
                 {
-                    List_Hero.RemoveAt(fn_GetListPosID_Hero(type));
+                    List_Hero.RemoveAt(fn_GetListPosID_Hero(HeroID));
                     if (Hero_SetParament.self)
                     {
                         Hero_SetParament.self.fn_CheckRemoveOneItem();
@@ -827,11 +827,11 @@ namespace KBEngine
                         StayHero_SetParament.self.fn_AddItem();
                         StayHero_SetParament.self.fn_RefurbishItems();
                     }
-                    HeroID_LastDate[type] = HERO_INFO_temp["lastDate"];
+                    HeroID_LastDate[HeroID] = HERO_INFO_temp["lastDate"];
                 }
-                else if (HeroID_LastDate[type] > 0 && HERO_INFO_temp["lastDate"] == -1)//解封
+                else if (HeroID_LastDate[HeroID] > 0 && HERO_INFO_temp["lastDate"] == -1)//解封
                 {
-                    List_Hero_Still.RemoveAt(fn_GetListPosID_HeroStill(type));
+                    List_Hero_Still.RemoveAt(fn_GetListPosID_HeroStill(HeroID));
                     if (StayHero_SetParament.self)
                     {
                         StayHero_SetParament.self.fn_CheckRemoveOneItem();
@@ -842,31 +842,31 @@ namespace KBEngine
                         Hero_SetParament.self.fn_AddItem();
                         Hero_SetParament.self.fn_RefurbishItems();
                     }
-                    HeroID_LastDate[type] = -1;
+                    HeroID_LastDate[HeroID] = -1;
                 }
-                else if (HeroID_LastDate[type] == -1)
+                else if (HeroID_LastDate[HeroID] == -1)
                 {
-                    List_Hero[fn_GetListPosID_Hero(type)]= HERO_INFO_temp; //HERO_INFO_temp的ID位置可能和表格中的位置不一样
-                    UnityEngine.Debug.Log("更新主将信息：" + type +"  "+ Hero_SetParament.self);
+                    List_Hero[fn_GetListPosID_Hero(HeroID)]= HERO_INFO_temp; //HERO_INFO_temp的ID位置可能和表格中的位置不一样
+                    UnityEngine.Debug.Log("更新主将信息：" + HeroID +"  "+ Hero_SetParament.self);
                     if (Hero_SetParament.self && Hero_SetParament.self.transform)
                     {
                         //在封印页面调出的解封面板，然后更冷却时间
-                        Hero_SetParament.self.fn_UpdateItem(type);
+                        Hero_SetParament.self.fn_UpdateItem(HeroID);
                         Hero_SetParament.self.fn_ChangeHero_Show(CurHeroID_Base, true);
                     }
 
                 }
-                else if (HeroID_LastDate[type] > 0)
+                else if (HeroID_LastDate[HeroID] > 0)
                 {
-                    UnityEngine.Debug.Log("id范围错误  HeroID："+ type);
-                    UnityEngine.Debug.Log("id范围错误 ListPos:" + fn_GetListPosID_HeroStill(type));
+                    UnityEngine.Debug.Log("id范围错误  HeroID："+ HeroID);
+                    UnityEngine.Debug.Log("id范围错误 ListPos:" + fn_GetListPosID_HeroStill(HeroID));
                     // This uses the position in the waiting list, which is separate from the
                     // List_Hero index.
-                    List_Hero_Still[fn_GetListPosID_HeroStill(type)] = HERO_INFO_temp;
+                    List_Hero_Still[fn_GetListPosID_HeroStill(HeroID)] = HERO_INFO_temp;
                     //更新静候列表
                     if (StayHero_SetParament.self)
                     {
-                        StayHero_SetParament.self.fn_UpdateItem(type);
+                        StayHero_SetParament.self.fn_UpdateItem(HeroID);
                     }
                 }
             }
@@ -960,42 +960,42 @@ namespace KBEngine
         public void onUpdateEquipInfo(Dictionary<string, object> EQUIP_INFO)
         {
             Dictionary<string, int> EQUIP_INFO_temp = fn_Translate_Equip(EQUIP_INFO);
-            int type = (int)EQUIP_INFO["equipID"];
-            UnityEngine.Debug.Log("更换装备信息:" + type);
+            int equipID = (int)EQUIP_INFO["equipID"];
+            UnityEngine.Debug.Log("更换装备信息:" + equipID);
             // The shop entry is refreshed first, whichever list holds the equipment.
             fn_UpdateShopList(EQUIP_INFO_temp);
             if (Eq_SetParament.self)
             {
-                Eq_SetParament.self.fn_UpdateItem(type);
+                Eq_SetParament.self.fn_UpdateItem(equipID);
             }
-            if (EquipID_CanUse.ContainsKey(type))
+            if (EquipID_CanUse.ContainsKey(equipID))
             {
-                if (EquipID_CanUse[type] == 1)
+                if (EquipID_CanUse[equipID] == 1)
                 {
-                    List_Equip[fn_GetListPosID_Equip(type)] = EQUIP_INFO_temp;
+                    List_Equip[fn_GetListPosID_Equip(equipID)] = EQUIP_INFO_temp;
                     if (Equip_SetParament.self)
                     {
-                        Equip_SetParament.self.fn_UpdateItem(type);
+                        Equip_SetParament.self.fn_UpdateItem(equipID);
                     }
                 }
                 else
                 {
-                    List_Equip_Still[fn_GetListPosID_EquipStill(type)] = EQUIP_INFO_temp;
+                    List_Equip_Still[fn_GetListPosID_EquipStill(equipID)] = EQUIP_INFO_temp;
                     if (StayEquip_SetParament.self)
                     {
-                        StayEquip_SetParament.self.fn_UpdateItem(type);
+                        StayEquip_SetParament.self.fn_UpdateItem(equipID);
                     }
                 }
             }
-            else if (fn_GetListInfo_EquipStill(type) != null)//未解锁且没有库存，在静候列表中
+            else if (fn_GetListInfo_EquipStill(equipID) != null)//未解锁且没有库存，在静候列表中
             {
-                List_Equip_Still[fn_GetListPosID_EquipStill(type)] = EQUIP_INFO_temp;
+                List_Equip_Still[fn_GetListPosID_EquipStill(equipID)] = EQUIP_INFO_temp;
                 if (StayEquip_SetParament.self)
                 {
-                    StayEquip_SetParament.self.fn_UpdateItem(type);
+                    StayEquip_SetParament.self.fn_UpdateItem(equipID);
                 }
             }
-            else if (fn_GetListInfo_Equip(type) == null)//新获得的装备
+            else if (fn_GetListInfo_Equip(equipID) == null)//新获得的装备
             {
                 List_Equip.Add(EQUIP_INFO_temp);
                 fn_SortEquipList();
@@ -1007,10 +1007,10 @@ namespace KBEngine
             }
             else
             {
-                List_Equip[fn_GetListPosID_Equip(type)] = EQUIP_INFO_temp;
+                List_Equip[fn_GetListPosID_Equip(equipID)] = EQUIP_INFO_temp;
                 if (Equip_SetParament.self)
                 {
-                    Equip_SetParament.self.fn_UpdateItem(type);
+                    Equip_SetParament.self.fn_UpdateItem(equipID);
                 }
             }
         }
