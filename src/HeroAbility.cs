@@ -437,8 +437,8 @@ public class HeroAbility : MonoBehaviour {
 
 		JsonData curHeroJson = JSonLoader.self.GetTableRow (JSonLoader.self.HeroSkillList, HeroID);
 
-		Image Image_Icon = Panel_HeroGroup.FindChild ("BG/Pic").GetComponent<Image> () as Image;
-		Text Text_HeroName = Panel_HeroGroup.FindChild ("Text_HeroName").GetComponent<Text> () as Text;
+		Image Image_Icon = Panel_HeroGroup.FindChild ("BG/Pic").GetComponent<Image> ();
+		Text Text_HeroName = Panel_HeroGroup.FindChild ("Text_HeroName").GetComponent<Text> ();
 
 		Image_Icon.sprite = GeneralResources.self.HeroIcon [HeroID - 1];
 		
