@@ -92,7 +92,7 @@ public class HeroAbility : MonoBehaviour {
         // Only the SuperStamina panel gets the hero ID, because its state depends on the hero's
         // own level.
         fn_SetAbilityPanle( Panel_SuperStamina, dictHeroInfo [avatar.GetAbilityName_ByType( 7 )], HeroID );
-        fn_SetAbilityPanle( Panel_FarMove,      dictHeroInfo [avatar.GetAbilityName_ByType( 8 )] );
+        fn_SetAbilityPanle( Panel_FarMove,      dictHeroInfo [avatar.GetAbilityName_ByType( (int)ABILITY_TYPE.FAR )] );
 
         // The new-player guide is started again after the panel is filled.
         UI_ShowMode.self.fn_StartNewGuide ();
@@ -108,7 +108,7 @@ public class HeroAbility : MonoBehaviour {
        // panels have one child per level.
        if( Panel == Panel_FarMove ) {
         
-	        int abilityID = GetAbility_ByTypeLevel( 8, Level );
+	        int abilityID = GetAbility_ByTypeLevel( (int)ABILITY_TYPE.FAR, Level );
 
 	        Debug.Log("设置远程调兵  abilityID" + abilityID + "  Level:" + Level);
 
@@ -116,7 +116,7 @@ public class HeroAbility : MonoBehaviour {
 
 	        butScript.fn_SetSingleButtonValue( abilityID, Level );
 
-            int maxLevel = GetMaxLevel_ByType( 8 );
+            int maxLevel = GetMaxLevel_ByType( (int)ABILITY_TYPE.FAR );
 
             // While below the table's highest level for type 8 the button stays activable; at the
             // maximum it shows as lit.
@@ -417,7 +417,7 @@ public class HeroAbility : MonoBehaviour {
 		case 7:
 			curPanel =  Panel_SuperStamina;
 			break;
-		case 8:
+		case (int)ABILITY_TYPE.FAR:
 			curPanel =  Panel_FarMove;
 			break;
 		}
@@ -507,7 +507,7 @@ public class HeroAbility : MonoBehaviour {
 
 		// For the single-button types 7 and 8 the request uses the next ability ID, so those table
 		// rows must have consecutive IDs in level order.
-		int sendID = (typeID == 7 || typeID == 8) ? AddingAbilityID + 1 : AddingAbilityID;
+		int sendID = (typeID == 7 || typeID == (int)ABILITY_TYPE.FAR) ? AddingAbilityID + 1 : AddingAbilityID;
         
 		UI.inst.AVATAR.reqActivateHeroAbility( OpenHeroID, sendID ); //加速最下层升级的id+1  
 
