@@ -33,12 +33,12 @@ public class AwardShow : MonoBehaviour
 		int[] Awards = AVATAR.MatchAwards[0];
 		AVATAR.MatchAwards.Remove(Awards);
 		int awardTypeID = Awards[0];
-		int ParamID = Awards[1];
+		int LadderMode = Awards[1];
 		int ParamValue = Awards[2];
 
 		// Mode 0 uses the QY label and LevelRank, any other mode the DF label and Title_Top.
-		string Key_QY_DF = ParamID == 0 ? "IDS_MATCH_LabQY" : "IDS_MATCH_LabDF" ;
-		string PlayerLevel = (ParamID == 0 ? AVATAR.LevelRank : AVATAR.Title_Top).ToString();
+		string Key_QY_DF = LadderMode == 0 ? "IDS_MATCH_LabQY" : "IDS_MATCH_LabDF" ;
+		string PlayerLevel = (LadderMode == 0 ? AVATAR.LevelRank : AVATAR.Title_Top).ToString();
 
 		Debug.Log ("fn_CheckOpenFrame  AwardsCount：" + AVATAR.MatchAwards.Count + "  isOpen:" +  isOpen + "  awardTypeID:" + awardTypeID  + "  level:" + PlayerLevel  );
 
