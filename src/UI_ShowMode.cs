@@ -1101,36 +1101,36 @@ public class UI_ShowMode : MonoBehaviour
 		// nothing.
 		switch(SceneId)
 		{
-			case 1:
+			case (int)SwitchedScene.D_Home:
 				fn_SwitchUIScene(SwitchedScene.D_Home);
 				break;
-			case 2:
+			case (int)SwitchedScene.G_Shop:
 				fn_SwitchUIScene(SwitchedScene.G_Shop);
 				break;
-			case 7:
+			case (int)SwitchedScene.B_HeroSetting:
 				// Hero setting from the menu is opened at the current hero.
 				fn_SwitchUIScene(SwitchedScene.B_HeroSetting, true);
 				break;
-			case 8:
+			case (int)SwitchedScene.E_Guide:
 				fn_SwitchUIScene(SwitchedScene.E_Guide);
 				break;
-			case 9:
+			case (int)SwitchedScene.F_Friends:
 				// Pressing friends again while it is open does nothing.
 				if(CurScene != SwitchedScene.F_Friends)
 				{
 					fn_SwitchUIScene(SwitchedScene.F_Friends);
 				}
 				break;
-			case 10:
+			case (int)SwitchedScene.H_Encounter:
 				fn_SwitchUIScene(SwitchedScene.H_Encounter);
 				break;
-			case 5:
+			case (int)SwitchedScene.M_Map:
 				fn_SwitchUIScene(SwitchedScene.M_Map);
 				break;
-			case 19:
+			case (int)SwitchedScene.T_Tutorial:
 				fn_SwitchUIScene(SwitchedScene.T_Tutorial);
 				break;
-			case 20:
+			case (int)SwitchedScene.M_Illusory:
 				fn_SwitchUIScene(SwitchedScene.M_Illusory);
 				break;
 		}
