@@ -963,8 +963,6 @@ public class UI_ShowMode : MonoBehaviour
 			Click_SwitchCurScene();
 			Debug.Log("> QuestTipsList:" + avatar.List_Quests.Count + "  " + CurScene + "  " + UI.inst.isChangeDay_Login);
 		}
-
-		return;
 	}
 
 	/// <summary>
