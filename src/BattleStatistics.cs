@@ -196,7 +196,7 @@ public class BattleStatistics : MonoBehaviour
         Text_LV.text = Localization.Get("IDS_HEROINFO_Level") + " " + OldLV.ToString();
         // The experience bar runs from 0 to 100, so experience values are read as percentages of a
         // level.
-        fn_ResetSlider(ExpSlider, (float)OldExp, 0, 100);
+        fn_ResetSlider(ExpSlider, OldExp, 0, 100);
         ExitButton.gameObject.SetActive(false);
     }
 

@@ -19,7 +19,7 @@ public class J_JingKe : HeroClass.Skill_Base
 	{
 		// The cross is made once per skill instance and reused. fn_KillEffect only moves it and
 		// toggles it on and off.
-		this.KillCross = Instantiate(playerScript.MainScript.KillCross) as Transform;
+		this.KillCross = Instantiate(playerScript.MainScript.KillCross);
 		this.KillCross.eulerAngles = new Vector3(0f, 180f, 0f);
 		this.KillCross.gameObject.SetActive(false);	
 	}
