@@ -51,16 +51,16 @@ namespace HeroClass
 		
 		/// <summary>
 		/// The grid is a fixed 6 columns wide. For example, (2,3) gives 20 and GetXY(20) gives
-		/// (2,3). This must match LISTNUM_X.
+		/// (2,3).
 		/// </summary>
 		public int GetID(int x, int y)
 		{
-			return y * 6 + x;
+			return y * LISTNUM_X + x;
 		}
 		
 		public CoordXY GetXY(int id)
 		{
-			return new CoordXY{ x = id % 6, y = id / 6 };
+			return new CoordXY{ x = id % LISTNUM_X, y = id / LISTNUM_X };
 		}
 		
 		public virtual void SetParament_Server(){}
