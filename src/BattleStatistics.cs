@@ -186,8 +186,8 @@ public class BattleStatistics : MonoBehaviour
         foreach (Button Btn in Btns)
         {
             Btn.interactable = false;
-            Text child = Btn.transform.GetChild(0).GetComponent<Text>();
-            child.color = new Color(child.color.r, child.color.g, child.color.b, 0.2f);
+            Text label = Btn.transform.GetChild(0).GetComponent<Text>();
+            label.color = new Color(label.color.r, label.color.g, label.color.b, 0.2f);
         }
     }
 

@@ -674,9 +674,9 @@ public class Finding : MonoBehaviour
 		//先把全部项目还原为默认颜色 - 
 		foreach(Transform child in Panel_Scroll)
 		{
-			Color colorBlack = new Color(1, 0.92f, 0.82f);
-			child.FindChild("Image_Play").GetComponent<Image>().color = colorBlack;
-			child.FindChild("Text").GetComponent<Text>().color = colorBlack;
+			Color defaultColor = new Color(1, 0.92f, 0.82f);
+			child.FindChild("Image_Play").GetComponent<Image>().color = defaultColor;
+			child.FindChild("Text").GetComponent<Text>().color = defaultColor;
 		}
 		// The id is 1-based relative to Panel_Scroll's children.
 		Panel_Scroll.GetChild(id - 1).FindChild("Image_Play").GetComponent<Image>().color = new Color(0.9f, 0.65f, 0.4f);

@@ -273,27 +273,27 @@ public class HeroTalk : MonoBehaviour, IPointerDownHandler, IPointerClickHandler
 
 	private IEnumerator IE_ShowTalk_Big(bool me_opp, int id)
 	{
-		string tx = string.Empty;
+		string textKey = string.Empty;
 		switch(id)
 		{
 			// -1 shows the receive-leave text. Ids outside -1 to 15 leave the key empty.
-			case -1: tx = "IDS_BATTLE_TalkReceiveLeave"; break;
-			case 0: tx = "IDS_BATTLE_TalkReceive0"; break;
-			case 1: tx = "IDS_BATTLE_TalkReceive1"; break;
-			case 2: tx = "IDS_BATTLE_TalkReceive2"; break;
-			case 3: tx = "IDS_BATTLE_TalkReceive3"; break;
-			case 4: tx = "IDS_BATTLE_TalkReceive4"; break;
-			case 5: tx = "IDS_BATTLE_TalkReceive5"; break;
-			case 6: tx = "IDS_BATTLE_TalkReceive6"; break;
-			case 7: tx = "IDS_BATTLE_TalkReceive7"; break;
-			case 8: tx = "IDS_BATTLE_TalkReceive8"; break;
-			case 9: tx = "IDS_BATTLE_TalkReceive9"; break;
-			case 10: tx = "IDS_BATTLE_TalkReceive10"; break;
-			case 11: tx = "IDS_BATTLE_TalkReceive11"; break;
-			case 12: tx = "IDS_BATTLE_TalkReceive12"; break;
-			case 13: tx = "IDS_BATTLE_TalkReceive13"; break;
-			case 14: tx = "IDS_BATTLE_TalkReceive14"; break;
-			case 15: tx = "IDS_BATTLE_TalkReceive15"; break;
+			case -1: textKey = "IDS_BATTLE_TalkReceiveLeave"; break;
+			case 0: textKey = "IDS_BATTLE_TalkReceive0"; break;
+			case 1: textKey = "IDS_BATTLE_TalkReceive1"; break;
+			case 2: textKey = "IDS_BATTLE_TalkReceive2"; break;
+			case 3: textKey = "IDS_BATTLE_TalkReceive3"; break;
+			case 4: textKey = "IDS_BATTLE_TalkReceive4"; break;
+			case 5: textKey = "IDS_BATTLE_TalkReceive5"; break;
+			case 6: textKey = "IDS_BATTLE_TalkReceive6"; break;
+			case 7: textKey = "IDS_BATTLE_TalkReceive7"; break;
+			case 8: textKey = "IDS_BATTLE_TalkReceive8"; break;
+			case 9: textKey = "IDS_BATTLE_TalkReceive9"; break;
+			case 10: textKey = "IDS_BATTLE_TalkReceive10"; break;
+			case 11: textKey = "IDS_BATTLE_TalkReceive11"; break;
+			case 12: textKey = "IDS_BATTLE_TalkReceive12"; break;
+			case 13: textKey = "IDS_BATTLE_TalkReceive13"; break;
+			case 14: textKey = "IDS_BATTLE_TalkReceive14"; break;
+			case 15: textKey = "IDS_BATTLE_TalkReceive15"; break;
 		}		
 		if (id != 0)
 		{
@@ -304,7 +304,7 @@ public class HeroTalk : MonoBehaviour, IPointerDownHandler, IPointerClickHandler
 		Vector2 OrgPos = me_opp ? TalkFrameSelf_OrgPos : TalkFrameOpp_OrgPos;
 		
 		CurTalkFrame.gameObject.SetActive(true);
-		CurTalkFrame.GetChild(0).GetComponent<Text>().text = Localization.Get(tx);
+		CurTalkFrame.GetChild(0).GetComponent<Text>().text = Localization.Get(textKey);
 		
 		float Delay = 1f;
 		while (Delay > 0f)

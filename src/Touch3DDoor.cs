@@ -153,8 +153,8 @@ public class Touch3DDoor : MonoBehaviour, IPointerDownHandler
 
                 if (i < SpaceCount - 1)
                 {
-                    float Temp = Left - Right;//时间差
-                    float ABSNum = Mathf.Abs(LastNum - Temp);
+                    float Gap = Left - Right;//时间差
+                    float ABSNum = Mathf.Abs(LastNum - Gap);
                     if (((ABSNum / Total) > 0.2f) || (Total < 0.2f) || (Total > 0.5f))
                     {
                         IsRule = false;
@@ -202,14 +202,14 @@ public class Touch3DDoor : MonoBehaviour, IPointerDownHandler
 
                 if (i < SpaceCount - 1)
                 {
-                    float Temp = Left - Right;//时间差
+                    float Gap = Left - Right;//时间差
 
                     // The gap judged at i == 3 is halved before comparing, so that gap must be
                     // about twice as long as its neighbours.
                     if (i == 3)
-                        Temp = Temp / 2;
+                        Gap = Gap / 2;
 
-                    float ABSNum = Mathf.Abs(LastNum - Temp);
+                    float ABSNum = Mathf.Abs(LastNum - Gap);
 
                     if (((ABSNum / Total) > 0.2f) || (Total < 0.15f) || (Total > 0.5f))
                     {
@@ -266,16 +266,16 @@ public class Touch3DDoor : MonoBehaviour, IPointerDownHandler
 
                 if (i < SpaceCount - 1)
                 {
-                    float Temp = Left - Right;//时间差
+                    float Gap = Left - Right;//时间差
 
                     // The gaps at i == 3 and i == 2 are doubled, so they must be about half as
                     // long as the others; this rhythm allows 30% deviation within 0.15..0.8 s.
                     if (i == 3 || i == 2)
                     {
-                        Temp = Temp * 2;
+                        Gap = Gap * 2;
                     }
 
-                    float ABSNum = Mathf.Abs(LastNum - Temp);
+                    float ABSNum = Mathf.Abs(LastNum - Gap);
                     if (((ABSNum / Total) > 0.3f) || (Total < 0.15f) || (Total > 0.8f))
                     {
                         IsRule = false;
