@@ -8,7 +8,7 @@ public class MatchOpponent : MonoBehaviour
 	public GameObject Black_MatchOpp;
 	public RawImage sprite;
 
-	int Count;
+	int FrameCount;
 	bool isPlayer = false;
 
 	public RectTransform Scrooll_ItemParent;
@@ -31,7 +31,7 @@ public class MatchOpponent : MonoBehaviour
 	{
         self = this;
 		// Frames in the vertical sprite strip, e.g. gap 0.1 gives 10 frames and gap 0.3 gives 4.
-		Count = Mathf.CeilToInt(1/gap);
+		FrameCount = Mathf.CeilToInt(1/gap);
 
 	}
 
@@ -61,7 +61,7 @@ public class MatchOpponent : MonoBehaviour
 		{
 			CurPos += 1;
 			
-			if (CurPos >= Count)
+			if (CurPos >= FrameCount)
 			{
 				CurPos = 0;
 			}
