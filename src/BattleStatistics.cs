@@ -186,8 +186,8 @@ public class BattleStatistics : MonoBehaviour
         foreach (Button Btn in Btns)
         {
             Btn.interactable = false;
-            Text child = Btn.transform.GetChild(0).GetComponent<Text>();
-            child.color = new Color(child.color.r, child.color.g, child.color.b, 0.2f);
+            Text label = Btn.transform.GetChild(0).GetComponent<Text>();
+            label.color = new Color(label.color.r, label.color.g, label.color.b, 0.2f);
         }
     }
 
@@ -196,7 +196,7 @@ public class BattleStatistics : MonoBehaviour
         Text_LV.text = Localization.Get("IDS_HEROINFO_Level") + " " + OldLV.ToString();
         // The experience bar runs from 0 to 100, so experience values are read as percentages of a
         // level.
-        fn_ResetSlider(ExpSlider, (float)OldExp, 0, 100);
+        fn_ResetSlider(ExpSlider, OldExp, 0, 100);
         ExitButton.gameObject.SetActive(false);
     }
 
