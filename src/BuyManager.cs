@@ -36,8 +36,8 @@ public class BuyManager : MonoBehaviour
 	{
 		if (this.BuyItemID > 0 && this.BuyContentID == 1)
 		{
-			Text component = this.Frame_Buy.FindChild("Bottom_Red/Button_Gold/Text_Num").GetComponent<Text>();
-			component.text = this.fn_GetLastGold_ByHeroData().ToString();
+			Text goldText = this.Frame_Buy.FindChild("Bottom_Red/Button_Gold/Text_Num").GetComponent<Text>();
+			goldText.text = this.fn_GetLastGold_ByHeroData().ToString();
 		}
 	}
 	/// <summary>
@@ -47,20 +47,20 @@ public class BuyManager : MonoBehaviour
 	private int fn_GetLastGold_ByHeroData()
 	{
 		JsonData tableRow = JSonLoader.self.GetTableRow(JSonLoader.self.HeroSkillList, this.BuyItemID);
-		int num = int.Parse(tableRow["gold"].ToString());
-		int result = num;
+		int gold = int.Parse(tableRow["gold"].ToString());
+		int lastGold = gold;
 		if (this.Toggle_UsePoetry.isOn)
 		{
-			int num2 = int.Parse(tableRow["poetryMax"].ToString());
+			int poetryMax = int.Parse(tableRow["poetryMax"].ToString());
 			int typeID = int.Parse(tableRow["heroType"].ToString());
 			int poetryClassID = int.Parse(tableRow["poetryClass"].ToString());
-			Dictionary<string, int> dictionary = UI.inst.AVATAR.fn_FindPoetryItem(typeID, poetryClassID);
-			if (dictionary != null)
+			Dictionary<string, int> poetryItem = UI.inst.AVATAR.fn_FindPoetryItem(typeID, poetryClassID);
+			if (poetryItem != null)
 			{
-				result = this.fn_GetLastGold_SubPoetry(num, poetryClassID, Mathf.Min(dictionary["num"], num2));
+				lastGold = this.fn_GetLastGold_SubPoetry(gold, poetryClassID, Mathf.Min(poetryItem["num"], poetryMax));
 			}
 		}
-		return result;
+		return lastGold;
 	}
 	/// <summary>
 	/// Fills the shared dialog for content 1 (hero), 2 (soldier) or 3 (equipment). Other content
@@ -78,51 +78,51 @@ public class BuyManager : MonoBehaviour
 		this.Frame_Buy.parent.gameObject.SetActive(true);
 		this.BuyContentID = contentID;
 		this.BuyItemID = itemID;
-		Text component = this.Frame_Buy.FindChild("Bottom/LabBottom/Text").GetComponent<Text>();
-		Text component2 = this.Frame_Buy.FindChild("Text_Content").GetComponent<Text>();
-		Transform component3 = this.Frame_Buy.FindChild("Text_Strength").GetComponent<Transform>();
-		Image component4 = this.Frame_Buy.FindChild("Icon_HeroType").GetComponent<Image>();
-		RectTransform component5 = this.Frame_Buy.FindChild("LastIcon").GetComponent<RectTransform>();
+		Text titleText = this.Frame_Buy.FindChild("Bottom/LabBottom/Text").GetComponent<Text>();
+		Text contentText = this.Frame_Buy.FindChild("Text_Content").GetComponent<Text>();
+		Transform strengthLabel = this.Frame_Buy.FindChild("Text_Strength").GetComponent<Transform>();
+		Image heroTypeIcon = this.Frame_Buy.FindChild("Icon_HeroType").GetComponent<Image>();
+		RectTransform previewIcons = this.Frame_Buy.FindChild("LastIcon").GetComponent<RectTransform>();
 		// All preview icons are hidden first so only the one for this content shows.
-		foreach (RectTransform rectTransform in component5)
+		foreach (RectTransform icon in previewIcons)
 		{
-			rectTransform.gameObject.SetActive(false);
+			icon.gameObject.SetActive(false);
 		}
-		Text component6 = this.Toggle_UsePoetry.transform.Find("Label").GetComponent<Text>();
+		Text poetryLabel = this.Toggle_UsePoetry.transform.Find("Label").GetComponent<Text>();
 		switch (contentID)
 		{
 		case 1:
 		{
-			component.text = Localization.Get("IDS_INTERNAL_RecruitHero");
-			RectTransform component7 = component5.FindChild("Sprite_Hero").GetComponent<RectTransform>();
-			component7.gameObject.SetActive(true);
-			component7.FindChild("Sprite_Icon").GetComponent<Image>().sprite = GeneralResources.self.HeroIcon[itemID - 1];
+			titleText.text = Localization.Get("IDS_INTERNAL_RecruitHero");
+			RectTransform heroIcon = previewIcons.FindChild("Sprite_Hero").GetComponent<RectTransform>();
+			heroIcon.gameObject.SetActive(true);
+			heroIcon.FindChild("Sprite_Icon").GetComponent<Image>().sprite = GeneralResources.self.HeroIcon[itemID - 1];
 			JsonData tableRow = JSonLoader.self.GetTableRow(JSonLoader.self.HeroSkillList, itemID);
 			string heroNameID = tableRow["heroName"].ToString();
-			component3.GetChild(0).GetComponent<Text>().text = tableRow["strength"].ToString();
-			component4.gameObject.SetActive(true);
-			int num = int.Parse(tableRow["heroType"].ToString());
-			component4.sprite = GeneralResources.self.HeroType[num - 1];
-			UI.fn_SetExtText(component2.transform, Localization.Get("IDS_INTERNAL_AskBuyHero").Replace("xxx", Localization.Get(heroNameID)), string.Empty, string.Empty, string.Empty, string.Empty);
-			int num2 = int.Parse(tableRow["poetryMax"].ToString());
-			int typeID = int.Parse(tableRow["poetryClass"].ToString());
-			Dictionary<string, int> dictionary = UI.inst.AVATAR.fn_FindPoetryItem(num, typeID);
-			int num3;
-			if (dictionary != null)
+			strengthLabel.GetChild(0).GetComponent<Text>().text = tableRow["strength"].ToString();
+			heroTypeIcon.gameObject.SetActive(true);
+			int typeID = int.Parse(tableRow["heroType"].ToString());
+			heroTypeIcon.sprite = GeneralResources.self.HeroType[typeID - 1];
+			UI.fn_SetExtText(contentText.transform, Localization.Get("IDS_INTERNAL_AskBuyHero").Replace("xxx", Localization.Get(heroNameID)), string.Empty, string.Empty, string.Empty, string.Empty);
+			int poetryMax = int.Parse(tableRow["poetryMax"].ToString());
+			int poetryClassID = int.Parse(tableRow["poetryClass"].ToString());
+			Dictionary<string, int> poetryItem = UI.inst.AVATAR.fn_FindPoetryItem(typeID, poetryClassID);
+			int poetryNum;
+			if (poetryItem != null)
 			{
-				num3 = dictionary["num"];
+				poetryNum = poetryItem["num"];
 			}
 			else
 			{
-				num3 = 0;
+				poetryNum = 0;
 			}
 			// Label reads the poetry type name plus "(owned / max)", for example "(3 / 5)".
-			component6.text = UI_ShowMode.self.fn_GetPoetryTypeKeyName(num, typeID) + " (" + num3 + " / " + num2 + ")";
+			poetryLabel.text = UI_ShowMode.self.fn_GetPoetryTypeKeyName(typeID, poetryClassID) + " (" + poetryNum + " / " + poetryMax + ")";
 			// With no poetry owned the toggle is forced off, locked and its checkmark hidden, so
 			// the gold shown is the full price.
-			this.Toggle_UsePoetry.isOn = (num3 > 0);
-			this.Toggle_UsePoetry.interactable = (num3 > 0);
-			this.Toggle_UsePoetry.graphic.enabled = (num3 > 0);
+			this.Toggle_UsePoetry.isOn = (poetryNum > 0);
+			this.Toggle_UsePoetry.interactable = (poetryNum > 0);
+			this.Toggle_UsePoetry.graphic.enabled = (poetryNum > 0);
 			this.Toggle_UsePoetry.gameObject.SetActive(true);
 			// The gold amount is computed after the toggle is set above, so it already includes
 			// any discount.
@@ -132,31 +132,31 @@ public class BuyManager : MonoBehaviour
 		}
 		case 2:
 		{
-			component.text = Localization.Get("IDS_INTERNAL_TrainSoldier");
-			Image component8 = component5.FindChild("Sprite_Soldier").GetComponent<Image>();
-			component8.gameObject.SetActive(true);
-			component8.sprite = GeneralResources.self.SoldierIcon[itemID - 1];
-			JsonData tableRow2 = JSonLoader.self.GetTableRow(JSonLoader.self.HeroSoldierList, itemID);
-			string nameID = tableRow2["name"].ToString();
-			component3.GetChild(0).GetComponent<Text>().text = tableRow2["class"].ToString();
-			component4.gameObject.SetActive(false);
-			UI.fn_SetExtText(component2.transform, Localization.Get("IDS_INTERNAL_AskBuySoldier").Replace("xxx", Localization.Get(nameID)), string.Empty, string.Empty, string.Empty, string.Empty);
-			this.fn_SetButtonsAlignMode(buyMode, int.Parse(tableRow2["copper"].ToString()), int.Parse(tableRow2["gold"].ToString()));
+			titleText.text = Localization.Get("IDS_INTERNAL_TrainSoldier");
+			Image soldierIcon = previewIcons.FindChild("Sprite_Soldier").GetComponent<Image>();
+			soldierIcon.gameObject.SetActive(true);
+			soldierIcon.sprite = GeneralResources.self.SoldierIcon[itemID - 1];
+			JsonData tableRow = JSonLoader.self.GetTableRow(JSonLoader.self.HeroSoldierList, itemID);
+			string nameID = tableRow["name"].ToString();
+			strengthLabel.GetChild(0).GetComponent<Text>().text = tableRow["class"].ToString();
+			heroTypeIcon.gameObject.SetActive(false);
+			UI.fn_SetExtText(contentText.transform, Localization.Get("IDS_INTERNAL_AskBuySoldier").Replace("xxx", Localization.Get(nameID)), string.Empty, string.Empty, string.Empty, string.Empty);
+			this.fn_SetButtonsAlignMode(buyMode, int.Parse(tableRow["copper"].ToString()), int.Parse(tableRow["gold"].ToString()));
 			this.Toggle_UsePoetry.gameObject.SetActive(false);
 			break;
 		}
 		case 3:
 		{
-			component.text = Localization.Get("IDS_INTERNAL_BuyEquip");
-			Image component9 = component5.FindChild("Sprite_Equip/Equip").GetComponent<Image>();
-			component9.transform.parent.gameObject.SetActive(true);
-			component9.sprite = GeneralResources.self.EquipIcon[itemID - 1];
-			JsonData tableRow3 = JSonLoader.self.GetTableRow(JSonLoader.self.HeroEquipList, itemID);
-			string nameID2 = tableRow3["equipName"].ToString();
-			component3.GetChild(0).GetComponent<Text>().text = tableRow3["strength"].ToString();
-			component4.gameObject.SetActive(false);
-			UI.fn_SetExtText(component2.transform, Localization.Get("IDS_INTERNAL_AskBuyEquip").Replace("xxx", Localization.Get(nameID2)), string.Empty, string.Empty, string.Empty, string.Empty);
-			this.fn_SetButtonsAlignMode(buyMode, int.Parse(tableRow3["copper"].ToString()), int.Parse(tableRow3["gold"].ToString()));
+			titleText.text = Localization.Get("IDS_INTERNAL_BuyEquip");
+			Image equipIcon = previewIcons.FindChild("Sprite_Equip/Equip").GetComponent<Image>();
+			equipIcon.transform.parent.gameObject.SetActive(true);
+			equipIcon.sprite = GeneralResources.self.EquipIcon[itemID - 1];
+			JsonData tableRow = JSonLoader.self.GetTableRow(JSonLoader.self.HeroEquipList, itemID);
+			string nameID = tableRow["equipName"].ToString();
+			strengthLabel.GetChild(0).GetComponent<Text>().text = tableRow["strength"].ToString();
+			heroTypeIcon.gameObject.SetActive(false);
+			UI.fn_SetExtText(contentText.transform, Localization.Get("IDS_INTERNAL_AskBuyEquip").Replace("xxx", Localization.Get(nameID)), string.Empty, string.Empty, string.Empty, string.Empty);
+			this.fn_SetButtonsAlignMode(buyMode, int.Parse(tableRow["copper"].ToString()), int.Parse(tableRow["gold"].ToString()));
 			this.Toggle_UsePoetry.gameObject.SetActive(false);
 			UI_ShowMode.self.fn_StartNewGuide();
 			break;
@@ -170,32 +170,32 @@ public class BuyManager : MonoBehaviour
 	/// </summary>
 	private void fn_SetButtonsAlignMode(BuyButton_OpenWin.BuyButtonMode buyMode, int Copper, int Glod)
 	{
-		RectTransform component = this.Frame_Buy.FindChild("Bottom_Red").GetComponent<RectTransform>();
-		RectTransform component2 = component.FindChild("Button_Copper").GetComponent<RectTransform>();
-		RectTransform component3 = component.FindChild("Button_Gold").GetComponent<RectTransform>();
-		RectTransform component4 = component.FindChild("Button_Cancel").GetComponent<RectTransform>();
-		component2.FindChild("Text_Num").GetComponent<Text>().text = Copper.ToString();
-		component3.FindChild("Text_Num").GetComponent<Text>().text = Glod.ToString();
+		RectTransform buttonBar = this.Frame_Buy.FindChild("Bottom_Red").GetComponent<RectTransform>();
+		RectTransform copperButton = buttonBar.FindChild("Button_Copper").GetComponent<RectTransform>();
+		RectTransform goldButton = buttonBar.FindChild("Button_Gold").GetComponent<RectTransform>();
+		RectTransform cancelButton = buttonBar.FindChild("Button_Cancel").GetComponent<RectTransform>();
+		copperButton.FindChild("Text_Num").GetComponent<Text>().text = Copper.ToString();
+		goldButton.FindChild("Text_Num").GetComponent<Text>().text = Glod.ToString();
 		switch (buyMode)
 		{
 		case BuyButton_OpenWin.BuyButtonMode.COPPER:
-			component2.gameObject.SetActive(true);
-			component3.gameObject.SetActive(false);
-			component2.anchoredPosition = new Vector2(-110f, 0f);
-			component4.anchoredPosition = new Vector2(110f, 0f);
+			copperButton.gameObject.SetActive(true);
+			goldButton.gameObject.SetActive(false);
+			copperButton.anchoredPosition = new Vector2(-110f, 0f);
+			cancelButton.anchoredPosition = new Vector2(110f, 0f);
 			break;
 		case BuyButton_OpenWin.BuyButtonMode.GOLD:
-			component2.gameObject.SetActive(false);
-			component3.gameObject.SetActive(true);
-			component3.anchoredPosition = new Vector2(-110f, 0f);
-			component4.anchoredPosition = new Vector2(110f, 0f);
+			copperButton.gameObject.SetActive(false);
+			goldButton.gameObject.SetActive(true);
+			goldButton.anchoredPosition = new Vector2(-110f, 0f);
+			cancelButton.anchoredPosition = new Vector2(110f, 0f);
 			break;
 		case BuyButton_OpenWin.BuyButtonMode.BOTH:
-			component2.gameObject.SetActive(true);
-			component3.gameObject.SetActive(true);
-			component2.anchoredPosition = new Vector2(-170f, 0f);
-			component3.anchoredPosition = new Vector2(0f, 0f);
-			component4.anchoredPosition = new Vector2(170f, 0f);
+			copperButton.gameObject.SetActive(true);
+			goldButton.gameObject.SetActive(true);
+			copperButton.anchoredPosition = new Vector2(-170f, 0f);
+			goldButton.anchoredPosition = new Vector2(0f, 0f);
+			cancelButton.anchoredPosition = new Vector2(170f, 0f);
 			break;
 		}
 	}
@@ -228,26 +228,26 @@ public class BuyManager : MonoBehaviour
 	/// </summary>
 	public void fn_OpenUseItemEnter(int itemID)
 	{
-		Text component = this.Frame_UseItem.FindChild("Frame/Bottom/LabBottom/Text").GetComponent<Text>();
-		Text component2 = this.Frame_UseItem.FindChild("Frame/Bottom/ContentBoard/Text_Content").GetComponent<Text>();
+		Text titleText = this.Frame_UseItem.FindChild("Frame/Bottom/LabBottom/Text").GetComponent<Text>();
+		Text contentText = this.Frame_UseItem.FindChild("Frame/Bottom/ContentBoard/Text_Content").GetComponent<Text>();
 		string nameID = JSonLoader.self.GetTableInfo(JSonLoader.self.HeroSkillList, UI.inst.AVATAR.CurHeroID_Base, "heroName").ToString();
 		this.UseItemID = itemID;
 		if (itemID == 32)
 		{
-			component.text = Localization.Get("IDS_EQUIPTABLE_Name32");
-			UI.fn_SetExtText(component2.transform, Localization.Get("IDS_USEITEM_RenShen").Replace("xxx", Localization.Get(nameID)), string.Empty, string.Empty, string.Empty, string.Empty);
+			titleText.text = Localization.Get("IDS_EQUIPTABLE_Name32");
+			UI.fn_SetExtText(contentText.transform, Localization.Get("IDS_USEITEM_RenShen").Replace("xxx", Localization.Get(nameID)), string.Empty, string.Empty, string.Empty, string.Empty);
 			this.Frame_UseItem.gameObject.SetActive(true);
 		}
 		else if (itemID == 33)
 		{
-			component.text = Localization.Get("IDS_EQUIPTABLE_Name33");
-			UI.fn_SetExtText(component2.transform, Localization.Get("IDS_USEITEM_NengLiZhiShu").Replace("xxx", Localization.Get(nameID)), string.Empty, string.Empty, string.Empty, string.Empty);
+			titleText.text = Localization.Get("IDS_EQUIPTABLE_Name33");
+			UI.fn_SetExtText(contentText.transform, Localization.Get("IDS_USEITEM_NengLiZhiShu").Replace("xxx", Localization.Get(nameID)), string.Empty, string.Empty, string.Empty, string.Empty);
 			this.Frame_UseItem.gameObject.SetActive(true);
 		}
 		else if (itemID == 34)
 		{
-			component.text = Localization.Get("IDS_EQUIPTABLE_Name34");
-			UI.fn_SetExtText(component2.transform, Localization.Get("IDS_USEITEM_JinJiZhiShu").Replace("xxx", Localization.Get(nameID)), string.Empty, string.Empty, string.Empty, string.Empty);
+			titleText.text = Localization.Get("IDS_EQUIPTABLE_Name34");
+			UI.fn_SetExtText(contentText.transform, Localization.Get("IDS_USEITEM_JinJiZhiShu").Replace("xxx", Localization.Get(nameID)), string.Empty, string.Empty, string.Empty, string.Empty);
 			this.Frame_UseItem.gameObject.SetActive(true);
 		}
 	}
@@ -262,7 +262,7 @@ public class BuyManager : MonoBehaviour
 	/// </summary>
 	public int fn_GetLastGold_SubPoetry(int Gold, int poetryClass, int poetryNum)
 	{
-		int num = (poetryClass == 1) ? 10 : ((poetryClass == 2) ? 50 : 100);
-		return Gold - poetryNum * num;
+		int goldPerItem = (poetryClass == 1) ? 10 : ((poetryClass == 2) ? 50 : 100);
+		return Gold - poetryNum * goldPerItem;
 	}
 }
