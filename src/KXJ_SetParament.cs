@@ -112,8 +112,8 @@ public class KXJ_SetParament:CopyItem.Root_SetParament
 		AttButtonIndex.Att_Def = true;
 		DefButtonIndex.Att_Def = false;
 		
-		Text AttButtonText = CurItem.GetChild(5).GetChild(0).GetComponent<Text>() as Text;
-		Text DefButtonText = CurItem.GetChild(6).GetChild(0).GetComponent<Text>() as Text;
+		Text AttButtonText = CurItem.GetChild(5).GetChild(0).GetComponent<Text>();
+		Text DefButtonText = CurItem.GetChild(6).GetChild(0).GetComponent<Text>();
 		
 		int AttGain = 0;//计算显示赔率
 		int DefGain = 0;
