@@ -19,7 +19,7 @@ public class BuyButton_OpenWin : MonoBehaviour , IPointerDownHandler, IPointerUp
 		TRANSLATE
 	}
 	private Image Img;
-	private Image Img2;
+	private Image Img_Cover;
 	private bool isDown = false;
 	public Color TextColor_Copper;
 	public Color TextColor_Gold;
@@ -42,7 +42,7 @@ public class BuyButton_OpenWin : MonoBehaviour , IPointerDownHandler, IPointerUp
 		this.Rect_TextNum = base.transform.FindChild("Text_Num").GetComponent<RectTransform>();
 		this.Rect_IconMoney = base.transform.FindChild("Icon_Money").GetComponent<RectTransform>();
 		this.Cover = base.transform.FindChild("ButtonCover").gameObject;
-		this.Img2 = base.transform.FindChild("ButtonCover").GetComponent<Image>();
+		this.Img_Cover = base.transform.FindChild("ButtonCover").GetComponent<Image>();
 		// The parent must carry Item_Parament; its contentID and ItemID are what the click
 		// forwards to the buy dialog.
 		this.ParentItem = base.transform.parent.GetComponent<Item_Parament>();
@@ -126,11 +126,11 @@ public class BuyButton_OpenWin : MonoBehaviour , IPointerDownHandler, IPointerUp
 		{
 			this.ColorValue = Mathf.MoveTowards(this.ColorValue, TargetValue, this.Speed);
 			this.Img.color = new Color(1f * this.ColorValue, 1f * this.ColorValue, 1f * this.ColorValue, 1f);
-			// This tests the cover object, not Img2; Img2 comes from the same child in Awake, so
-			// both exist together.
+			// This tests the cover object, not Img_Cover; Img_Cover comes from the same child in Awake,
+			// so both exist together.
 			if (this.Cover)
 			{
-				this.Img2.color = new Color(1f * this.ColorValue, 1f * this.ColorValue, 1f * this.ColorValue, 1f);
+				this.Img_Cover.color = new Color(1f * this.ColorValue, 1f * this.ColorValue, 1f * this.ColorValue, 1f);
 			}
 			yield return null;
 		}
