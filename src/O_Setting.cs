@@ -153,11 +153,11 @@ public class O_Setting : MonoBehaviour
 	/// </summary>
 	public void Click_SendMessage()
 	{
-		int num = PlayerPrefs.GetInt("MessageNum");
+		int sentNum = PlayerPrefs.GetInt("MessageNum");
 		if(InputField_Message.text.Trim() == string.Empty){
 			Debug.Log("不能发送空内容");
 			return;
-		}else if(num >= MessageNum){
+		}else if(sentNum >= MessageNum){
 			DnyamicInfoManager.self.fn_AddShowDnyInfo(Localization.Get("IDS_SETTINGS_NumLimit"));
 			return;
 		}else if(InputField_Message.text == backMessage){
@@ -166,7 +166,7 @@ public class O_Setting : MonoBehaviour
 		}
 		// The count is raised before the request is sent, so a failed send still uses up one of
 		// the day's messages.
-		PlayerPrefs.SetInt("MessageNum",num+1);
+		PlayerPrefs.SetInt("MessageNum",sentNum+1);
 		backMessage = InputField_Message.text;
 		UI.inst.AVATAR.reqSendSuggest(InputField_Message.text,InputField_Email.text);
 		InputField_Message.text = string.Empty;

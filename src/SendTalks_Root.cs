@@ -114,7 +114,7 @@ public class SendTalks_Root : MonoBehaviour {
 		
 		// Bubble height is the text's preferred height plus 60 for the title and padding; e.g. 40
 		// of text gives 100, and the running height grows by 130.
-		int parentHeight = (int) talkContent.preferredHeight + 60;
+		int itemHeight = (int) talkContent.preferredHeight + 60;
 		
 		int curHeight = CurRectHeight + (CapHeight / 2);
 		
@@ -125,9 +125,9 @@ public class SendTalks_Root : MonoBehaviour {
 		item.localScale = Vector3.one;
 		item.localPosition = Vector3.zero;
 		item.anchoredPosition = new Vector2 (0, - curHeight);
-		item.sizeDelta = new Vector2 (item.sizeDelta.x, parentHeight);
+		item.sizeDelta = new Vector2 (item.sizeDelta.x, itemHeight);
 		
-		CurRectHeight += parentHeight + CapHeight;
+		CurRectHeight += itemHeight + CapHeight;
 		
 		fn_CheckSetScrooll ();
 	}

@@ -80,9 +80,9 @@ public class ZJ_ShareScript : MonoBehaviour
     /// </summary>
     public void fn_SetScrooll3Pos(int posId)
     {
-        LitJson.JsonData result = JSonLoader.self.GetTableRow_ByValue(JSonLoader.self.Book3_BaseList, "numId", posId.ToString());
+        LitJson.JsonData tableRow = JSonLoader.self.GetTableRow_ByValue(JSonLoader.self.Book3_BaseList, "numId", posId.ToString());
         Scrooll3.GetChild(0).GetComponent<RectTransform>().anchoredPosition =
-                new Vector2(0, int.Parse(result["id"].ToString()) * Book3_Base.self.Ref_ItemCell.GetComponent<RectTransform>().sizeDelta.y);
+                new Vector2(0, int.Parse(tableRow["id"].ToString()) * Book3_Base.self.Ref_ItemCell.GetComponent<RectTransform>().sizeDelta.y);
     }
 
     /// <summary>
