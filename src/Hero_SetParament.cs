@@ -128,13 +128,13 @@ public class Hero_SetParament : CopyItem.Root_SetParament
         //[------------------ 装备栏 ---------------------]
         Transform Equip_Parent = CurItem.Find("Equip");
         Image ImageComponent_Equip = Equip_Parent.Find("Equip_Icon").GetComponent<Image>();
-        Text Erp_Text = Equip_Parent.Find("Text_Name").GetComponent<Text>();
+        Text EquipName_Text = Equip_Parent.Find("Text_Name").GetComponent<Text>();
         int EquipID = DictList[i]["EquipID"];
 		bool PickOn = EquipID > 0;
 		ImageComponent_Equip.GetComponent<Icon_Drag>().PickableOn = PickOn;
 		
         // The name lookup runs even when EquipID is 0.
-        Erp_Text.text = Localization.Get(jsonScript.GetTableInfo(jsonScript.HeroEquipList, EquipID, "equipName").ToString());
+        EquipName_Text.text = Localization.Get(jsonScript.GetTableInfo(jsonScript.HeroEquipList, EquipID, "equipName").ToString());
         ImageComponent_Equip.sprite = PickOn ? ResScript.EquipIcon[EquipID - 1] : ResScript.Soldier_Slot;
 
         //装备栏 头像 上的 Frame 效果
@@ -216,12 +216,12 @@ public class Hero_SetParament : CopyItem.Root_SetParament
         if(PlaySound)
             SoundScript.fn_PlayEffectSound(SoundScript.Sound_Down, true);
 
-        Dictionary<string, int> Dict = AVATAR.fn_GetListInfo_Hero(HeroID);
-		if(Dict != null)
+        Dictionary<string, int> HeroInfo = AVATAR.fn_GetListInfo_Hero(HeroID);
+		if(HeroInfo != null)
 		{
-			Text_HeroHP.text = Dict["HeroHp"].ToString();
-            Text_HeroST.text = Dict["Stamina"].ToString ();
-            // Re-parses the text just written, so the stored stamina equals Dict["Stamina"].
+			Text_HeroHP.text = HeroInfo["HeroHp"].ToString();
+            Text_HeroST.text = HeroInfo["Stamina"].ToString ();
+            // Re-parses the text just written, so the stored stamina equals HeroInfo["Stamina"].
             UI.inst.AVATAR.Stamina = int.Parse(Text_HeroST.text);
 
             Debug.Log(HeroPortrait_Parent.name + "  HeroID:" + HeroID + "  CurUseHeroID:" + AVATAR.CurHeroID_Base );
