@@ -103,25 +103,25 @@ public class World : MonoBehaviour {
 
 		// Only root objects of BattleLand are searched, so MainManager, Player1, Player2 and
 		// BG_BGM must stay at the scene root.
-		GameObject[] gos = SceneManager.GetSceneByName("BattleLand").GetRootGameObjects();
-		foreach (GameObject go1 in gos) {
-			if (go1.name == "MainManager") {
-				mainManager = go1.GetComponent<MainManager>();
+		GameObject[] rootObjects = SceneManager.GetSceneByName("BattleLand").GetRootGameObjects();
+		foreach (GameObject rootObject in rootObjects) {
+			if (rootObject.name == "MainManager") {
+				mainManager = rootObject.GetComponent<MainManager>();
 				mainManager.GetComponent<BattleStatistics>().fn_Init();
 				mainManager.fn_CreateLineBlocks ();
 			}
-			if (go1.name == "Player1") {
-				me.fn_InitSetPlayerAvatar(go1.GetComponent<PlayerScript> (), true);
+			if (rootObject.name == "Player1") {
+				me.fn_InitSetPlayerAvatar(rootObject.GetComponent<PlayerScript> (), true);
 				me.fn_InitEquip(true);
 				me.fn_InitCreate();
 			}
-			if (go1.name == "Player2") {
-				opp.fn_InitSetPlayerAvatar (go1.GetComponent<PlayerScript> (), true);
+			if (rootObject.name == "Player2") {
+				opp.fn_InitSetPlayerAvatar (rootObject.GetComponent<PlayerScript> (), true);
 				opp.fn_InitEquip (true);
 				opp.fn_InitCreate();
 			}
-			if(go1.name == "BG_BGM"){
-				bg_bgm = go1.GetComponent<BG_BGM> ();
+			if(rootObject.name == "BG_BGM"){
+				bg_bgm = rootObject.GetComponent<BG_BGM> ();
 				bg_bgm.fn_SetBattleLandMap (mapID);
 				bg_bgm.fn_SetBattleBGM (bgmID);
 			}
@@ -153,10 +153,10 @@ public class World : MonoBehaviour {
 	/// </summary>
 	/// <param name="str">String.</param>
 	public void testTextPrint(string str){
-		GameObject tmpob = GameObject.Find ("TextTest");
-		if (tmpob) {
-			UnityEngine.UI.Text tmpt = tmpob.GetComponent<UnityEngine.UI.Text> ();
-			tmpt.text = tmpt.text + str + "\n";
+		GameObject textObject = GameObject.Find ("TextTest");
+		if (textObject) {
+			UnityEngine.UI.Text text = textObject.GetComponent<UnityEngine.UI.Text> ();
+			text.text = text.text + str + "\n";
 		}
 	}
 	public IEnumerator IE_LoadBattle_Boss()
@@ -186,25 +186,25 @@ public class World : MonoBehaviour {
 		Debug.Log (me+"  "+opp+"  "+me.fn_HasInit3Soldiers());
 		IllusoryBattle.self.fn_ShowBossSkim ();
 
-		GameObject[] gos = SceneManager.GetSceneByName("BattleLand").GetRootGameObjects();
-		foreach (GameObject go1 in gos) {
-			if (go1.name == "MainManager") {
-				mainManager = go1.GetComponent<MainManager>();
+		GameObject[] rootObjects = SceneManager.GetSceneByName("BattleLand").GetRootGameObjects();
+		foreach (GameObject rootObject in rootObjects) {
+			if (rootObject.name == "MainManager") {
+				mainManager = rootObject.GetComponent<MainManager>();
 				mainManager.GetComponent<BattleStatistics>().fn_Init();
 				mainManager.fn_CreateLineBlocks ();
 			}
-			if (go1.name == "Player1") {
-				me.fn_InitSetPlayerAvatar(go1.GetComponent<PlayerScript> (), true);
+			if (rootObject.name == "Player1") {
+				me.fn_InitSetPlayerAvatar(rootObject.GetComponent<PlayerScript> (), true);
 				me.fn_InitEquip(true);
 				me.fn_InitCreate();
 			}
-			if (go1.name == "Player2") {
-				opp.fn_InitSetPlayerAvatar (go1.GetComponent<PlayerScript> (), true);
+			if (rootObject.name == "Player2") {
+				opp.fn_InitSetPlayerAvatar (rootObject.GetComponent<PlayerScript> (), true);
 				opp.fn_InitEquip (true);
 				opp.fn_InitCreate();
 			}
-			if(go1.name == "BG_BGM"){
-				bg_bgm = go1.GetComponent<BG_BGM> ();
+			if(rootObject.name == "BG_BGM"){
+				bg_bgm = rootObject.GetComponent<BG_BGM> ();
 				// Map and music are chosen at random only on the first load; a map index starts at
 				// 1 while a music index starts at 0.
 				if (!me.isLoadedBattle) {
@@ -285,10 +285,10 @@ public class World : MonoBehaviour {
 	private void fn_SetInitHp_Vir(){
 		// Both hero HP values come from the current tutorial level row of TutorialLevelJson; a
 		// missing or non-numeric value makes int.Parse throw.
-		int h1 = int.Parse (JSonLoader.self.GetTableInfo (JSonLoader.self.TutorialLevelJson, TutorialLevel.self.fn_GetCurLevel (), "hp").ToString ());
-		int h2 = int.Parse (JSonLoader.self.GetTableInfo (JSonLoader.self.TutorialLevelJson, TutorialLevel.self.fn_GetCurLevel (), "hpOpp").ToString ());
-		mainManager.Player1.fn_SetHeroHP (h1);
-		mainManager.Player2.fn_SetHeroHP (h2);
+		int hp = int.Parse (JSonLoader.self.GetTableInfo (JSonLoader.self.TutorialLevelJson, TutorialLevel.self.fn_GetCurLevel (), "hp").ToString ());
+		int hpOpp = int.Parse (JSonLoader.self.GetTableInfo (JSonLoader.self.TutorialLevelJson, TutorialLevel.self.fn_GetCurLevel (), "hpOpp").ToString ());
+		mainManager.Player1.fn_SetHeroHP (hp);
+		mainManager.Player2.fn_SetHeroHP (hpOpp);
 	}
 	//上下线时清理角色身上所有生物
 	public void fn_ClearAll(){
@@ -315,10 +315,10 @@ public class World : MonoBehaviour {
 			Debug.Log ("BattleLand场景无效");
 			yield break;
 		}
-		GameObject[] gos = SceneManager.GetSceneByName("BattleLand").GetRootGameObjects();
-		foreach (GameObject go1 in gos) {
-			if(go1.name == "BG_BGM"){
-				bg_bgm = go1.GetComponent<BG_BGM> ();
+		GameObject[] rootObjects = SceneManager.GetSceneByName("BattleLand").GetRootGameObjects();
+		foreach (GameObject rootObject in rootObjects) {
+			if(rootObject.name == "BG_BGM"){
+				bg_bgm = rootObject.GetComponent<BG_BGM> ();
 				break;
 			}
 		}
