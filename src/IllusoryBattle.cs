@@ -245,9 +245,9 @@ public class IllusoryBattle : MonoBehaviour
             // The ID table has entries for spID 1 to 6 only; spID 100 and 0 are left out.
             if (UI.inst.AVATAR.MapParamArray[6] == 7 && spID > 0 && spID != 100)
             {
-                int[] ID = { 0, 6, 7, 8, 10, 12, 15 };
+                int[] copperBySpID = { 0, 6, 7, 8, 10, 12, 15 };
 
-                Text_Content.text = Localization.Get("IDS_ILLUSORY_CopperText") + ID[spID] ;
+                Text_Content.text = Localization.Get("IDS_ILLUSORY_CopperText") + copperBySpID[spID] ;
 
             }
             else
@@ -322,16 +322,16 @@ public class IllusoryBattle : MonoBehaviour
         if(DecST != 0)
         {
             // Places the floating number half the text height below the label's position.
-            float yy = Text_ST.transform.GetComponent<RectTransform>().sizeDelta.y * -0.5f ;
-            MainManager.self.Player1.TextNumScript.fn_NumTextShow(Text_ST.transform.position, new Vector2(0, yy), Text2DMove.NumberColor.White, DecST);
+            float offsetY = Text_ST.transform.GetComponent<RectTransform>().sizeDelta.y * -0.5f ;
+            MainManager.self.Player1.TextNumScript.fn_NumTextShow(Text_ST.transform.position, new Vector2(0, offsetY), Text2DMove.NumberColor.White, DecST);
             // DecST and DecHP are signed and added, so a loss is passed in as a negative number.
             ST += DecST;
             Text_ST.text = ST.ToString();
         }
         if (DecHP != 0)
         {
-            float yy = Text_HP.transform.GetComponent<RectTransform>().sizeDelta.y * -0.5f;
-            MainManager.self.Player1.TextNumScript.fn_NumTextShow(Text_HP.transform.position, new Vector2(0, yy), Text2DMove.NumberColor.Red_Normal, DecHP);
+            float offsetY = Text_HP.transform.GetComponent<RectTransform>().sizeDelta.y * -0.5f;
+            MainManager.self.Player1.TextNumScript.fn_NumTextShow(Text_HP.transform.position, new Vector2(0, offsetY), Text2DMove.NumberColor.Red_Normal, DecHP);
             HP += DecHP;
             Text_HP.text = HP.ToString();
         }
@@ -340,14 +340,14 @@ public class IllusoryBattle : MonoBehaviour
 
     void fn_ShowIllHpDec()
     {
-        int _illHP = GetIllHP();
-        int Dec = _illHP - IllHP;
+        int curIllHP = GetIllHP();
+        int Dec = curIllHP - IllHP;
 
         if (Dec != 0)
         {
-            float yy = Text_IllHp.transform.GetComponent<RectTransform>().sizeDelta.y * -0.5f;
-            MainManager.self.Player1.TextNumScript.fn_NumTextShow(Text_IllHp.transform.position, new Vector2(0, yy), Text2DMove.NumberColor.Red_Normal, Dec);
-            Text_IllHp.text = _illHP.ToString();
+            float offsetY = Text_IllHp.transform.GetComponent<RectTransform>().sizeDelta.y * -0.5f;
+            MainManager.self.Player1.TextNumScript.fn_NumTextShow(Text_IllHp.transform.position, new Vector2(0, offsetY), Text2DMove.NumberColor.Red_Normal, Dec);
+            Text_IllHp.text = curIllHP.ToString();
         }
     }
 
