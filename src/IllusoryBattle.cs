@@ -283,7 +283,7 @@ public class IllusoryBattle : MonoBehaviour
     float GetIllHPFragment()
     {
         // Fragment fill is the per-fragment share times the fragment count.
-        return (float)RandomMap.self.PerHPFragment * ((int)UI.inst.AVATAR.getDefinedProperty("illusoryHPFragment"));
+        return RandomMap.self.PerHPFragment * ((int)UI.inst.AVATAR.getDefinedProperty("illusoryHPFragment"));
     }
 
     public void fn_SetHeroInfo(int sta)

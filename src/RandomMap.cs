@@ -664,7 +664,7 @@ public class RandomMap : MonoBehaviour
         {
             childOrder_ID = IconParent.childCount - 1;
         }
-        newRect.GetComponent<IconParam>().id = (int)childOrder_ID;
+        newRect.GetComponent<IconParam>().id = childOrder_ID;
         newRect.GetComponent<IconParam>().posXY = pos;
         if (backRect)
         {
