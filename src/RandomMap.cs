@@ -162,9 +162,9 @@ public class RandomMap : MonoBehaviour
     public string[] GetIllusoryTitle()
     {
         int MapType = avatar.MapParamArray[0];
-        JsonData str = JSonLoader.self.GetTableRow_ByValue(JSonLoader.self.IllusoryJson, "MapType", MapType.ToString());
-        string Title = str["Title"].ToString();
-        string Content = str["Content"].ToString();
+        JsonData mapRow = JSonLoader.self.GetTableRow_ByValue(JSonLoader.self.IllusoryJson, "MapType", MapType.ToString());
+        string Title = mapRow["Title"].ToString();
+        string Content = mapRow["Content"].ToString();
         Debug.Log("GetIllusoryTitle:  MapType:" + MapType + "  Title:" + Title);
         return new string[] { Title, Content };
     }
@@ -431,9 +431,9 @@ public class RandomMap : MonoBehaviour
         // After three upward steps in a row, or with the cell above taken, up is removed.
         if (CurCluID == 3 || GirdArray[curX, curY + 1] != 0) { dirArray.Remove(1); }
         string textArray = string.Empty;
-        foreach (int num in dirArray)
+        foreach (int dir in dirArray)
         {
-            textArray += num + " ";
+            textArray += dir + " ";
         }
         int randomDir = dirArray[Random.Range(0, dirArray.Count)];
         Debug.Log("dirArray:" + textArray + "  randomDir:" + randomDir + "  CurID:" + CurRowID);
@@ -470,12 +470,12 @@ public class RandomMap : MonoBehaviour
         {
             CurFeederGapID++;
             MasterTatal--;
-            int isFeeder = Random.Range(0, 100);
-            Debug.Log("RandomEmpty:" + isFeeder + "  childCount:" + IconParent.childCount + "  MasterTatal:" + MasterTatal + "  FeederTatal:" + FeederTatal);
+            int feederRoll = Random.Range(0, 100);
+            Debug.Log("RandomEmpty:" + feederRoll + "  childCount:" + IconParent.childCount + "  MasterTatal:" + MasterTatal + "  FeederTatal:" + FeederTatal);
             // The chance grows with the gap. The roll 0..99 must be at most gap*30, so gap 1
             // passes 31 percent of the time, gap 2 61 percent, and gap 4 always. Feeders are
             // refused once only the end battle and the award remain.
-            if (FeederData.Count > 0 && CurFeederGapID > FeederMinGap && isFeeder <= CurFeederGapID * 30 && MasterTatal > OneLastAward)
+            if (FeederData.Count > 0 && CurFeederGapID > FeederMinGap && feederRoll <= CurFeederGapID * 30 && MasterTatal > OneLastAward)
             {
                 fn_SetRandomFeeder(newRect);
                 // MasterTatal++ undoes the earlier decrement because a feeder does not use up a
@@ -815,9 +815,9 @@ public class RandomMap : MonoBehaviour
         if (curY == 0 || (curY > 0 && (GirdArray[curX, curY - 1] != 0 || (one_Two == 1 && curY - 1 == 0)))) { dirArray.Remove(3); }//如果在最左边或前方有图标则取消-1
         if ((GirdArray[curX, curY + 1] != 0)) { dirArray.Remove(1); }
         string textArray = string.Empty;
-        foreach (int num in dirArray)
+        foreach (int dir in dirArray)
         {
-            textArray += num + " ";
+            textArray += dir + " ";
         }
         Debug.Log("dirArray2:" + textArray);
         if (dirArray.Count == 0)
@@ -1025,11 +1025,11 @@ public class RandomMap : MonoBehaviour
         }
         else
         {
-            string[] Battles = avatar.fn_GetBattleConfig(CurIconID);
-            Text_Hero.text = Battles[0];
-            Text_Hp.text = Battles[1];
-            Text_Soldier.text = Battles[2];
-            Text_Equip.text = Battles[3];
+            string[] battleConfig = avatar.fn_GetBattleConfig(CurIconID);
+            Text_Hero.text = battleConfig[0];
+            Text_Hp.text = battleConfig[1];
+            Text_Soldier.text = battleConfig[2];
+            Text_Equip.text = battleConfig[3];
         }
     }
     //先打开再starRun层升级
@@ -1497,21 +1497,21 @@ public class RandomMap : MonoBehaviour
     public GameObject EnterButton;
     public void fn_ShowStoryPic(int id)
     {
-        bool tipsFlag = id == 0;
+        bool isIntro = id == 0;
         // The intro story (id 0) shows only on the first entry.
-        if (tipsFlag && !avatar.fn_isFirstEntryStory())
+        if (isIntro && !avatar.fn_isFirstEntryStory())
         {
             return;
         }
         StoryPicsPanel.SetActive(true);
         Text Text_Title = StoryPicsPanel.transform.FindChild("Panel_Title/Text_Title").GetComponent<Text>();
         RectTransform rectPic = StoryPicsPanel.transform.FindChild("PicFrame/Pic").GetComponent<RectTransform>();
-        string title = Localization.Get(tipsFlag ? "IDS_TUTSTORY_StartTitle" : "IDS_TUTSTORY_EndTitle");
-        string content = Localization.Get(tipsFlag ? "IDS_TUTSTORY_StartContent" : "IDS_TUTSTORY_EndContent");
+        string title = Localization.Get(isIntro ? "IDS_TUTSTORY_StartTitle" : "IDS_TUTSTORY_EndTitle");
+        string content = Localization.Get(isIntro ? "IDS_TUTSTORY_StartContent" : "IDS_TUTSTORY_EndContent");
         Text Text_Content = StoryPicsPanel.transform.FindChild("Text_Info").GetComponent<Text>();
         Text_Title.text = title;
         id = Mathf.Abs(id);
-        if (tipsFlag)
+        if (isIntro)
         {
             rectPic.GetChild(0).gameObject.SetActive(false);
         }
