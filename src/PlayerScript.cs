@@ -477,8 +477,8 @@ public partial class PlayerScript : MonoBehaviour
         UI.fn_SetTextKey(TitelInfoShow_Parent.FindChild("Img_HeroName/Text_HeroName"), HeroName);
         TitelInfoShow_Parent.FindChild("Text_PlayerName").GetComponent<Text>().text = AVATAR.avatarName;
         // With no equipment, the "none" text key is shown instead of a table lookup.
-        string str2 = (int)playerEquip > 0 ? JSonLoader.self.GetTableInfo(JSonLoader.self.HeroEquipList, (int)playerEquip, "equipName").ToString() : "IDS_GENERAL_None";
-        UI.fn_SetTextKey(TitelInfoShow_Parent.FindChild("Img_Equip/Text_EquipName"), str2);
+        string equipName = (int)playerEquip > 0 ? JSonLoader.self.GetTableInfo(JSonLoader.self.HeroEquipList, (int)playerEquip, "equipName").ToString() : "IDS_GENERAL_None";
+        UI.fn_SetTextKey(TitelInfoShow_Parent.FindChild("Img_Equip/Text_EquipName"), equipName);
         UI.fn_SetExtText(TitelInfoShow_Parent.FindChild("Img_Soldier/Text_Soldiers"), soldiers[0], soldiers[1], soldiers[2], soldiers[3], soldiers[4]);
         TitelInfoShow_Parent.FindChild("Img_Wins/Text_WinsNum").GetComponent<Text>().text = AVATAR.getDefinedProperty("winCountC").ToString();
         TitelInfoShow_Parent.FindChild("HeroGroup/HeroPic").GetComponent<Image>().sprite = MainScript.HeroIcon[(int)playerHero - 1];
@@ -516,7 +516,7 @@ public partial class PlayerScript : MonoBehaviour
         InfoShow_Player.FindChild("Text_HeroName").GetComponent<Text>().text = Text_HeroName.text;
         UI.fn_SetTextKey(InfoShow_Player.FindChild("Text_SkillName"), HeroSkillData["skillName"].ToString());
         UI.fn_SetTextKey(InfoShow_Player.FindChild("Text_SkillIntroduce"), HeroSkillData["skillIntroduce"].ToString());
-        UI.fn_SetTextKey(InfoShow_Player.FindChild("Text_EquipName"), str2);
+        UI.fn_SetTextKey(InfoShow_Player.FindChild("Text_EquipName"), equipName);
         // HeroEquipData is only loaded for equipment IDs above zero, so it is read only when
         // equipment is set.
         if ((int)playerEquip != 0)
@@ -530,12 +530,12 @@ public partial class PlayerScript : MonoBehaviour
         MainScript.fn_PlaySound(MainScript.Sound_Click);
         // Soldier type enums are 0-based, while the soldier table rows start at 1.
         int TableID = (int)soldierType + 1;
-        JsonData jd = JSonLoader.self.GetTableRow(JSonLoader.self.HeroSoldierList, TableID);
+        JsonData soldierRow = JSonLoader.self.GetTableRow(JSonLoader.self.HeroSoldierList, TableID);
         RectTransform Text_Special = InfoShow_Soldier.FindChild("ScrollParent/Text_Special").GetComponent<RectTransform>();
         Text Text_Restrain = InfoShow_Soldier.FindChild("Text_Restrain").GetComponent<Text>();
-        UI.fn_SetExtText(InfoShow_Soldier.FindChild("Text_Title"), jd["name"].ToString(), "IDS_SOLDIERINFO_TeXing", string.Empty, string.Empty, string.Empty);
-        UI.fn_SetTextKey(Text_Special, jd["specialIntroduce"].ToString());
-        Text_Restrain.text = Localization.Get(jd["Restrain"].ToString());
+        UI.fn_SetExtText(InfoShow_Soldier.FindChild("Text_Title"), soldierRow["name"].ToString(), "IDS_SOLDIERINFO_TeXing", string.Empty, string.Empty, string.Empty);
+        UI.fn_SetTextKey(Text_Special, soldierRow["specialIntroduce"].ToString());
+        Text_Restrain.text = Localization.Get(soldierRow["Restrain"].ToString());
 
 
         InfoShow_Soldier.gameObject.SetActive(true);
@@ -597,8 +597,8 @@ public partial class PlayerScript : MonoBehaviour
         }
         // The two sides face each other, so the x offset is mirrored: pos1 = 3 puts Player1 at x =
         // 1 and the opponent at x = -1.
-        int ef = (fn_isPlayer1() ? 1 : -1);
-        HeroTrans.position = new Vector3((pos1 - 2) * ef, 0, HeroInitZ);
+        int mirror = (fn_isPlayer1() ? 1 : -1);
+        HeroTrans.position = new Vector3((pos1 - 2) * mirror, 0, HeroInitZ);
         HeroPos1 = pos1;
         // The hero covers two adjacent columns, HeroPos1 and HeroPos1 + 1; Check_HeroFrontHasEmpty
         // scans exactly these columns.
@@ -931,12 +931,12 @@ public partial class PlayerScript : MonoBehaviour
     {
         StartCoroutine(IE_UseSkill(behaviorList));
     }
-    IEnumerator IE_UseSkill(List<object> b)
+    IEnumerator IE_UseSkill(List<object> behaviorList)
     {
         SkillTextAnim.gameObject.SetActive(true);
         SkillTextAnim.Play();
-        yield return StartCoroutine(SkillScript.fn_SkillOut((int)b[0], (int)b[1], (List<object>)b[2], (List<object>)b[3], (List<object>)b[4], (Dictionary<int, Dictionary<int, List<Dictionary<string, int>>>>)b[5]));
-        fn_SyncAll((int)b[0]);
+        yield return StartCoroutine(SkillScript.fn_SkillOut((int)behaviorList[0], (int)behaviorList[1], (List<object>)behaviorList[2], (List<object>)behaviorList[3], (List<object>)behaviorList[4], (Dictionary<int, Dictionary<int, List<Dictionary<string, int>>>>)behaviorList[5]));
+        fn_SyncAll((int)behaviorList[0]);
         fn_CheckActiveAll();
     }
     #endregion
@@ -1365,43 +1365,43 @@ public partial class PlayerScript : MonoBehaviour
         ActivePlayer = false;
         while (WD_BehaviorSequence.Count > 0)
         {
-            List<object> item = (List<object>)WD_BehaviorSequence[0];
+            List<object> behavior = (List<object>)WD_BehaviorSequence[0];
             WD_BehaviorSequence.RemoveAt(0);
-            List<object> b = (List<object>)item[1];
-            switch ((string)item[0])
+            List<object> behaviorList = (List<object>)behavior[1];
+            switch ((string)behavior[0])
             {
                 case "UseSkill":
-                    yield return StartCoroutine(IE_UseSkill(b));
+                    yield return StartCoroutine(IE_UseSkill(behaviorList));
                     break;
                 case "SoldierMove":
                     MainScript.fn_PlayGlobalSound(MainScript.Sound_Move);
-                    yield return StartCoroutine(IE_MoveSoldier(SoldiersSets[(int)b[1]], fn_GetBlock((int)b[2], (int)b[3])));
-                    yield return StartCoroutine(Wait_CheckNewTeamData((int)b[0]));
+                    yield return StartCoroutine(IE_MoveSoldier(SoldiersSets[(int)behaviorList[1]], fn_GetBlock((int)behaviorList[2], (int)behaviorList[3])));
+                    yield return StartCoroutine(Wait_CheckNewTeamData((int)behaviorList[0]));
                     break;
                 case "SoldiersWarp":
-                    yield return StartCoroutine(IE_SoldiersWarp(SoldiersSets[(int)b[1]].curBlock, SoldiersSets[(int)b[2]].curBlock));
-                    yield return StartCoroutine(Wait_CheckNewTeamData((int)b[0]));
+                    yield return StartCoroutine(IE_SoldiersWarp(SoldiersSets[(int)behaviorList[1]].curBlock, SoldiersSets[(int)behaviorList[2]].curBlock));
+                    yield return StartCoroutine(Wait_CheckNewTeamData((int)behaviorList[0]));
                     break;
                 case "TeamMove":
-                    yield return StartCoroutine(IE_TeamMove((int)b[1], (int)b[2]));
-                    yield return StartCoroutine(Wait_CheckNewTeamData((int)b[0]));
+                    yield return StartCoroutine(IE_TeamMove((int)behaviorList[1], (int)behaviorList[2]));
+                    yield return StartCoroutine(Wait_CheckNewTeamData((int)behaviorList[0]));
                     break;
                 case "StartAttack":
-                    yield return StartCoroutine(IE_StartAttack((Dictionary<int, Dictionary<int, List<Dictionary<string, int>>>>)b[4]));
-                    yield return StartCoroutine(oppScript.Wait_FroutOrder_AverageHP((int)b[0]));
-                    yield return StartCoroutine(Wait_CheckNewTeamData((int)b[0]));
+                    yield return StartCoroutine(IE_StartAttack((Dictionary<int, Dictionary<int, List<Dictionary<string, int>>>>)behaviorList[4]));
+                    yield return StartCoroutine(oppScript.Wait_FroutOrder_AverageHP((int)behaviorList[0]));
+                    yield return StartCoroutine(Wait_CheckNewTeamData((int)behaviorList[0]));
                     break;
                 case "MoveHero":
-                    yield return StartCoroutine(IE_MoveHero((int)b[1]));
+                    yield return StartCoroutine(IE_MoveHero((int)behaviorList[1]));
                     break;
                 case "CallForHelp":
-                    fn_InitSoldiers((List<object>)b[1]);
+                    fn_InitSoldiers((List<object>)behaviorList[1]);
                     break;
                 default:
-                    UnityEngine.Debug.Log(Player.name + "  behavior:" + item[0] + "  oID:" + b[0]);
+                    UnityEngine.Debug.Log(Player.name + "  behavior:" + behavior[0] + "  oID:" + behaviorList[0]);
                     break;
             }
-            fn_SyncAll((int)b[0]);
+            fn_SyncAll((int)behaviorList[0]);
         }
         isLoopBehavior = false;
         fn_CheckActiveAll();
