@@ -564,7 +564,7 @@ public partial class PlayerScript : MonoBehaviour
     {
         fn_CreateBattleBlocks();
         for (int i = 0; i < 42; i++)
-            slfBlocks[i] = Blocks[i % 6, i / 6];
+            slfBlocks[i] = Blocks[i % LISTNUM_X, i / LISTNUM_X];
         fn_CreateBarrackBlocks();
     }
     /// <summary>
