@@ -537,8 +537,7 @@ public class RandomMap : MonoBehaviour
         }
         // Feeder icons use negated y and double jitter (20 px per unit), unlike master icons.
         Vector2 pos = new Vector2((posX + 1), -(posY + 1)) * 200 + new Vector2(backOffset.x, backOffset.y) * 20 + OrgOffset;
-        RectTransform newRect = fn_CopyIcon(pos, (int)backRect.anchoredPosition.y, backRect);
-        return newRect;
+        return fn_CopyIcon(pos, (int)backRect.anchoredPosition.y, backRect);
     }
     #endregion
 
