@@ -23,8 +23,8 @@ namespace KBEngine
 			if (heroDict == null)
 				return;
 
-			string str = "SoldierID"+SlotID;
-			if ( ! heroDict.ContainsKey(str))
+			string slotKey = "SoldierID"+SlotID;
+			if ( ! heroDict.ContainsKey(slotKey))
 				return;
 
 			if (TypeID >= 0)
@@ -34,10 +34,10 @@ namespace KBEngine
 				// SoldierID5 must all exist, or the indexer throws.
 				for (int i=1; i<=5; i++)
 				{
-					string str2 = "SoldierID"+i;
-					if (heroDict[str2] == TypeID && TypeID>0 && SlotID!=i)
+					string otherSlotKey = "SoldierID"+i;
+					if (heroDict[otherSlotKey] == TypeID && TypeID>0 && SlotID!=i)
 					{
-						heroDict[str2] = 0;
+						heroDict[otherSlotKey] = 0;
 
 						if (Hero_SetParament.self != null)
 						{
@@ -48,28 +48,28 @@ namespace KBEngine
 				}
 				if (TypeID == 0 && Time.time - CurTime_For_respSetSoldierDown < 0.2f)
 				{
-					DnyamicInfoManager.self.fn_AddShowDnyInfo(Localization.Get("IDS_DNYINFO_SoldierDownST")+Localization.Get(getJsonSoldierName(heroDict[str])));
+					DnyamicInfoManager.self.fn_AddShowDnyInfo(Localization.Get("IDS_DNYINFO_SoldierDownST")+Localization.Get(getJsonSoldierName(heroDict[slotKey])));
 				}
 				CurTime_For_respSetSoldierDown = Time.time;
-				heroDict[str] = TypeID;
+				heroDict[slotKey] = TypeID;
 			}
 			else
 			{
-				string str2 = string.Empty;
+				string errorText = string.Empty;
 				switch(TypeID)
 				{
-					case -1 : str2 = Localization.Get("IDS_DNYINFO_SoldierError1"); break;
-					case -2 : str2 = Localization.Get("IDS_DNYINFO_SoldierError2"); break;
-					case -3 : str2 = Localization.Get("IDS_DNYINFO_SoldierError3"); break;
-					case -4 : str2 = Localization.Get("IDS_DNYINFO_SoldierError4"); break;
-					case -5 : str2 = Localization.Get("IDS_DNYINFO_SoldierError5"); break;
-					case -6 : str2 = Localization.Get("IDS_DNYINFO_SoldierError6"); break;
-					case -7 : str2 = Localization.Get("IDS_DNYINFO_SoldierError7"); break;
+					case -1 : errorText = Localization.Get("IDS_DNYINFO_SoldierError1"); break;
+					case -2 : errorText = Localization.Get("IDS_DNYINFO_SoldierError2"); break;
+					case -3 : errorText = Localization.Get("IDS_DNYINFO_SoldierError3"); break;
+					case -4 : errorText = Localization.Get("IDS_DNYINFO_SoldierError4"); break;
+					case -5 : errorText = Localization.Get("IDS_DNYINFO_SoldierError5"); break;
+					case -6 : errorText = Localization.Get("IDS_DNYINFO_SoldierError6"); break;
+					case -7 : errorText = Localization.Get("IDS_DNYINFO_SoldierError7"); break;
 				}
-				if (str2 != string.Empty)
+				if (errorText != string.Empty)
 				{
-					UnityEngine.Debug.Log("错误："+TypeID+"  "+str2);
-					DnyamicInfoManager.self.fn_AddShowDnyInfo(str2);
+					UnityEngine.Debug.Log("错误："+TypeID+"  "+errorText);
+					DnyamicInfoManager.self.fn_AddShowDnyInfo(errorText);
 				}
 			}
 
@@ -190,17 +190,17 @@ namespace KBEngine
 			}
 			else
 			{
-				string str = string.Empty;
+				string errorText = string.Empty;
 				switch(EquipID)
 				{
-					case -1 : str = Localization.Get("IDS_DNYINFO_HeroError1"); break;
-					case -2 : str = Localization.Get("IDS_DNYINFO_HeroError2"); break;
-					case -3 : str = Localization.Get("IDS_DNYINFO_HeroError3"); break;
+					case -1 : errorText = Localization.Get("IDS_DNYINFO_HeroError1"); break;
+					case -2 : errorText = Localization.Get("IDS_DNYINFO_HeroError2"); break;
+					case -3 : errorText = Localization.Get("IDS_DNYINFO_HeroError3"); break;
 				}
-				if (str != string.Empty)
+				if (errorText != string.Empty)
 				{
-					UnityEngine.Debug.Log("错误："+EquipID+"  "+str);
-					DnyamicInfoManager.self.fn_AddShowDnyInfo(str);
+					UnityEngine.Debug.Log("错误："+EquipID+"  "+errorText);
+					DnyamicInfoManager.self.fn_AddShowDnyInfo(errorText);
 				}
 			}
 
@@ -222,13 +222,13 @@ namespace KBEngine
 			UnityEngine.Debug.Log("寻将结果：1主将2老师3兵法："+VisitID+"  OtherID:"+OtherID+"  rata:"+rata);
 
 			int _VisitID = VisitID;
-			string str = string.Empty;
+			string resultText = string.Empty;
 			// The luck rate is only shown for VisitID 4.
 			bool b_showRata = (VisitID == 4)? true: false;
 			switch(VisitID)
 			{
 			case 0: //一无所获
-				str = Localization.Get("IDS_INTERNAL_FindNone");
+				resultText = Localization.Get("IDS_INTERNAL_FindNone");
 				UnityEngine.Debug.Log("一无所获，获得运气+2  幸运为："+rata);
 				break;
 			case 1: //遇到主将
@@ -236,7 +236,7 @@ namespace KBEngine
 				// double throws InvalidCastException.
 				int HeroID = (int)HERO_INFO["HeroID"];
 				string tName = getJsonHeroName(HeroID);
-				str = Localization.Get("IDS_INTERNAL_FindedHero").Replace("xxx", Localization.Get(tName));   //until 20150817
+				resultText = Localization.Get("IDS_INTERNAL_FindedHero").Replace("xxx", Localization.Get(tName));   //until 20150817
 				// Any existing key, recruited or still, means the hero is known, so no local list
 				// changes. Only a new hero is added to List_Hero_Still and HeroID_LastDate.
 				if (HeroID_LastDate.ContainsKey(HeroID))
@@ -248,9 +248,9 @@ namespace KBEngine
 				}
 				else
 				{
-					Dictionary<string, int> d = fn_Translate_Hero(HERO_INFO);	//补充信息
-					List_Hero_Still.Add(d);
-					int newEndTime = d["lastDate"]; //new
+					Dictionary<string, int> newHero = fn_Translate_Hero(HERO_INFO);	//补充信息
+					List_Hero_Still.Add(newHero);
+					int newEndTime = newHero["lastDate"]; //new
 					HeroID_LastDate.Add(HeroID, newEndTime);
 					UnityEngine.Debug.Log("寻得新主将："+ HeroID+"  "+tName);
 
@@ -268,31 +268,31 @@ namespace KBEngine
 				OtherID = HeroID;
 				break;
 			case 2: //遇到老师
-				str = Localization.Get("IDS_INTERNAL_MasterDr");
+				resultText = Localization.Get("IDS_INTERNAL_MasterDr");
 				UnityEngine.Debug.Log("遇到礼仪老师："+OtherID);
 				// OtherID picks one of four suffixes, 0 to 3. Other values leave only the base
 				// text.
 				if (OtherID == 0)
 				{
-					str += Localization.Get("IDS_INTERNAL_MasterDr0");
+					resultText += Localization.Get("IDS_INTERNAL_MasterDr0");
 				}
 				else if (OtherID == 1)
 				{
-					str += Localization.Get("IDS_INTERNAL_MasterDr1");
+					resultText += Localization.Get("IDS_INTERNAL_MasterDr1");
 				}
 				else if (OtherID == 2)
 				{
-					str += Localization.Get("IDS_INTERNAL_MasterDr2");
+					resultText += Localization.Get("IDS_INTERNAL_MasterDr2");
 				}
 				else if (OtherID == 3)
 				{
-					str += Localization.Get("IDS_INTERNAL_MasterDr3");
+					resultText += Localization.Get("IDS_INTERNAL_MasterDr3");
 				}
 				break;
 			case 3: //遇到秘笈
-				JsonData i_table = JSonLoader.self.GetTableRow_ByValue(JSonLoader.self.Book3_BaseList, "numId", OtherID.ToString());
-				string tIntro = i_table["introduce"].ToString();
-				str = Localization.Get("IDS_INTERNAL_FindedManual") + Localization.Get(tIntro);	//until 20150817
+				JsonData bookRow = JSonLoader.self.GetTableRow_ByValue(JSonLoader.self.Book3_BaseList, "numId", OtherID.ToString());
+				string tIntro = bookRow["introduce"].ToString();
+				resultText = Localization.Get("IDS_INTERNAL_FindedManual") + Localization.Get(tIntro);	//until 20150817
 
 				fn_AddStrategy(OtherID);
 
@@ -300,19 +300,19 @@ namespace KBEngine
 				break;
 			case 4: //遇到主将
 				string bName = getJsonHeroName((int)HERO_INFO["HeroID"]);
-				str = Localization.Get("IDS_INTERNAL_HaveHero").Replace("xxx", Localization.Get(bName)).Replace("yyy", Localization.Get(UI_ShowMode.self.fn_GetHeroTypeKeyName(OtherID))); //until 20150817
+				resultText = Localization.Get("IDS_INTERNAL_HaveHero").Replace("xxx", Localization.Get(bName)).Replace("yyy", Localization.Get(UI_ShowMode.self.fn_GetHeroTypeKeyName(OtherID))); //until 20150817
 
-				int ChengGong = (int)HERO_INFO["HeroID"];
-				UnityEngine.Debug.Log(str);
+				int foundHeroID = (int)HERO_INFO["HeroID"];
+				UnityEngine.Debug.Log(resultText);
 
 				fn_SetAndAdd_Poetry(OtherID, 1, 1);
 
 				// fn_SetAndAdd_Poetry must run with the incoming OtherID before it is replaced
 				// here. From this point Finding receives the hero ID instead.
-				OtherID = ChengGong;
+				OtherID = foundHeroID;
 				break;
 			}
-			Finding.self.respWaitingFinding(1, _VisitID, OtherID, str, b_showRata);
+			Finding.self.respWaitingFinding(1, _VisitID, OtherID, resultText, b_showRata);
 		}
 
 		//请求寻访装备物品
@@ -328,18 +328,18 @@ namespace KBEngine
 			// "found nothing".
 			UnityEngine.Debug.Log("寻宝结果：0一无所获1宝物2专家3兵法："+VisitID+"  EQUIP_ID:"+(int)EQUIP_INFO["equipID"]+"  OtherID:"+OtherID_Count+"  rata"+rata);
 
-			string str = string.Empty;
+			string resultText = string.Empty;
 			int _VisitID = VisitID;
 			int EquipID = (int)EQUIP_INFO["equipID"];
 			switch(VisitID)
 			{
 			case 0: //一无所获
-				str = Localization.Get("IDS_INTERNAL_FindNone");
+				resultText = Localization.Get("IDS_INTERNAL_FindNone");
 				UnityEngine.Debug.Log("　　一无所获，获得运气+2");
 				break;
 			case 1: //遇到装备
 				string tName = getJsonEquipName(EquipID);
-				str = Localization.Get("IDS_INTERNAL_FindedEquip").Replace("xxx", Localization.Get(tName));	//until 20150817
+				resultText = Localization.Get("IDS_INTERNAL_FindedEquip").Replace("xxx", Localization.Get(tName));	//until 20150817
 				if (EquipID_CanUse.ContainsKey(EquipID))	//存在宝物（静候或已有）
 				{
 					if (EquipID_CanUse[EquipID] == 1)	//原有Using表
@@ -353,9 +353,9 @@ namespace KBEngine
 				}
 				else	//新装备，加入still表，并把state加入EquipID_CanUse对应表
 				{
-					Dictionary<string, int> d = fn_Translate_Equip(EQUIP_INFO);
-					List_Equip_Still.Add(d);
-					int newUseState = d["canUse"];
+					Dictionary<string, int> newEquip = fn_Translate_Equip(EQUIP_INFO);
+					List_Equip_Still.Add(newEquip);
+					int newUseState = newEquip["canUse"];
 					UnityEngine.Debug.Log("  equipID:  canUse:"+newUseState);
 					EquipID_CanUse.Add(EquipID, newUseState);
 					UnityEngine.Debug.Log("　　寻得新宝物："+EquipID);
@@ -375,49 +375,49 @@ namespace KBEngine
 				OtherID_Count = EquipID;
 				break;
 			case 2: //遇到专家
-				str = Localization.Get("IDS_INTERNAL_MasterBx");
+				resultText = Localization.Get("IDS_INTERNAL_MasterBx");
 				UnityEngine.Debug.Log("遇到礼仪老师："+OtherID_Count+"  输入4个秘技方法");
 				if (OtherID_Count == 0)
 				{
-					str += Localization.Get("IDS_INTERNAL_MasterBx0");
+					resultText += Localization.Get("IDS_INTERNAL_MasterBx0");
 				}
 				else if (OtherID_Count == 1)
 				{
-					str += Localization.Get("IDS_INTERNAL_MasterBx1");
+					resultText += Localization.Get("IDS_INTERNAL_MasterBx1");
 				}
 				else if (OtherID_Count == 2)
 				{
-					str += Localization.Get("IDS_INTERNAL_MasterBx2");
+					resultText += Localization.Get("IDS_INTERNAL_MasterBx2");
 				}
 				else if (OtherID_Count == 3)
 				{
-					str += Localization.Get("IDS_INTERNAL_MasterBx3");
+					resultText += Localization.Get("IDS_INTERNAL_MasterBx3");
 				}
 				break;
 			case 3: //遇到兵法
-				JsonData i_table = JSonLoader.self.GetTableRow_ByValue(JSonLoader.self.Book3_BaseList, "numId", OtherID_Count.ToString());
-				string tIntro = i_table["introduce"].ToString();
-				str = Localization.Get("IDS_INTERNAL_FindedManual") + Localization.Get(tIntro);	//until 20150817
+				JsonData bookRow = JSonLoader.self.GetTableRow_ByValue(JSonLoader.self.Book3_BaseList, "numId", OtherID_Count.ToString());
+				string tIntro = bookRow["introduce"].ToString();
+				resultText = Localization.Get("IDS_INTERNAL_FindedManual") + Localization.Get(tIntro);	//until 20150817
 
 				fn_AddStrategy(OtherID_Count);	//加成策略文件
 				UnityEngine.Debug.Log("寻得兵法策略 第"+OtherID_Count+"篇："+tIntro);
 				break;
 			case 6: //遇到众多宝物
-				str = Localization.Get("IDS_INTERNAL_AllEquip").Replace("xxx", OtherID_Count.ToString());
-				UnityEngine.Debug.Log(str);
+				resultText = Localization.Get("IDS_INTERNAL_AllEquip").Replace("xxx", OtherID_Count.ToString());
+				UnityEngine.Debug.Log(resultText);
 				break;
 			default:
 				if (VisitID == 4 ||VisitID == 5) //遇到天神，增加数量到装备表
 				{
 					if (VisitID == 4)
 					{
-						str = Localization.Get("IDS_INTERNAL_GetRenShen");
-						UnityEngine.Debug.Log(str);
+						resultText = Localization.Get("IDS_INTERNAL_GetRenShen");
+						UnityEngine.Debug.Log(resultText);
 					}
 					else if (VisitID == 5)
 					{
-						str = Localization.Get("IDS_INTERNAL_GetZhenCha");
-						UnityEngine.Debug.Log(str);
+						resultText = Localization.Get("IDS_INTERNAL_GetZhenCha");
+						UnityEngine.Debug.Log(resultText);
 					}
 
 					// For VisitID 4 and 5, Finding receives the equip ID in place of the server's
@@ -441,23 +441,23 @@ namespace KBEngine
 			}
 
 
-			Finding.self.respWaitingFinding(2, _VisitID, OtherID_Count, str, false);
+			Finding.self.respWaitingFinding(2, _VisitID, OtherID_Count, resultText, false);
 		}
 
 		private void fn_UpdateNewEquipOrUseItem(int equipID, int date, int num)
 		{
 			if (fn_GetListInfo_Equip(equipID) == null)	//若当前不存在
 			{
-				Dictionary<string, int> d = new Dictionary<string, int>();
-				d["equipID"] = equipID;
-				d["lastDate"] = date;
-				d["num"] = num;
+				Dictionary<string, int> equipInfo = new Dictionary<string, int>();
+				equipInfo["equipID"] = equipID;
+				equipInfo["lastDate"] = date;
+				equipInfo["num"] = num;
 				// The entry is usable only when the remaining days are above zero. Only then is it
 				// registered in EquipID_CanUse, whose Add throws if equipID is already a key.
-				d["canUse"] = (date>0? 1: 0);
-				d["useRec1"] = 0;
-				d["useRec2"] = 0;
-				d["useCurr"] = 0;
+				equipInfo["canUse"] = (date>0? 1: 0);
+				equipInfo["useRec1"] = 0;
+				equipInfo["useRec2"] = 0;
+				equipInfo["useCurr"] = 0;
 				if (date > 0)	//若只能静候使用
 				{
 					EquipID_CanUse.Add(equipID, 1);
@@ -467,7 +467,7 @@ namespace KBEngine
 						Book2_Equips.self.fn_RefurbishItems();
 					}
 				}
-				List_Equip.Add(d);
+				List_Equip.Add(equipInfo);
 				// Re-sorting after every append keeps IDs 32 to 35 at the head of List_Equip.
 				fn_SortEquipList();
 
@@ -476,20 +476,20 @@ namespace KBEngine
 					Equip_SetParament.self.fn_AddItem();
 					Equip_SetParament.self.fn_RefurbishItems();
 				}
-				fn_UpdateShopList(d);
+				fn_UpdateShopList(equipInfo);
 			}
 			else
 			{
-				Dictionary<string, int> d = List_Equip[fn_GetListPosID_Equip(equipID)];
-				d["lastDate"] = date;
+				Dictionary<string, int> equipInfo = List_Equip[fn_GetListPosID_Equip(equipID)];
+				equipInfo["lastDate"] = date;
 				// For an existing entry lastDate is overwritten while num is added to, not
 				// replaced.
-				d["num"] += num;
+				equipInfo["num"] += num;
 				if (Equip_SetParament.self != null)
 				{
 					Equip_SetParament.self.fn_UpdateItem(equipID);
 				}
-				fn_UpdateShopList(d);
+				fn_UpdateShopList(equipInfo);
 			}
 		}
 
@@ -502,7 +502,7 @@ namespace KBEngine
 		public void respUseItem(int itemID, int errorCode)
 		{
 			UnityEngine.Debug.Log("接收使用物品："+itemID+"  errorCode:"+errorCode);
-			string str = getJsonHeroName(CurHeroID_Base);
+			string heroName = getJsonHeroName(CurHeroID_Base);
 			// errorCode 0 shows a result only for item 32 or 34. Codes 1 to 4 show fixed notices,
 			// and other codes show nothing.
 			switch(errorCode)
@@ -510,7 +510,7 @@ namespace KBEngine
 				case 0:
 					if (itemID == 32) //仁神书
 					{
-                        RandomMap.self.fn_OpenFrame_Tips(Localization.Get("IDS_OPENFRAME_UseRenShen").Replace("xxx", Localization.Get(str)), MainSound.self.Sound_RenShen);
+                        RandomMap.self.fn_OpenFrame_Tips(Localization.Get("IDS_OPENFRAME_UseRenShen").Replace("xxx", Localization.Get(heroName)), MainSound.self.Sound_RenShen);
 					}
 					else if (itemID == 34) //升级书
 					{
@@ -527,10 +527,10 @@ namespace KBEngine
 					RandomMap.self.fn_OpenFrame_Tips(Localization.Get("IDS_OPENFRAME_NotUse"));
 					break;
 				case 3:
-					RandomMap.self.fn_OpenFrame_Tips(Localization.Get(str)+Localization.Get("IDS_OPENFRAME_NoRenShen"));
+					RandomMap.self.fn_OpenFrame_Tips(Localization.Get(heroName)+Localization.Get("IDS_OPENFRAME_NoRenShen"));
 					break;
 				case 4:
-					RandomMap.self.fn_OpenFrame_Tips(Localization.Get(str)+Localization.Get("IDS_OPENFRAME_NoUpBook"));
+					RandomMap.self.fn_OpenFrame_Tips(Localization.Get(heroName)+Localization.Get("IDS_OPENFRAME_NoUpBook"));
 					break;
 			}
 		}
@@ -718,10 +718,10 @@ namespace KBEngine
 			{
 				if (SoldierID_CanUse[sTypeID] == 1)	//已招募
 				{
-					Dictionary<string, int> d = List_Soldier[fn_GetListPosID_Soldier(sTypeID)];
+					Dictionary<string, int> soldierInfo = List_Soldier[fn_GetListPosID_Soldier(sTypeID)];
 					// -1 passes through unchanged as a sentinel. Other dates become days
 					// remaining. Example: lastDate 120 with today 115 stores 5.
-					d["lastDate"] = (lastDate == -1 ? -1: lastDate - LocalTime.GetDateNum());
+					soldierInfo["lastDate"] = (lastDate == -1 ? -1: lastDate - LocalTime.GetDateNum());
 
 					if (Soldier_SetParament.self != null)
 					{
@@ -799,15 +799,15 @@ namespace KBEngine
 			{
 				if (EquipID_CanUse[equipID] == 1)	//在主列表中
 				{
-					Dictionary<string, int> d = List_Equip[fn_GetListPosID_Equip(equipID)];
-					d["lastDate"] = lastDate - LocalTime.GetDateNum();
-					d["num"] = d["num"] + num;
+					Dictionary<string, int> equipInfo = List_Equip[fn_GetListPosID_Equip(equipID)];
+					equipInfo["lastDate"] = lastDate - LocalTime.GetDateNum();
+					equipInfo["num"] = equipInfo["num"] + num;
 
 					if (Equip_SetParament.self != null)
 					{
 						Equip_SetParament.self.fn_UpdateItem(equipID);
 					}
-					fn_UpdateShopList(d);
+					fn_UpdateShopList(equipInfo);
 				}
 				else	//在still列表中
 				{
@@ -815,13 +815,13 @@ namespace KBEngine
 					{
 						if (item["equipID"] == equipID)
 						{
-							Dictionary<string, int> d = fn_GetListInfo_EquipStill(equipID);
+							Dictionary<string, int> equipInfo = fn_GetListInfo_EquipStill(equipID);
 							EquipID_CanUse[equipID] = 1;
-							d["canUse"] = 1;
-							d["lastDate"] = lastDate - LocalTime.GetDateNum();
+							equipInfo["canUse"] = 1;
+							equipInfo["lastDate"] = lastDate - LocalTime.GetDateNum();
 							// Moving from the still list sets num to the reply's count. The
 							// List_Equip branch above adds it instead.
-							d["num"] = num;
+							equipInfo["num"] = num;
 
 							List_Equip_Still.Remove(item);
 							if (StayEquip_SetParament.self != null)
@@ -836,7 +836,7 @@ namespace KBEngine
 								Equip_SetParament.self.fn_AddItem();
 								Equip_SetParament.self.fn_RefurbishItems();
 							}
-							fn_UpdateShopList(d);
+							fn_UpdateShopList(equipInfo);
 							fn_CheckAddEquipStatus(equipID, 2);
 							if (Book2_Equips.self != null)
 							{
@@ -864,7 +864,7 @@ namespace KBEngine
 
 		private void fn_SortEquipList()
 		{
-			List<Dictionary<string, int>> temp_list = new List<Dictionary<string, int>>();
+			List<Dictionary<string, int>> front_list = new List<Dictionary<string, int>>();
 			// Items with equipID 32 to 35 move to the front in ascending ID order, at most one per
 			// ID. Other items keep their relative order. Example: [40, 33, 5, 32] becomes [32, 33,
 			// 40, 5].
@@ -875,14 +875,14 @@ namespace KBEngine
 					if (item["equipID"] == i)
 					{
 						UnityEngine.Debug.Log("排序物品列表："+item["equipID"]);
-						temp_list.Add(item);
+						front_list.Add(item);
 						List_Equip.Remove(item);
 
 						break;
 					}
 				}
 			}
-			List_Equip.InsertRange(0, temp_list);
+			List_Equip.InsertRange(0, front_list);
 		}
 
 		//客户端回收超时的主将、主将令 20150707
