@@ -547,8 +547,7 @@ namespace KBEngine
 		public void respRecruitHero(int heroID, int errorID, int recruitDate, int recruitPriceType, int recruitePrice)
 		{
 			fn_ShowFullScreenBlack(false);
-			string tName = (errorID==0? "招募主将成功：": "招募主将失败：")+heroID+"  错误代码："+errorID+"  查找列表："+heroID;
-			UnityEngine.Debug.Log(tName);
+			UnityEngine.Debug.Log((errorID==0? "招募主将成功：": "招募主将失败：")+heroID+"  错误代码："+errorID+"  查找列表："+heroID);
 			// A positive errorID leaves all lists untouched. Only code 3 is shown to the player,
 			// and the others are only logged.
 			if (errorID > 0)
@@ -709,8 +708,7 @@ namespace KBEngine
 		public void respRecruitBarrack(int sTypeID, int lastDate, int errorID)
 		{
 			fn_ShowFullScreenBlack(false);
-			string tName = "训练士兵成功："+sTypeID+"  lastDate:"+lastDate+"  错误代码："+errorID+"  查找列表："+getJsonSoldierName(sTypeID)+"  ContType:"+SoldierID_CanUse.ContainsKey(sTypeID)+"  CanUse:"+(SoldierID_CanUse.ContainsKey(sTypeID) ? SoldierID_CanUse[sTypeID] : 0);
-			UnityEngine.Debug.Log(tName);
+			UnityEngine.Debug.Log("训练士兵成功："+sTypeID+"  lastDate:"+lastDate+"  错误代码："+errorID+"  查找列表："+getJsonSoldierName(sTypeID)+"  ContType:"+SoldierID_CanUse.ContainsKey(sTypeID)+"  CanUse:"+(SoldierID_CanUse.ContainsKey(sTypeID) ? SoldierID_CanUse[sTypeID] : 0));
 
 			// A refused training (nonzero errorID) or a type that is not a key in SoldierID_CanUse
 			// changes nothing.
