@@ -7,9 +7,9 @@ namespace KBEngine {
 		#region 宝物状态
 
 		public void onEquipCollection(System.Collections.Generic.Dictionary<string, object> EQUIP_COLLECTION_LIST) {
-			System.Collections.Generic.List<object> list_new = (System.Collections.Generic.List<object>)EQUIP_COLLECTION_LIST["values"];
+			System.Collections.Generic.List<object> statusList = (System.Collections.Generic.List<object>)EQUIP_COLLECTION_LIST["values"];
 
-			foreach (System.Collections.Generic.Dictionary<string, object> data in list_new) {
+			foreach (System.Collections.Generic.Dictionary<string, object> data in statusList) {
 				int equipID = (int)data["equipID"];
 				int status = (int)data["status"];
 				// Dictionary.Add throws on a duplicate equipID, so this assumes the list arrives
@@ -559,21 +559,21 @@ namespace KBEngine {
 			if (SoldierR1 == 0) {
 
 			} else if (SoldierR1 == 1) {   //战术规则
-				string List2 = fn_GetRulesText(21, SoldierR2);
+				string ruleText = fn_GetRulesText(21, SoldierR2);
 				soldierTacticName = fn_GetRulesText(21, SoldierR2, "Title");
-				soldierCharge = List2;
+				soldierCharge = ruleText;
 			} else if (SoldierR1 == 2) {   //禁用兵种
-				string List2 = fn_GetRulesText(22, SoldierR2);
+				string ruleText = fn_GetRulesText(22, SoldierR2);
 				soldierTacticName = fn_GetRulesText(22, SoldierR2, "Title");
-				soldierCharge = List2;
+				soldierCharge = ruleText;
 			} else if (SoldierR1 == 3) {   //新兵
-				string List2 = string.Empty;
+				string soldierNames = string.Empty;
 
 				foreach (int soldierType in SoldiersList) {
-					string List2_Name = JSonLoader.self.GetTableInfo(JSonLoader.self.HeroSoldierList, soldierType, "simName").ToString();
-					List2 += Localization.Get(List2_Name);
+					string simName = JSonLoader.self.GetTableInfo(JSonLoader.self.HeroSoldierList, soldierType, "simName").ToString();
+					soldierNames += Localization.Get(simName);
 				}
-				soldierCharge = List2;
+				soldierCharge = soldierNames;
 			}
 
 			//宝物规则显示
@@ -604,7 +604,7 @@ namespace KBEngine {
 			}
 
 		}
-		private string fn_GetRulesText(int rulesClass, int rules1, string key = "Introduce") {
+		private string fn_GetRulesText(int rulesClass, int regulation, string key = "Introduce") {
 			//默认值获取说明
 
 			LitJson.JsonData jTable = JSonLoader.self.MatchRegulation;
@@ -612,7 +612,7 @@ namespace KBEngine {
 				LitJson.JsonData data = jTable[i];
 				// Compared as strings, so the table values must match the integers' ToString form.
 				// With no matching row this returns an empty string.
-				if (data["Class"].ToString() == rulesClass.ToString() && data["Regulation"].ToString() == rules1.ToString()) {
+				if (data["Class"].ToString() == rulesClass.ToString() && data["Regulation"].ToString() == regulation.ToString()) {
 					return data[key].ToString();
 				}
 			}
