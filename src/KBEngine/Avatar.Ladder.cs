@@ -543,13 +543,11 @@ namespace KBEngine {
 			if (HeroR1 == 0) {
 
 			} else if (HeroR1 == 1 || HeroR1 == 2) {     //指定/排除主将
-				string List2 = JSonLoader.self.GetTableInfo(JSonLoader.self.HeroSkillList, HeroR2, "heroName").ToString();
-				heroCharge = List2;
+				heroCharge = JSonLoader.self.GetTableInfo(JSonLoader.self.HeroSkillList, HeroR2, "heroName").ToString();
 			} else if (HeroR1 == 3) {       //不常出的将领规则
 				// Class 13 holds the text for hero rule 3 rather than class 1, because its wording
 				// differs.
-				string List2 = fn_GetRulesText(13, HeroR2);		//对应id的type里有说明，因为里面的第一个说明和当前的不同
-				heroCharge = List2;
+				heroCharge = fn_GetRulesText(13, HeroR2);		//对应id的type里有说明，因为里面的第一个说明和当前的不同
 			}
 
 			//士兵规则显示
