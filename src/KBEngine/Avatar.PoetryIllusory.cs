@@ -105,13 +105,13 @@ namespace KBEngine
                 Debug.Log("读取原有地图！");
             }
             // Only builds a log line listing the level ids; it does not change any state.
-            string overAll = "levels:";
+            string levelsLog = "levels:";
             for (int i = 0; i < MapList.Count; i++)
             {
                 Dictionary<string, object> dict = (Dictionary<string, object>)MapList[i];
-                overAll += "  " + dict["id"];
+                levelsLog += "  " + dict["id"];
             }
-            Debug.Log(overAll);
+            Debug.Log(levelsLog);
         }
         public void onSendIllusoryItemList(Dictionary<string, object> ILILLUSORY_ITEM_LIST)
         {
@@ -177,12 +177,12 @@ namespace KBEngine
             Debug.Log("#3 收到战场数据：" + BATTLES.Count);
             foreach (Dictionary<string, object> dict in BATTLES)
             {
-                string temp = string.Empty;
+                string battleLog = string.Empty;
                 foreach (KeyValuePair<string, object> keyInfo in dict)
                 {
-                    temp += keyInfo.Key + "  " + keyInfo.Value + "  ";
+                    battleLog += keyInfo.Key + "  " + keyInfo.Value + "  ";
                 }
-                Debug.Log(temp);
+                Debug.Log(battleLog);
             }
         }
         /// <summary>
@@ -236,9 +236,9 @@ namespace KBEngine
             // The local copy is replaced before the server confirms. If the server answers with
             // error 1, the earlier map is kept there, so the two copies may differ.
             MapList = mapList;
-            Dictionary<string, object> TEMP = new Dictionary<string, object>();
-            TEMP.Add("values", mapList);
-            baseCall("reqSetIllusoryDataList", TEMP);
+            Dictionary<string, object> illusoryDataList = new Dictionary<string, object>();
+            illusoryDataList.Add("values", mapList);
+            baseCall("reqSetIllusoryDataList", illusoryDataList);
         }
         public void respSetIllusoryDataList(int erroCode)  //随机地图key重复报错，基础地图不应该重新创建。
         {
@@ -292,17 +292,17 @@ namespace KBEngine
         {
             Debug.Log("onIllusoryBattleResult: "+id +"  open:"+ open + "  stamina:" + stamina + "  addExp："+addExp + "  newLv：" + newLv);
             //更新迷途角色耐力值
-            Dictionary<string, int> tmpDict = fn_GetListInfo_Hero(CurHeroID_Base);
+            Dictionary<string, int> heroInfo = fn_GetListInfo_Hero(CurHeroID_Base);
             // The old stamina and HP are read before fn_SetCurHeroStaminaHp overwrites them. The
             // battle UI is given the stamina difference, not the new value.
-            int oldStamina = tmpDict["Stamina"];
-            int oldHeroHP = tmpDict["HeroHp"];
+            int oldStamina = heroInfo["Stamina"];
+            int oldHeroHP = heroInfo["HeroHp"];
             IllusoryBattle.self.fn_SetParament_StaminaHP(stamina - oldStamina, 0); 
             fn_SetAvatar_isOpen(id,open);
             fn_SetCurHeroStaminaHp(stamina,oldHeroHP);
             //增加经验值
-            int oldExp = tmpDict["Exp"];
-            int oldLV = tmpDict["Level"];
+            int oldExp = heroInfo["Exp"];
+            int oldLV = heroInfo["Level"];
             // Experience wraps at 100 per level. Example: oldExp 80 plus addExp 50 gives newExp
             // 30. The level itself comes from the server's newLv, not from this arithmetic.
             int newExp = (oldExp + addExp) % 100;
@@ -323,8 +323,8 @@ namespace KBEngine
             }
             // The cached hero dictionary is written last, so the values read above are still the
             // old ones when the UI is set up.
-            tmpDict["Exp"] = newExp;
-            tmpDict["Level"] = newLv;
+            heroInfo["Exp"] = newExp;
+            heroInfo["Level"] = newLv;
             inBattle = false;
             isLoadedBattle = false;
             // A surrender has already shown the result (HeroTalk.Click_ExitButton); an opened icon is a win.
@@ -683,8 +683,8 @@ namespace KBEngine
                     RandomMap.self.fn_OpenFrame_Award(Localization.Get("IDS_OPENFRAME_AwardCopper").Replace("xxx",num.ToString()));
                     break;
                 case 1:                                                              //游戏达成奖励
-                    JsonData tmpData = JSonLoader.self.GetTableRow_ByValue(JSonLoader.self.IllusoryJson, "MapType", awardID.ToString());
-                    string doneContent = tmpData["DoneContent"].ToString();
+                    JsonData mapTypeRow = JSonLoader.self.GetTableRow_ByValue(JSonLoader.self.IllusoryJson, "MapType", awardID.ToString());
+                    string doneContent = mapTypeRow["DoneContent"].ToString();
                     RandomMap.self.fn_OpenFrame_Award(Localization.Get(doneContent));
                     break;
                 case 2:                                                               //武器
@@ -722,7 +722,7 @@ namespace KBEngine
 
             // player1's avatarID decides which side is local: if it matches this avatar's id,
             // player1 is us, otherwise player2 is.
-            int target = (int)player1["avatarID"];
+            int player1AvatarID = (int)player1["avatarID"];
             int spaceType = (int)space["spaceType"];;            
             int roundNum = (int)space["roundNum"];
             int actionAvatarID = (int)space["actionAvatarID"];
@@ -752,7 +752,7 @@ namespace KBEngine
             
             Debug.Log("处理respBattleInfo：  roundNum:"+ roundNum + "  actionAvatarID:" + actionAvatarID+"  bg_bgm:"+bg);
             //解算出你是谁，优化代码方向应该在服务端
-            if (id == target)
+            if (id == player1AvatarID)
             {
                 fn_SetPlayerBattle(player1);
 
@@ -791,9 +791,9 @@ namespace KBEngine
             // The reserve library is rebuilt from scratch each time, so reconnect data fully
             // replaces it.
             SoldierLibraryID = new List<int>();
-            foreach(int x in reserveList)
+            foreach(int soldierID in reserveList)
             {
-                SoldierLibraryID.Add(x);
+                SoldierLibraryID.Add(soldierID);
             }
             playerScript.fn_SetSoldierLibrary(SoldierLibraryID);
 
@@ -812,11 +812,11 @@ namespace KBEngine
                 playerScript.SoldiersSets[id].Relogin_JianDamageEffect();
             }
             //重置编队成员
-            foreach (Dictionary<string, object> listOne in teamsInfoList)
+            foreach (Dictionary<string, object> teamInfo in teamsInfoList)
             {
-                int aimTeamID = (int)listOne["teamID"];
-                int waitNum = (int)listOne["waitingTimes"];
-                List<object> members = (List<object>)listOne["members"];
+                int aimTeamID = (int)teamInfo["teamID"];
+                int waitNum = (int)teamInfo["waitingTimes"];
+                List<object> members = (List<object>)teamInfo["members"];
                 int firstOne = 0;
                 foreach (int aimMemberID in members)
                 {
@@ -824,8 +824,8 @@ namespace KBEngine
                     {
                         continue;
                     }
-                    SoldierScript temp = playerScript.SoldiersSets[aimMemberID];
-                    temp.Team_Index = aimTeamID;
+                    SoldierScript soldier = playerScript.SoldiersSets[aimMemberID];
+                    soldier.Team_Index = aimTeamID;
                     // Only the first member that is present links to the last member of the list,
                     // so each team gets one closing line. If the last member is absent, no line is
                     // drawn.
@@ -834,10 +834,10 @@ namespace KBEngine
                         int lastOne = (int)members[members.Count - 1];
                         if (playerScript.SoldiersSets.ContainsKey(lastOne))
                         {
-                            playerScript.fn_CreateLinkLine(temp.transform, playerScript.SoldiersSets[lastOne].transform, false);
+                            playerScript.fn_CreateLinkLine(soldier.transform, playerScript.SoldiersSets[lastOne].transform, false);
                         }
                     }
-                    temp.fn_SetWT(waitNum, false);
+                    soldier.fn_SetWT(waitNum, false);
                     firstOne += 1;
                 }
             }
