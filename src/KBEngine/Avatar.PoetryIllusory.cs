@@ -570,7 +570,7 @@ namespace KBEngine
             bool hasEndBattle = false;
             foreach(Dictionary<string,object> dict in MapList)
             {
-                if((int)dict["iconType"] == 8)
+                if((int)dict["iconType"] == (int)IconParam.IconType.AwardBox)
                 {
                     hasEndBattle = true;
                     Debug.Log("hasEndBattle:"+ hasEndBattle + "  isOpen:" + ((int)dict["isOpen"] == 1));
