@@ -198,8 +198,8 @@ namespace KBEngine
 		{
 			for (int i = 0; i < List_LingShang.Count; i++)
 			{
-				Dictionary<string, int> ParaInfo = List_LingShang[i];
-				if (ParaInfo["ItemID"] == ItemID)
+				Dictionary<string, int> salaryInfo = List_LingShang[i];
+				if (salaryInfo["ItemID"] == ItemID)
 				{
 					return i;
 				}
@@ -228,8 +228,8 @@ namespace KBEngine
 			foreach (Dictionary<string, int> item in this.List_Quests)
 			{
 				int nowSchedule = item["questSchedule"];
-				int Max = int.Parse(JSonLoader.self.GetTableInfo(JSonLoader.self.Quest, item["questID"], "limit").ToString());
-				if (nowSchedule >= Max)
+				int limit = int.Parse(JSonLoader.self.GetTableInfo(JSonLoader.self.Quest, item["questID"], "limit").ToString());
+				if (nowSchedule >= limit)
 				{
 					hasNewQuest = true;
 					break;
@@ -289,8 +289,8 @@ namespace KBEngine
 			{
 				int questID = (int)item["questID"];
 				int questSchedule = (int)item["questSchedule"];
-				Dictionary<string, int> ParaInfo = this.fn_GetListInfo_Quest(questID);
-				if (ParaInfo == null)
+				Dictionary<string, int> questInfo = this.fn_GetListInfo_Quest(questID);
+				if (questInfo == null)
 				{
 					Dictionary<string, int> info = new Dictionary<string, int>();
 					info["questID"] = questID;
@@ -305,11 +305,11 @@ namespace KBEngine
 					}
 
 				}
-				else if (ParaInfo["questSchedule"] != questSchedule)
+				else if (questInfo["questSchedule"] != questSchedule)
 				{
-					Debug.Log("更新任务onUpdateQuestInfo - questSchedule_org:" + ParaInfo["questSchedule"] + "  questSchedule:" + questSchedule);
-					this.fn_AddShowTipsInfo(questID, ParaInfo["questSchedule"], questSchedule);
-					ParaInfo["questSchedule"] = questSchedule;
+					Debug.Log("更新任务onUpdateQuestInfo - questSchedule_org:" + questInfo["questSchedule"] + "  questSchedule:" + questSchedule);
+					this.fn_AddShowTipsInfo(questID, questInfo["questSchedule"], questSchedule);
+					questInfo["questSchedule"] = questSchedule;
 				}
 			}
 			if (ZhengWu2_SetParament.self)
@@ -339,8 +339,8 @@ namespace KBEngine
 			Debug.Log("收到领取任务奖励  questID：" + questID + "  awardID:" + awardID + "  num:" + num + "  errorID:" + errorID);
 			if (errorID == 0)
 			{
-				string sthStr = JSonLoader.self.GetTableInfo(JSonLoader.self.Quest, questID, "awardName").ToString();
-				RandomMap.self.fn_OpenFrame_Tips(Localization.Get("IDS_OPENFRAME_QuestAward").Replace("xxx",num.ToString()).Replace("yyy", Localization.Get(sthStr)), MainSound.self.Sound_Down);
+				string awardName = JSonLoader.self.GetTableInfo(JSonLoader.self.Quest, questID, "awardName").ToString();
+				RandomMap.self.fn_OpenFrame_Tips(Localization.Get("IDS_OPENFRAME_QuestAward").Replace("xxx",num.ToString()).Replace("yyy", Localization.Get(awardName)), MainSound.self.Sound_Down);
 
 				this.fn_RemoveOneQuest(questID);
 			}
@@ -359,11 +359,11 @@ namespace KBEngine
 	   */
 		private Dictionary<string, int> fn_GetListInfo_Quest(int questID)
 		{
-			foreach (Dictionary<string, int> ParaInfo in this.List_Quests)
+			foreach (Dictionary<string, int> questInfo in this.List_Quests)
 			{
-				if (ParaInfo["questID"] == questID)
+				if (questInfo["questID"] == questID)
 				{
-					return ParaInfo;
+					return questInfo;
 				}
 			}
 			return null;
@@ -376,11 +376,11 @@ namespace KBEngine
 		{
 			// The loop breaks right after Remove, which is what makes removing during foreach
 			// legal here; without the break the next MoveNext would throw.
-			foreach (Dictionary<string, int> ParaInfo in this.List_Quests)
+			foreach (Dictionary<string, int> questInfo in this.List_Quests)
 			{
-				if (questID == ParaInfo["questID"])
+				if (questID == questInfo["questID"])
 				{
-					this.List_Quests.Remove(ParaInfo);
+					this.List_Quests.Remove(questInfo);
 					break;
 				}
 			}
@@ -490,9 +490,9 @@ namespace KBEngine
 		/// </summary>
 		public bool fn_isFirstEntryStory()
 		{
-			bool isTrue = isFirstEntry;
+			bool wasFirstEntry = isFirstEntry;
 			isFirstEntry = false;
-			return isTrue;
+			return wasFirstEntry;
 		}
 
 		public void onNoviceRoundEnd(int state)
@@ -743,23 +743,23 @@ namespace KBEngine
 		}
 		public void fn_CreateSetBlockText()
 		{
-			RectTransform father = playerScript.ComboRect.parent.Find("Debug_Panel/DebugBlocksText").GetComponent<RectTransform>();
+			RectTransform textParent = playerScript.ComboRect.parent.Find("Debug_Panel/DebugBlocksText").GetComponent<RectTransform>();
 			Transform sample = Resources.Load<Transform>("Text_BlockInfo");
 			for (int i = 0; i < 6; i++)
 			{
 				for (int j = 0; j < 6; j++)
 				{
-					UnityEngine.UI.Text text = UnityEngine.Object.Instantiate<Transform>(sample).GetComponent<UnityEngine.UI.Text>();
-					RectTransform textRect = text.GetComponent<RectTransform>();
-					textRect.SetParent(father);
+					UnityEngine.UI.Text blockText = UnityEngine.Object.Instantiate<Transform>(sample).GetComponent<UnityEngine.UI.Text>();
+					RectTransform textRect = blockText.GetComponent<RectTransform>();
+					textRect.SetParent(textParent);
 					textRect.localScale = Vector3.one;
 					// The screen position is shifted by (360, 640), which centres it for a
 					// 720x1280 reference layout. For example, a screen point at (360, 640) lands
 					// at anchor (0, 0).
 					Vector2 textPos = UI.inst.fn_GetRealPos(Camera.main.WorldToScreenPoint(playerScript.Blocks[j, i].transform.position), true) - new Vector2(360, 640);
 					textRect.anchoredPosition = textPos;
-					BlockText[j, i] = text;
-					text.text = string.Empty;
+					BlockText[j, i] = blockText;
+					blockText.text = string.Empty;
 					// The overlays start hidden; fn_BlockText_OnOff toggles them.
 					BlockText[j, i].enabled = false;
 				}
