@@ -273,8 +273,7 @@ namespace KBEngine
 		{
 			// Each tip is stored as a triple of id, old value and new value. The loop display
 			// consumes them only while both tip and show-mode UIs exist.
-			int[] data = new int[]{heroID_questID, oldValue, newValue};
-			this.QuestTipsList.Add(data);
+			this.QuestTipsList.Add(new int[]{heroID_questID, oldValue, newValue});
 			if (LevelUpQuestTips.self && UI_ShowMode.self)
 			{
 				LevelUpQuestTips.self.Shell_StartLoopQuestTipsShow();
