@@ -30,12 +30,12 @@ public class AddFriends_SetParament : CopyItem.Root_SetParament
 		}
 		// A row's "id" keys ReqAddList_Info; it is also kept as the button's ListID so the row can
 		// be found again.
-		int key = this.DictList[i]["id"];
-		Image component = CurItem.FindChild("Flag_Country").GetComponent<Image>();
-		component.sprite = GeneralResources.self.FlagSprites[this.AVATAR.ReqAddList_Info[key].country];
-		UI.fn_SetExtText(CurItem.FindChild("Text_Content"), "<", this.AVATAR.ReqAddList_Info[key].name, ">", "IDS_Friend_Request", string.Empty);
-		CurItem.GetComponent<Button_ParaIDs>().pID = this.AVATAR.ReqAddList_Info[key].pID;
-		CurItem.GetComponent<Button_ParaIDs>().ListID = key;
+		int listID = this.DictList[i]["id"];
+		Image flagImage = CurItem.FindChild("Flag_Country").GetComponent<Image>();
+		flagImage.sprite = GeneralResources.self.FlagSprites[this.AVATAR.ReqAddList_Info[listID].country];
+		UI.fn_SetExtText(CurItem.FindChild("Text_Content"), "<", this.AVATAR.ReqAddList_Info[listID].name, ">", "IDS_Friend_Request", string.Empty);
+		CurItem.GetComponent<Button_ParaIDs>().pID = this.AVATAR.ReqAddList_Info[listID].pID;
+		CurItem.GetComponent<Button_ParaIDs>().ListID = listID;
 	}
 	/// <summary>
 	/// Refreshes only the visible row whose ListID matches, after converting that ID to its list
@@ -43,11 +43,11 @@ public class AddFriends_SetParament : CopyItem.Root_SetParament
 	/// </summary>
 	public void fn_UpdateItem(int transListID)
 	{
-		foreach (RectTransform rectTransform in Scrooll_ItemParent)
+		foreach (RectTransform item in Scrooll_ItemParent)
 		{
-			if (rectTransform.GetComponent<Button_ParaIDs>().ListID == transListID)
+			if (item.GetComponent<Button_ParaIDs>().ListID == transListID)
 			{
-				this.fn_SetParament(this.AVATAR.fn_GetListPosID_ReqAddFriend(transListID), rectTransform);
+				this.fn_SetParament(this.AVATAR.fn_GetListPosID_ReqAddFriend(transListID), item);
 				break;
 			}
 		}
