@@ -123,11 +123,11 @@ public class Book1_Heros : CopyItem.Root_SetParament
     {
         // Shows owned versus total, for example "3 / 40"; the same string is passed to the shared
         // flag slot 1.
-        string text = AVATAR.List_Hero.Count + " / " + DictList.Count;
-        Text_Num.text = Localization.Get("IDS_BOOKTABLE_HaveHero") + text;
+        string countText = AVATAR.List_Hero.Count + " / " + DictList.Count;
+        Text_Num.text = Localization.Get("IDS_BOOKTABLE_HaveHero") + countText;
 
 
-        ZJ_ShareScript.self.fn_ShowText_Flag(1, text);
+        ZJ_ShareScript.self.fn_ShowText_Flag(1, countText);
     }
 
     //播放音效

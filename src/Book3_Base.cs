@@ -122,10 +122,10 @@ public class Book3_Base : CopyItem.Root_SetParament
     public override void fn_RefurbishShow()
     {
         // Counts the player's strategy list against all rows, basic ones included.
-        string text = AVATAR.StrategyList.Count + " / " + DictList.Count;
-        Text_Num.text = Localization.Get("IDS_BOOKTABLE_HaveIntroduce") + text;
+        string countText = AVATAR.StrategyList.Count + " / " + DictList.Count;
+        Text_Num.text = Localization.Get("IDS_BOOKTABLE_HaveIntroduce") + countText;
 
-        ZJ_ShareScript.self.fn_ShowText_Flag(3, text);
+        ZJ_ShareScript.self.fn_ShowText_Flag(3, countText);
     }
 
     public override void fn_PlaySound_SetParament()
