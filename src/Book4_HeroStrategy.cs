@@ -20,20 +20,20 @@ public class Book4_HeroStrategy : CopyItem.Root_SetParament
     {
         self = this;    //初始化个单利
 
-        List<Dictionary<string, int>> result = new List<Dictionary<string, int>>();
+        List<Dictionary<string, int>> strategyRows = new List<Dictionary<string, int>>();
 
         for (int i = 0; i < JSonLoader.self.Book4_HeroStrList.Count; i++)
         {
-            LitJson.JsonData result2 = JSonLoader.self.Book4_HeroStrList[i];
+            LitJson.JsonData tableRow = JSonLoader.self.Book4_HeroStrList[i];
 
             Dictionary<string, int> newDict = new Dictionary<string, int>();
-            newDict.Add("id", int.Parse(result2["id"].ToString()));
-            newDict.Add("numId", int.Parse(result2["numId"].ToString()));
+            newDict.Add("id", int.Parse(tableRow["id"].ToString()));
+            newDict.Add("numId", int.Parse(tableRow["numId"].ToString()));
 
-            result.Add(newDict);
+            strategyRows.Add(newDict);
         }
 
-        return result;
+        return strategyRows;
     }
 
     //设置滚动条的内容，这个函数很重要哦
@@ -43,41 +43,41 @@ public class Book4_HeroStrategy : CopyItem.Root_SetParament
         if (i < CurStartPos) return;
         if (CurItem == null) CurItem = fn_GetItemRect(i);
 
-        GameObject Goto = CurItem.GetChild(0).gameObject;
-        GameObject GoToClose = CurItem.GetChild(1).gameObject;
-        GameObject GoToExist = CurItem.GetChild(2).gameObject;
+        GameObject Title = CurItem.GetChild(0).gameObject;
+        GameObject Num = CurItem.GetChild(1).gameObject;
+        GameObject Introduce = CurItem.GetChild(2).gameObject;
 
         int ListDictID = DictList[i]["id"];
-        int posID = int.Parse(jsonScript.GetTableInfo(jsonScript.Book4_HeroStrList, ListDictID, "numId").ToString());
+        int numID = int.Parse(jsonScript.GetTableInfo(jsonScript.Book4_HeroStrList, ListDictID, "numId").ToString());
         string content = jsonScript.GetTableInfo(jsonScript.Book4_HeroStrList, ListDictID, "introduce").ToString();
 
         // A numId of 0 marks a heading row: only its text shows, with no number.
-        if (posID == 0)
+        if (numID == 0)
         {
-            Goto.SetActive(true);
-            GoToClose.gameObject.SetActive(false); 
-            GoToExist.SetActive(false);
-            Goto.GetComponent<Text>().text = content;
+            Title.SetActive(true);
+            Num.gameObject.SetActive(false); 
+            Introduce.SetActive(false);
+            Title.GetComponent<Text>().text = content;
         }
         else
         {
-            fn_SetNum(GoToClose.GetComponent<Text>(), posID);
+            fn_SetNum(Num.GetComponent<Text>(), numID);
             // Numbered entries show their text only if the avatar owns this strategy; otherwise
             // they show "未 知".
-            bool canUse = AVATAR.fn_InStrategy_Hero(posID);
+            bool canUse = AVATAR.fn_InStrategy_Hero(numID);
             if (canUse == false)
             {
-                Goto.SetActive(true);
-                GoToClose.gameObject.SetActive(true);
-                GoToExist.SetActive(false);
-                Goto.GetComponent<Text>().text = "未 知";
+                Title.SetActive(true);
+                Num.gameObject.SetActive(true);
+                Introduce.SetActive(false);
+                Title.GetComponent<Text>().text = "未 知";
             }
             else
             {
-                Goto.SetActive(false);
-                GoToClose.gameObject.SetActive(true);
-                GoToExist.SetActive(true);
-                GoToExist.GetComponent<Text>().text = content;
+                Title.SetActive(false);
+                Num.gameObject.SetActive(true);
+                Introduce.SetActive(true);
+                Introduce.GetComponent<Text>().text = content;
             }
         }
 
