@@ -111,7 +111,7 @@ public class Book2_Equips : CopyItem.Root_SetParament
         // The owned count comes from the player's whole equipment list, which is not filtered by
         // useId, while the total is filtered.
         string countText = AVATAR.List_Equip.Count + " / " + DictList.Count;
-        Text_Num.text = Text_Num.text = Localization.Get("IDS_BOOKTABLE_HaveEquip") + countText;
+        Text_Num.text = Localization.Get("IDS_BOOKTABLE_HaveEquip") + countText;
 
         ZJ_ShareScript.self.fn_ShowText_Flag(2, countText);
     }
