@@ -33,19 +33,19 @@ public class C_CourtMain : MonoBehaviour
 	}
 	public void Click_OpenFrame(int winID)
 	{
-		Transform transform = this.ZhengWu_Black.FindChild("Frame_LingShang");
-		Transform transform2 = this.ZhengWu_Black.FindChild("Frame_ZhengWu");
+		Transform lingShangFrame = this.ZhengWu_Black.FindChild("Frame_LingShang");
+		Transform zhengWuFrame = this.ZhengWu_Black.FindChild("Frame_ZhengWu");
 		this.ZhengWu_Black.gameObject.SetActive(true);
 		// winID 1 opens Frame_LingShang; any other value opens Frame_ZhengWu.
 		if (winID == 1)
 		{
-			transform.gameObject.SetActive(true);
-			transform2.gameObject.SetActive(false);
+			lingShangFrame.gameObject.SetActive(true);
+			zhengWuFrame.gameObject.SetActive(false);
 		}
 		else
 		{
-			transform.gameObject.SetActive(false);
-			transform2.gameObject.SetActive(true);
+			lingShangFrame.gameObject.SetActive(false);
+			zhengWuFrame.gameObject.SetActive(true);
 		}
 	}
 }
