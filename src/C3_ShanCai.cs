@@ -72,7 +72,7 @@ public class C3_ShanCai : MonoBehaviour
 		// The step sign only picks the direction and its size is recomputed. From 250, a positive
 		// step gives 300 and a negative one gives 200. From 300, a negative step keeps the
 		// caller's value.
-		CurMoney = Mathf.Clamp(CurMoney + value, 100, MaxMoney);
+		CurMoney = Mathf.Clamp(CurMoney + value, MinMoney, MaxMoney);
 		//由于换算关系，3个数值要串起来，要先算金钱显示，算文字，再算滑块参数
 		Slider_Money.value = CurMoney;
 		Text_CurMoney.text = CurMoney.ToString();
