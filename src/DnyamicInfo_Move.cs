@@ -21,27 +21,27 @@ public class DnyamicInfo_Move : MonoBehaviour
         Text_Info.text = AddInfo;
         ThisRect.anchoredPosition = Vector2.zero;
         ThisRect.localScale = Vector3.one;
-        float StartPosY = ThisRect.anchoredPosition.y;
+        float CurPosY = ThisRect.anchoredPosition.y;
         float DestY1 = 200;
-        while (StartPosY < 200)
+        while (CurPosY < 200)
         {
-            StartPosY += Time.deltaTime * 500;
-            if (StartPosY > DestY1)
-                StartPosY = DestY1;
-            ThisRect.anchoredPosition = new Vector2(0, StartPosY);
-            SelfCanvasGroup.alpha = StartPosY / DestY1;
+            CurPosY += Time.deltaTime * 500;
+            if (CurPosY > DestY1)
+                CurPosY = DestY1;
+            ThisRect.anchoredPosition = new Vector2(0, CurPosY);
+            SelfCanvasGroup.alpha = CurPosY / DestY1;
             yield return null;
         }
         yield return new WaitForSeconds(2);
         float DestY2 = 400;
-        while (StartPosY < DestY2)
+        while (CurPosY < DestY2)
         {
-            StartPosY += Time.deltaTime * 500;
-            if (StartPosY > DestY2)
-                StartPosY = DestY2;
-            ThisRect.anchoredPosition = new Vector2(0, StartPosY);
+            CurPosY += Time.deltaTime * 500;
+            if (CurPosY > DestY2)
+                CurPosY = DestY2;
+            ThisRect.anchoredPosition = new Vector2(0, CurPosY);
             // Alpha falls from 1 at y=200 to 0 at y=400.
-            SelfCanvasGroup.alpha = 1- (StartPosY - DestY1) / DestY1;
+            SelfCanvasGroup.alpha = 1- (CurPosY - DestY1) / DestY1;
             yield return null;
         }
     }
