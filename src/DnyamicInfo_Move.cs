@@ -23,7 +23,7 @@ public class DnyamicInfo_Move : MonoBehaviour
         ThisRect.localScale = Vector3.one;
         float CurPosY = ThisRect.anchoredPosition.y;
         float DestY1 = 200;
-        while (CurPosY < 200)
+        while (CurPosY < DestY1)
         {
             CurPosY += Time.deltaTime * 500;
             if (CurPosY > DestY1)
