@@ -23,15 +23,15 @@ public class Charge_SetParament : CopyItem.Root_SetParament {
 		self = this;
 		// Only the id is kept per row; every other field is read from the charge table each time
 		// the row is drawn.
-		List<Dictionary<string, int>> Items_StrArray = new List<Dictionary<string, int>>();
+		List<Dictionary<string, int>> chargeRows = new List<Dictionary<string, int>>();
 		
 		for (int i = 0; i < JSonLoader.self.ChargeList.Count; i++) {
 			JsonData ItemData = JSonLoader.self.ChargeList[i];
 			Dictionary<string, int> paraments = new Dictionary<string, int>();
 			paraments.Add("id",int.Parse(ItemData["id"].ToString()));
-			Items_StrArray.Add(paraments);
+			chargeRows.Add(paraments);
 		}
-		return Items_StrArray;
+		return chargeRows;
 	}
 
 	public override void fn_SetParament (int i, RectTransform CurItem = null) {

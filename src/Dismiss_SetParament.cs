@@ -20,13 +20,13 @@ public class Dismiss_SetParament : CopyItem.Root_SetParament
 	/// </summary>
 	List<Dictionary<string,int>> fn_GetDismissList ()
 	{
-		List<Dictionary<string,int>> which_List = new List<Dictionary<string, int>> ();
+		List<Dictionary<string,int>> dismissList = new List<Dictionary<string, int>> ();
 		foreach (Dictionary<string,int> Dict in AVATAR.List_Hero) {
 			int RecruitDate = Dict ["recruitDate"];
 			if(RecruitDate>0)
-				{ which_List.Add(Dict); }
+				{ dismissList.Add(Dict); }
 		}
-		return which_List;
+		return dismissList;
 	}
 	public void fn_AddNewDictList (Dictionary<string,int> HEROS_INFO)
 	{

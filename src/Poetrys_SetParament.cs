@@ -38,9 +38,9 @@ public class Poetrys_SetParament : CopyItem.Root_SetParament {
         int HeroType = DictList[i]["type"];
         int Lv = DictList[i]["class"];
         int Num = DictList[i]["num"];
-        string Txt2 = (Lv == 1 ? "IDS_POETRYLIST_Introduce1" : Lv == 2 ? "IDS_POETRYLIST_Introduce2" : "IDS_POETRYLIST_Introduce3");
+        string IntroduceKey = (Lv == 1 ? "IDS_POETRYLIST_Introduce1" : Lv == 2 ? "IDS_POETRYLIST_Introduce2" : "IDS_POETRYLIST_Introduce3");
         Txt_Name.text = UI_ShowMode.self.fn_GetPoetryTypeKeyName(HeroType, Lv);
-        Txt_Introduce.text = Localization.Get(Txt2).Replace("xxx", Localization.Get(UI_ShowMode.self.fn_GetHeroTypeKeyName(HeroType)));
+        Txt_Introduce.text = Localization.Get(IntroduceKey).Replace("xxx", Localization.Get(UI_ShowMode.self.fn_GetHeroTypeKeyName(HeroType)));
         // Sprite arrays are indexed from 0 while grade and hero type start at 1, so grade 1 uses
         // element 0.
         Spr_Icon.sprite = ResScript.PoetryIcon[Lv - 1];

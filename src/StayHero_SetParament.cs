@@ -108,9 +108,9 @@ public class StayHero_SetParament : CopyItem.Root_SetParament
 	public void fn_UpdateItem(int EquipID){
 		// Only the first row carrying this item ID is redrawn, at the list position AVATAR reports
 		// for it.
-		foreach (RectTransform tsf in Scrooll_ItemParent) {
-			if (tsf.GetComponent<Item_Parament>().ItemID == EquipID){
-				fn_SetParament(AVATAR.fn_GetListPosID_HeroStill( EquipID ), tsf);
+		foreach (RectTransform Item in Scrooll_ItemParent) {
+			if (Item.GetComponent<Item_Parament>().ItemID == EquipID){
+				fn_SetParament(AVATAR.fn_GetListPosID_HeroStill( EquipID ), Item);
 				break;
 			}
 		}
