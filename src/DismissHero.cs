@@ -50,15 +50,15 @@ public class DismissHero : MonoBehaviour
     public void fn_OpenDismissWindow(int heroId)
     {
         HeroID = heroId;
-        Dictionary<string, int> Dic = UI.inst.AVATAR.fn_GetListInfo_Hero(heroId);
+        Dictionary<string, int> heroInfo = UI.inst.AVATAR.fn_GetListInfo_Hero(heroId);
 
         // The refund percentage; the amount shown is the recruit price scaled by it.
         int tax = JSonLoader.self.GetLocalConfigure("RecruitRata");
         string heroName = JSonLoader.self.GetTableInfo(JSonLoader.self.HeroSkillList, heroId, "heroName").ToString();
 
-        int moneyNum = Dic["recruitPrice"] * tax / 100;
+        int moneyNum = heroInfo["recruitPrice"] * tax / 100;
         // Price type 0 is shown as copper; any other value is shown as the second currency.
-        string MoneyType = Dic["recruitPriceType"] == 0 ? "铜币" : "金版";
+        string MoneyType = heroInfo["recruitPriceType"] == 0 ? "铜币" : "金版";
 
         int Strength = int.Parse(JSonLoader.self.GetTableInfo(JSonLoader.self.HeroSkillList, heroId, "strength").ToString());
 

@@ -32,13 +32,13 @@ public class PoetryCombine : MonoBehaviour {
         // keys below still use the source grade.
         ClassLV = classLv + 1;
         CurHeroType = heroType;
-        string HasKey = (classLv == 1 ? "IDS_FRAMEINFO_ComPoetIntroduce1" : "IDS_FRAMEINFO_ComPoetIntroduce2");
-        Text_Introduce.KeyString = HasKey;
-        string HasKey1 = (classLv == 1 ? "IDS_FRAMEINFO_HasPoetry1" : "IDS_FRAMEINFO_HasPoetry2");
-        string HasKey2 = (classLv == 1 ? "IDS_FRAMEINFO_HasPoetry2" : "IDS_FRAMEINFO_HasPoetry3");
+        string IntroduceKey = (classLv == 1 ? "IDS_FRAMEINFO_ComPoetIntroduce1" : "IDS_FRAMEINFO_ComPoetIntroduce2");
+        Text_Introduce.KeyString = IntroduceKey;
+        string PoetryKey = (classLv == 1 ? "IDS_FRAMEINFO_HasPoetry1" : "IDS_FRAMEINFO_HasPoetry2");
+        string ToPoetryKey = (classLv == 1 ? "IDS_FRAMEINFO_HasPoetry2" : "IDS_FRAMEINFO_HasPoetry3");
         string TypeName = Localization.Get(UI_ShowMode.self.fn_GetHeroTypeKeyName(heroType));
-        Text_Poetry.text = Localization.Get(HasKey1).Replace("xxx", TypeName) + ": " + poetryNum;
-        Text_ToPoetry.text = Localization.Get(HasKey2).Replace("xxx", TypeName);
+        Text_Poetry.text = Localization.Get(PoetryKey).Replace("xxx", TypeName) + ": " + poetryNum;
+        Text_ToPoetry.text = Localization.Get(ToPoetryKey).Replace("xxx", TypeName);
         Text_MinNum.text = MinNum.ToString();
         slider.minValue = MinNum;
         // Opening with fewer items than one merge needs leaves the maximum at 0, below the minimum
