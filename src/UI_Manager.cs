@@ -61,8 +61,8 @@ public class UI_Manager : MonoBehaviour {
 	/// root has that name, it stays where it was.
 	/// </summary>
 	public IEnumerator IE_FadeOut(string SceneName){
-		GameObject[] gos = SceneManager.GetSceneByName(SceneName).GetRootGameObjects();
-		foreach (GameObject root in gos) {
+		GameObject[] sceneRoots = SceneManager.GetSceneByName(SceneName).GetRootGameObjects();
+		foreach (GameObject root in sceneRoots) {
 			if (root.name == "Canvas") {
 				BlackFade.transform.SetParent (root.transform);
 				break;
@@ -74,21 +74,21 @@ public class UI_Manager : MonoBehaviour {
 
 		// Alpha rises by deltaTime each frame and is clamped, so the fade-out takes about one
 		// second and always ends at exactly 1.
-		float delay = 0;
-		while (delay < 1) {
-			delay = Mathf.Clamp01 (delay + Time.deltaTime);
-			BlackFade.alpha = delay;
+		float alpha = 0;
+		while (alpha < 1) {
+			alpha = Mathf.Clamp01 (alpha + Time.deltaTime);
+			BlackFade.alpha = alpha;
 			yield return null;
 		}
 	}
 
 	public IEnumerator IE_FadeIn(){
-		float delay = 1;
-		while (delay > 0) {
+		float alpha = 1;
+		while (alpha > 0) {
 			// Twice the fade-out speed: about half a second from 1 down to 0, after which the
 			// image is deactivated.
-			delay = Mathf.Clamp01 (delay - Time.deltaTime * 2f);
-			BlackFade.alpha = delay;
+			alpha = Mathf.Clamp01 (alpha - Time.deltaTime * 2f);
+			BlackFade.alpha = alpha;
 			yield return null;
 		}
 		BlackFade.gameObject.SetActive (false);
